@@ -1,0 +1,1515 @@
+using System;
+using System.Collections.Generic;
+using Welririx.UI.Web.Controls;
+using Welririx.Core.Business;
+using Welririx.Core;
+
+namespace Welririx.Property
+{
+	/// <summary>
+	/// Group2OccupancyApplet performs all logic for the GROUP2 OCCUPANCY screen.
+	/// </summary>
+	public class Group2OccupancyApplet : Welririx.UI.Web.BrowserDetailApplet
+	{
+		/// <summary>
+		/// Every item type registers its collection under this one ID. All later lookups cast the
+		/// collection back to the type chosen by Action, so the cast and Action must always agree.
+		/// </summary>
+		const string CompListID = "PO";
+
+		/// <summary>
+		/// These are right numbers checked through HasRight before the matching item list may be
+		/// viewed, one for each item type.
+		/// </summary>
+		const int ViewConveyance = 3140;
+		const int ViewCrane = 3143;
+		const int ViewEquipment = 3146;
+		const int ViewFacade = 3149;
+		const int ViewMaterial = 3152;
+		const int ViewOccupancy = 3154;
+		const int ViewPressureVessel = 3158;
+
+		protected override string PageUrl
+		{
+			get
+			{
+				return this.PagePath + "/PropertyDetailPanel.ascx";
+			}
+		}
+
+		/// <summary>
+		/// This is kept in state rather than a field so it survives postbacks. InitialLoad,
+		/// LoadProperty and the grid add and delete handlers all branch on it, so it must be set
+		/// before any of them run.
+		/// </summary>
+		protected string Action
+		{
+			set { SaveStateValue("Action", value); }
+			get { return (string)GetStateValue("Action"); }
+		}
+
+		#region Overridden Methods
+
+		/// <summary>
+		/// Action is cleared along with the base state so the next screen does not inherit the
+		/// previous item type.
+		/// </summary>
+		protected override void CleanUpStateSettings()
+		{
+			base.CleanUpStateSettings();
+			ClearStateValue("Action");
+		}
+
+		/// <summary>
+		/// Sets the default values when creating a new property.
+		/// </summary>
+		protected override Result SetDefaultValues()
+		{
+			Result res = base.SetDefaultValues();
+			return res;
+		}
+
+		/// <summary>
+		/// Load screen based on screen state
+		/// </summary>
+		public Result InitViewEx(object key, string strUccControl, string action)
+		{
+			Result result = Result.Success;
+			Action = action;
+
+			//Check user/group rights
+			if (action == "Group2Conveyance" && !this.HasRight(ViewConveyance))
+			{
+				OpenMessageBox("You do not have permission to View Conveyances.");
+				return result; //don't load the applet
+			}
+
+			// Both action names share the crane right. Only "Group2Cranes" registers a collection
+			// below.
+			if ((action == "Group2CraneDerrick" || action == "Group2Cranes") && !this.HasRight(ViewCrane))
+			{
+				OpenMessageBox("You do not have permission to View Cranes / Derricks.");
+				return result; //don't load the applet
+			}
+
+			if (action == "Group2Equipment" && !this.HasRight(ViewEquipment))
+			{
+				OpenMessageBox("You do not have permission to View Equipment.");
+				return result; //don't load the applet
+			}
+
+			if (action == "Group2Facade" && !this.HasRight(ViewFacade))
+			{
+				OpenMessageBox("You do not have permission to View Facades.");
+				return result; //don't load the applet
+			}
+
+			if (action == "Group2Material" && !this.HasRight(ViewMaterial))
+			{
+				OpenMessageBox("You do not have permission to View Materials.");
+				return result; //don't load the applet
+			}
+
+			if (action == "Group2Occupancy" && !this.HasRight(ViewOccupancy))
+			{
+				OpenMessageBox("You do not have permission to View Occupancies.");
+				return result; //don't load the applet
+			}
+
+			if (action == "Group2PressureVessel" && !this.HasRight(ViewPressureVessel))
+			{
+				OpenMessageBox("You do not have permission to View Pressure Vessels.");
+				return result; //don't load the applet
+			}
+
+			// Exactly one collection is registered per action. An action that matches none of
+			// these branches leaves the ID unregistered, so every later GetByID for it has nothing
+			// to cast.
+			if (Action == "Group2Occupancy")
+			{
+				CompList.Add("Welririx.Property.GroupOccupancyLinkCollection", CompListID);
+			}
+			else if (Action == "Group2PressureVessel")
+			{
+				CompList.Add("Welririx.Property.GroupVesselLinkCollection", CompListID);
+			}
+			else if (Action == "Group2Conveyance")
+			{
+				CompList.Add("Welririx.Property.GroupConveyanceLinkCollection", CompListID);
+			}
+			else if (Action == "Group2Facade")
+			{
+				CompList.Add("Welririx.Property.GroupFacadeCollection", CompListID);
+			}
+			else if (Action == "Group2Equipment")
+			{
+				CompList.Add("Welririx.Property.GroupEquipmentCollection", CompListID);
+			}
+			else if (Action == "Group2Cranes")
+			{
+				CompList.Add("Welririx.Property.GroupCraneDerrickCollection", CompListID);
+			}
+			else if (Action == "Group2Material")
+			{
+				CompList.Add("Welririx.Property.GroupMaterialLinkCollection", CompListID);
+			}
+
+			// The key arrives either as a plain group number or as an occupancy link collection
+			// carrying the group key. A null key skips loading and goes straight to the base
+			// initialisation.
+			if (key != null)
+			{
+				if (key is int)
+				{
+					// Only keys greater than 1 are loaded, so 0, 1 and negative values leave the
+					// collection empty.
+					if ((int)key > 1)
+					{
+						result = LoadProperty((int)key);
+					}
+				}
+				else
+				{
+					// Any key that is not an occupancy link collection makes the cast throw. The
+					// exception is swallowed, propertyKey stays 0, and nothing is loaded.
+					int propertyKey = 0;
+					try
+					{
+						propertyKey = ((IGroupOccupancyLinkCollection)key).GroupKey;
+					}
+					catch (Exception)
+					{ }
+
+					if (result.IsSuccess && propertyKey > 1)
+					{
+						result = LoadProperty(propertyKey);
+					}
+				}
+			}
+
+			// This overwrites any failure result from LoadProperty, so the method reports only the
+			// base initialisation outcome.
+			result = base.InitViewEx(key, strUccControl);
+			return result;
+		}
+
+		/// <summary>
+		/// Fills gridProperty from the collection under CompListID. The component name and bind
+		/// field passed here must match the collection registered for the same Action. For any
+		/// other Action the grid is left untouched and Success is returned.
+		/// </summary>
+		protected override Result InitialLoad(string ID)
+		{
+			Result result = Result.Success;
+			Grid propertyGrid = (Grid)FindControl("gridProperty");
+
+			if (Action == "Group2Occupancy")
+			{
+				result = common.loadOccupancyGrid(CompListID, "Welririx.Property.GroupOccupancyLink", "OccupancyKey", propertyGrid);
+			}
+			else if (Action == "Group2Conveyance")
+			{
+				result = common.loadConveyanceGrid(CompListID, "Welririx.Property.GroupConveyanceLink", "Conveyance", propertyGrid);
+			}
+			else if (Action == "Group2PressureVessel")
+			{
+				result = common.loadPressureVesselGrid(CompListID, "Welririx.Property.GroupVesselLink", "VesselKey", propertyGrid);
+			}
+			else if (Action == "Group2Facade")
+			{
+				result = common.loadFacadeGrid(CompListID, "Welririx.Property.GroupFacade", "Facade", propertyGrid);
+			}
+			else if (Action == "Group2Equipment")
+			{
+				result = common.loadEquipmentGrid(CompListID, "Welririx.Property.GroupEquipment", "Equipment", propertyGrid);
+			}
+			else if (Action == "Group2Cranes")
+			{
+
+				result = common.loadCraneDerrickGrid(CompListID, "Welririx.Property.GroupCraneDerrick", "CraneDerrick", propertyGrid);
+			}
+			else if (Action == "Group2Material")
+			{
+				result = common.loadMaterialGrid(CompListID, "Welririx.Property.GroupMaterialLink", "Material", propertyGrid);
+			}
+
+			return result;
+		}
+
+		/// <summary>
+		/// Loads the registered collection for one group. The collection type must match the one
+		/// added in InitViewEx for the same Action, or the cast throws. The occupancy and vessel
+		/// collections take the key through GroupKey, and the rest take it through Group.
+		/// </summary>
+		private Result LoadProperty(int propkey)
+		{
+			Result result = Result.Success;
+			if (Action == "Group2Occupancy")
+			{
+				IGroupOccupancyLinkCollection links = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
+				// Recursive processing is switched on before loading so the linked item records
+				// are loaded along with each link.
+				links.ProcessCollectionsRecursively = true;
+				links.GroupKey = propkey;
+				links.LoadByKey();
+			}
+			else if (Action == "Group2PressureVessel")
+			{
+				IGroupVesselLinkCollection links = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
+				links.ProcessCollectionsRecursively = true;
+				links.GroupKey = propkey;
+				links.LoadByKey();
+			}
+			else if (Action == "Group2Conveyance")
+			{
+				IGroupConveyanceLinkCollection links = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
+				links.ProcessCollectionsRecursively = true;
+				links.Group = propkey;
+				links.LoadByKey();
+			}
+			else if (Action == "Group2Facade")
+			{
+				IGroupFacadeCollection links = (IGroupFacadeCollection)CompList.GetByID(CompListID);
+				links.ProcessCollectionsRecursively = true;
+				links.Group = propkey;
+				links.LoadByKey();
+			}
+			else if (Action == "Group2Equipment")
+			{
+				IGroupEquipmentCollection links = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
+				links.ProcessCollectionsRecursively = true;
+				links.Group = propkey;
+				links.LoadByKey();
+			}
+			else if (Action == "Group2Cranes")
+			{
+				IGroupCraneDerrickCollection links = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
+				links.ProcessCollectionsRecursively = true;
+				links.Group = propkey;
+				links.LoadByKey();
+			}
+			else if (Action == "Group2Material")
+			{
+				IGroupMaterialLinkCollection links = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
+				links.ProcessCollectionsRecursively = true;
+				links.Group = propkey;
+				links.LoadByKey();
+			}
+			return result;
+		}
+		#endregion
+
+		#region Grid Code
+		PropertyAppletCommon common = new PropertyAppletCommon();
+
+		/// <summary>
+		/// Grid's add row so user can add new rows the data.
+		/// </summary>
+		public Result OnRowAddRule()
+		{
+			Result result = Result.Success;
+
+			if (Action == "Group2Occupancy")
+			{
+				result = addOccupancyRow();
+			}
+			else if (Action == "Group2Conveyance")
+			{
+				result = addConveyanceRow();
+			}
+			else if (Action == "Group2PressureVessel")
+			{
+				result = addPressureVesselRow();
+			}
+			else if (Action == "Group2Facade")
+			{
+				result = addFacadeRow();
+			}
+			else if (Action == "Group2Equipment")
+			{
+				result = addEquipmentRow();
+			}
+			else if (Action == "Group2Cranes")
+			{
+				result = addCraneDerrickRow();
+			}
+			else if (Action == "Group2Material")
+			{
+				result = addMaterialRow();
+			}
+
+			return result;
+		}
+		/// <summary>
+		/// Grid's delete row
+		/// </summary>
+		public Result OnRowDeleteRule()
+		{
+			Result result = Result.Success;
+
+			if (Action == "Group2Occupancy")
+			{
+				result = deleteOccupancyRow();
+			}
+			else if (Action == "Group2Conveyance")
+			{
+				result = deleteConveyanceRow();
+			}
+			else if (Action == "Group2PressureVessel")
+			{
+				result = deletePressureVesselRow();
+			}
+			else if (Action == "Group2Facade")
+			{
+				result = deleteFacadeRow();
+			}
+			else if (Action == "Group2Equipment")
+			{
+				result = deleteEquipmentRow();
+			}
+			else if (Action == "Group2Cranes")
+			{
+				result = deleteCraneDerrickRow();
+			}
+			else if (Action == "Group2Material")
+			{
+				result = deleteMaterialRow();
+			}
+
+			return result;
+		}
+
+
+		/// <summary>
+		/// Saves added or edited occupancy rows. The occupancy record is written and committed
+		/// first, and then, for new rows only, the group link is added. Each row is committed on
+		/// its own, so when a later row fails its uniqueness check or its save, the rows before it
+		/// stay saved.
+		/// </summary>
+		private Result addOccupancyRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupOccupancyLinkCollection panels = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.GroupKey;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			// Added rows take priority. When the grid holds both added and updated rows, only the
+			// added ones are handled in this call.
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				// If the grid has neither added nor updated rows, newRows is still null here, and
+				// the exception this raises is caught below and shown through OpenErrorBox.
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupOccupancyLink gPanel = (IGroupOccupancyLink)ServerApplication.NewComponent(
+							"Welririx.Property.GroupOccupancyLink", null, CurrentUser);
+					gPanel.GroupKey.GroupKey = groupkey;
+
+					IPropertyOccupancy panel = (IPropertyOccupancy)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyOccupancy", null, CurrentUser);
+					// If the occupancy component cannot be created, the method returns before any
+					// cell value is applied or anything is written.
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyOccupancy");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						// Empty cells are skipped so the component keeps its own default for that
+						// bound property.
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupOccupancyLink link in panels)
+					{
+						// On insert, any existing link with the same occupancy ID is a duplicate.
+						// For example, adding ID "A" when "A" already exists is rejected.
+						if (add)
+						{
+							if (gPanel.OccupancyKey.PropertyOccupancyID == link.OccupancyKey.PropertyOccupancyID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.OccupancyKey.PropertyOccupancyID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.OccupancyKey.PropertyOccupancyID == link.OccupancyKey.PropertyOccupancyID
+								&& gPanel.OccupancyKey.PropertyOccupancyKey != link.OccupancyKey.PropertyOccupancyKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.OccupancyKey.PropertyOccupancyID);
+							}
+						}
+					}
+
+					//add to FLN or update occupancy key in FLN
+					result = gPanel.OccupancyKey.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.OccupancyKey.Add();
+					}
+					else
+					{
+						result = gPanel.OccupancyKey.Update();
+					}
+
+					// When the item record fails to save, it is rolled back and the method returns
+					// at once, so no group link is created for that row.
+					if (result.IsSuccess)
+					{
+						result = gPanel.OccupancyKey.CommitTransaction();
+					}
+					else
+					{
+						gPanel.OccupancyKey.RollBackTransaction();
+						return result;
+					}
+
+					// Updates change only the item record, because its link to the group already
+					// exists.
+					if (add)
+					{
+						//link Occupancy to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				// The collection is reloaded and the grid refreshed so the grid shows the saved
+				// rows, including any keys assigned on insert.
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Follows the same steps as addOccupancyRow for conveyances, keyed through Group and
+		/// checked for a unique PropertyConveyanceID.
+		/// </summary>
+		private Result addConveyanceRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupConveyanceLinkCollection panels = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.Group;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupConveyanceLink gPanel = (IGroupConveyanceLink)ServerApplication.NewComponent(
+							"Welririx.Property.GroupConveyanceLink", null, CurrentUser);
+					gPanel.Group.GroupKey = groupkey;
+
+					IPropertyConveyance panel = (IPropertyConveyance)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyConveyance", null, CurrentUser);
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyConveyance");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupConveyanceLink link in panels)
+					{
+						if (add)
+						{
+							if (gPanel.Conveyance.PropertyConveyanceID == link.Conveyance.PropertyConveyanceID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Conveyance.PropertyConveyanceID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.Conveyance.PropertyConveyanceID == link.Conveyance.PropertyConveyanceID
+								&& gPanel.Conveyance.PropertyConveyanceKey != link.Conveyance.PropertyConveyanceKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Conveyance.PropertyConveyanceID);
+							}
+						}
+					}
+
+					//add to FLN or update Conveyance key in FLN
+					result = gPanel.Conveyance.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.Conveyance.Add();
+					}
+					else
+					{
+						result = gPanel.Conveyance.Update();
+					}
+
+					if (result.IsSuccess)
+					{
+						result = gPanel.Conveyance.CommitTransaction();
+					}
+					else
+					{
+						gPanel.Conveyance.RollBackTransaction();
+						return result;
+					}
+
+					if (add)
+					{
+						//link Conveyance to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Follows the same steps as addOccupancyRow for pressure vessels, keyed through GroupKey
+		/// and checked for a unique PropertyVesselID.
+		/// </summary>
+		private Result addPressureVesselRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupVesselLinkCollection panels = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.GroupKey;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupVesselLink gPanel = (IGroupVesselLink)ServerApplication.NewComponent(
+							"Welririx.Property.GroupVesselLink", null, CurrentUser);
+					gPanel.GroupKey.GroupKey = groupkey;
+
+					IPropertyVessels panel = (IPropertyVessels)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyVessels", null, CurrentUser);
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyVessels");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupVesselLink link in panels)
+					{
+						if (add)
+						{
+							if (gPanel.VesselKey.PropertyVesselID == link.VesselKey.PropertyVesselID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.VesselKey.PropertyVesselID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.VesselKey.PropertyVesselID == link.VesselKey.PropertyVesselID
+								&& gPanel.VesselKey.PropertyVesselKey != link.VesselKey.PropertyVesselKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.VesselKey.PropertyVesselID);
+							}
+						}
+					}
+
+					//add to FLN or update Vessel key in FLN
+					result = gPanel.VesselKey.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.VesselKey.Add();
+					}
+					else
+					{
+						result = gPanel.VesselKey.Update();
+					}
+
+					if (result.IsSuccess)
+					{
+						result = gPanel.VesselKey.CommitTransaction();
+					}
+					else
+					{
+						gPanel.VesselKey.RollBackTransaction();
+						return result;
+					}
+
+					if (add)
+					{
+						//link Vessel to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Follows the same steps as addOccupancyRow for facades, keyed through Group and checked
+		/// for a unique PropertyFacadeID.
+		/// </summary>
+		private Result addFacadeRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupFacadeCollection panels = (IGroupFacadeCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.Group;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupFacade gPanel = (IGroupFacade)ServerApplication.NewComponent(
+							"Welririx.Property.GroupFacade", null, CurrentUser);
+					gPanel.Group.GroupKey = groupkey;
+
+					IPropertyFacade panel = (IPropertyFacade)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyFacade", null, CurrentUser);
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyFacade");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupFacade link in panels)
+					{
+						if (add)
+						{
+							if (gPanel.Facade.PropertyFacadeID == link.Facade.PropertyFacadeID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Facade.PropertyFacadeID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.Facade.PropertyFacadeID == link.Facade.PropertyFacadeID
+								&& gPanel.Facade.PropertyFacadeKey != link.Facade.PropertyFacadeKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Facade.PropertyFacadeID);
+							}
+						}
+					}
+
+					//add to FLN or update Facade key in FLN
+					result = gPanel.Facade.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.Facade.Add();
+					}
+					else
+					{
+						result = gPanel.Facade.Update();
+					}
+
+					if (result.IsSuccess)
+					{
+						result = gPanel.Facade.CommitTransaction();
+					}
+					else
+					{
+						gPanel.Facade.RollBackTransaction();
+						return result;
+					}
+
+					if (add)
+					{
+						//link Facade to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Follows the same steps as addOccupancyRow for equipment. The probe component is
+		/// PropertyEquipLink, while the uniqueness check uses PropertyEquipmentID.
+		/// </summary>
+		private Result addEquipmentRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupEquipmentCollection panels = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.Group;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupEquipment gPanel = (IGroupEquipment)ServerApplication.NewComponent(
+							"Welririx.Property.GroupEquipment", null, CurrentUser);
+					gPanel.Group.GroupKey = groupkey;
+
+					IPropertyEquipLink panel = (IPropertyEquipLink)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyEquipLink", null, CurrentUser);
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyEquipLink");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupEquipment link in panels)
+					{
+						if (add)
+						{
+							if (gPanel.Equipment.PropertyEquipmentID == link.Equipment.PropertyEquipmentID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Equipment.PropertyEquipmentID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.Equipment.PropertyEquipmentID == link.Equipment.PropertyEquipmentID
+								&& gPanel.Equipment.PropertyEquipmentKey != link.Equipment.PropertyEquipmentKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Equipment.PropertyEquipmentID);
+							}
+						}
+					}
+
+					//add to FLN or update Equipment key in FLN
+					result = gPanel.Equipment.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.Equipment.Add();
+					}
+					else
+					{
+						result = gPanel.Equipment.Update();
+					}
+
+					if (result.IsSuccess)
+					{
+						result = gPanel.Equipment.CommitTransaction();
+					}
+					else
+					{
+						gPanel.Equipment.RollBackTransaction();
+						return result;
+					}
+
+					if (add)
+					{
+						//link Equipment to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Follows the same steps as addOccupancyRow for cranes and derricks. The uniqueness check
+		/// uses CraneDerrickID, and the update check also uses PropertyCraneDerrickKey.
+		/// </summary>
+		private Result addCraneDerrickRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupCraneDerrickCollection panels = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.Group;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupCraneDerrick gPanel = (IGroupCraneDerrick)ServerApplication.NewComponent(
+							"Welririx.Property.GroupCraneDerrick", null, CurrentUser);
+					gPanel.Group.GroupKey = groupkey;
+
+					IPropertyCraneDerrick panel = (IPropertyCraneDerrick)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyCraneDerrick", null, CurrentUser);
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyCraneDerrick");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupCraneDerrick link in panels)
+					{
+						if (add)
+						{
+							if (gPanel.CraneDerrick.CraneDerrickID == link.CraneDerrick.CraneDerrickID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.CraneDerrick.CraneDerrickID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.CraneDerrick.CraneDerrickID == link.CraneDerrick.CraneDerrickID
+								&& gPanel.CraneDerrick.PropertyCraneDerrickKey != link.CraneDerrick.PropertyCraneDerrickKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.CraneDerrick.CraneDerrickID);
+							}
+						}
+					}
+
+					//add to FLN or update CraneDerrick key in FLN
+					result = gPanel.CraneDerrick.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.CraneDerrick.Add();
+					}
+					else
+					{
+						result = gPanel.CraneDerrick.Update();
+					}
+
+					if (result.IsSuccess)
+					{
+						result = gPanel.CraneDerrick.CommitTransaction();
+					}
+					else
+					{
+						gPanel.CraneDerrick.RollBackTransaction();
+						return result;
+					}
+
+					if (add)
+					{
+						//link CraneDerrick to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Follows the same steps as addOccupancyRow for materials, keyed through Group and checked
+		/// for a unique PropertyMaterialID.
+		/// </summary>
+		private Result addMaterialRow()
+		{
+			Result result = Result.Success;
+			bool add = false;
+			IGroupMaterialLinkCollection panels = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
+
+			int groupkey = panels.Group;
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			GridState.GridRowCollection newRows = null;
+			if (grid.AddedRows.Count > 0)
+			{
+				add = true;
+				newRows = grid.AddedRows;
+			}
+			else if (grid.UpdatedRows.Count > 0)
+			{
+				newRows = grid.UpdatedRows;
+			}
+
+			try
+			{
+				foreach (GridState.GridRow row in newRows)
+				{
+					IGroupMaterialLink gPanel = (IGroupMaterialLink)ServerApplication.NewComponent(
+							"Welririx.Property.GroupMaterialLink", null, CurrentUser);
+					gPanel.Group.GroupKey = groupkey;
+
+					IPropertyMaterial panel = (IPropertyMaterial)ServerApplication.NewComponent(
+						"Welririx.Property.PropertyMaterial", null, CurrentUser);
+					if (panel == null)
+					{
+						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyMaterial");
+					}
+
+					foreach (GridState.GridCell cell in row.Cells)
+					{
+						if (cell.Value.ToString().Length > 0)
+						{
+							string bind = cell.Column.Bind;
+							result = gPanel.SetProperty(bind, cell.Value);
+						}
+					}
+
+					foreach (IGroupMaterialLink link in panels)
+					{
+						if (add)
+						{
+							if (gPanel.Material.PropertyMaterialID == link.Material.PropertyMaterialID)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Material.PropertyMaterialID);
+							}
+						}
+						else
+						{
+							//its an update
+							if (gPanel.Material.PropertyMaterialID == link.Material.PropertyMaterialID
+								&& gPanel.Material.PropertyMaterialKey != link.Material.PropertyMaterialKey)
+							{
+								return new Result(100, ResultSeverity.Error, "Description must be unique " +
+									gPanel.Material.PropertyMaterialID);
+							}
+						}
+					}
+
+					//add to FLN or update Material key in FLN
+					result = gPanel.Material.BeginTransaction();
+					if (add)
+					{
+						result = gPanel.Material.Add();
+					}
+					else
+					{
+						result = gPanel.Material.Update();
+					}
+
+					if (result.IsSuccess)
+					{
+						result = gPanel.Material.CommitTransaction();
+					}
+					else
+					{
+						gPanel.Material.RollBackTransaction();
+						return result;
+					}
+
+					if (add)
+					{
+						//link Material to Group
+						result = gPanel.BeginTransaction();
+						result = gPanel.Add();
+						if (result.IsSuccess)
+						{
+							result = gPanel.CommitTransaction();
+						}
+						else
+						{
+							gPanel.RollBackTransaction();
+						}
+					}
+				}//end for each
+
+				panels.Load();
+				grid.Refresh(true);
+			}
+			catch (Exception e)
+			{
+				OpenErrorBox(e);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes each occupancy whose key is in the grid's deleted keys. The group link is
+		/// removed first and then the occupancy record itself. Each deleted key must parse as an
+		/// integer, or Int32.Parse throws.
+		/// </summary>
+		private Result deleteOccupancyRow()
+		{
+			Result result = Result.Success;
+			IGroupOccupancyLinkCollection panels = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupOccupancyLink link in panels)
+				{
+					if (link.OccupancyKey.PropertyOccupancyKey == Int32.Parse(key))
+					{
+						IPropertyOccupancy panel = link.OccupancyKey;
+						// Recursive processing is set before Delete so the link's dependent
+						// collections are handled with it.
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						// Assigning here replaces the result of the link delete, so the value
+						// returned reflects the record delete of the last matching row.
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+						}
+					}
+				}
+			}
+			// The collection is not reloaded here, so deleted links stay in memory until the next
+			// load.
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes conveyances in the same order as deleteOccupancyRow: the group link first, then
+		/// the conveyance record.
+		/// </summary>
+		private Result deleteConveyanceRow()
+		{
+			Result result = Result.Success;
+			IGroupConveyanceLinkCollection panels = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupConveyanceLink link in panels)
+				{
+					if (link.Conveyance.PropertyConveyanceKey == Int32.Parse(key))
+					{
+						IPropertyConveyance panel = link.Conveyance;
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes pressure vessels in the same order as deleteOccupancyRow: the group link first,
+		/// then the vessel record.
+		/// </summary>
+		private Result deletePressureVesselRow()
+		{
+			Result result = Result.Success;
+			IGroupVesselLinkCollection panels = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupVesselLink link in panels)
+				{
+					if (link.VesselKey.PropertyVesselKey == Int32.Parse(key))
+					{
+						IPropertyVessels panel = link.VesselKey;
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes facades in the same order as deleteOccupancyRow: the group link first, then the
+		/// facade record.
+		/// </summary>
+		private Result deleteFacadeRow()
+		{
+			Result result = Result.Success;
+			IGroupFacadeCollection panels = (IGroupFacadeCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupFacade link in panels)
+				{
+					if (link.Facade.PropertyFacadeKey == Int32.Parse(key))
+					{
+						IPropertyFacade panel = link.Facade;
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes equipment in the same order as deleteOccupancyRow. This helper also removes the
+		/// record from the loaded collection after a successful commit.
+		/// </summary>
+		private Result deleteEquipmentRow()
+		{
+			Result result = Result.Success;
+			IGroupEquipmentCollection panels = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupEquipment link in panels)
+				{
+					if (link.Equipment.PropertyEquipmentKey == Int32.Parse(key))
+					{
+						IPropertyEquipment panel = link.Equipment;
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+							if (result.IsSuccess)
+							{
+								// Removal happens only when the delete and the commit both
+								// succeeded, so a failed delete leaves the entry in the
+								// collection.
+								panels.Remove(panel);
+							}
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes cranes and derricks in the same order as deleteOccupancyRow, matching on
+		/// PropertyCraneDerrickKey.
+		/// </summary>
+		private Result deleteCraneDerrickRow()
+		{
+			Result result = Result.Success;
+			IGroupCraneDerrickCollection panels = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupCraneDerrick link in panels)
+				{
+					if (link.CraneDerrick.PropertyCraneDerrickKey == Int32.Parse(key))
+					{
+						IPropertyCraneDerrick panel = link.CraneDerrick;
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Deletes materials in the same order as deleteOccupancyRow: the group link first, then
+		/// the material record.
+		/// </summary>
+		private Result deleteMaterialRow()
+		{
+			Result result = Result.Success;
+			IGroupMaterialLinkCollection panels = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
+
+			GridState grid = (GridState)GetControlValueContaining("gridProperty");
+			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
+
+			for (int i = 0; i < deletedKeys.Count; i++)
+			{
+				string key = deletedKeys[i].ToString();
+
+				foreach (IGroupMaterialLink link in panels)
+				{
+					if (link.Material.PropertyMaterialKey == Int32.Parse(key))
+					{
+						IPropertyMaterial panel = link.Material;
+						link.ProcessCollectionsRecursively = true;
+						link.BeginTransaction();
+						result = link.Delete();
+						if (result.IsSuccess)
+						{
+							result += link.CommitTransaction();
+						}
+
+						result = panel.BeginTransaction();
+						result += panel.Delete();
+						if (result.IsSuccess)
+						{
+							result += panel.CommitTransaction();
+						}
+					}
+				}
+			}
+			return result;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,1297 @@
+using System;
+using System.Collections;
+using Welririx.UI.Web;
+using Welririx.Property;
+using Welririx.Core;
+using Welririx.Security;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Property
+{
+	public class PropertyDetailsDetailBrowserApplet : Welririx.UI.Web.BrowserDetailApplet
+	{
+		const string CompListID = "PO";
+		private PropertyAppletCommon common = new PropertyAppletCommon();
+
+        const int ViewConveyance = 3140;
+        const int ViewCrane = 3143;
+        const int ViewEquipment = 3146;
+        const int ViewFacade = 3149;
+        const int ViewMaterial = 3152;
+        const int ViewOccupancy = 3154;
+        const int ViewPressureVessel = 3158;
+
+        protected override string PageUrl
+        {
+            get { return this.PagePath + "/PropertyDetailPanel.ascx"; }
+        }
+ 
+        protected string Action
+        {
+            get { return (string)this.GetStateValue("Action"); }
+            set { this.SaveStateValue("Action", value);}
+         }
+        protected override void CleanUpStateSettings()
+        {
+            base.CleanUpStateSettings();
+            this.ClearStateValue("Action");
+        }
+
+        protected override Result SetDefaultValues()
+        {
+            Result res = base.SetDefaultValues();
+
+			if(res.IsSuccess)
+			{
+				// Registers the property component under "PO", the prefix used by the collection
+				// paths in InitialLoad and by every CompList lookup in this class.
+				this.CompList.Add("Welririx.Property.PropertyInformation", PropertyDetailsDetailBrowserApplet.CompListID);
+			}
+			return res;
+        }
+
+        public Result InitViewEx(object key, string strUccControl, string action)
+        {
+            Result result = Result.Success;
+            
+            // Action is saved in page state before the permission check, so InitialLoad and the
+            // row rules act on it on later requests even when the check fails.
+            Action = action;
+
+            //Make any security checks here, return error if user does not have right access
+            switch (action)
+            {                
+                case "Conveyance":
+                    if (!this.HasRight(ViewConveyance))
+                        return this.OpenMessageBox("You do not have permission to View Conveyances.");
+                    break;
+                case "CraneDerrick":
+                    if (!this.HasRight(ViewCrane))
+                        return this.OpenMessageBox("You do not have permission to View Cranes / Derricks.");
+                    break;
+                case "Equipment":
+                    if (!this.HasRight(ViewEquipment))
+                        return this.OpenMessageBox("You do not have permission to View Equipment.");
+                    break;
+                case "Facade":
+                    if (!this.HasRight(ViewFacade))
+                        return this.OpenMessageBox("You do not have permission to View Facades.");
+                    break;
+                case "Material":
+                    if (!this.HasRight(ViewMaterial))
+                        return this.OpenMessageBox("You do not have permission to View Materials.");
+                    break;
+                case "Occupancy":
+                    if (!this.HasRight(ViewOccupancy))
+                        return this.OpenMessageBox("You do not have permission to View Occupancies.");
+                    break;
+                case "PressureVessel":
+                    if (!this.HasRight(ViewPressureVessel))
+                        return this.OpenMessageBox("You do not have permission to View Pressure Vessels.");
+                    break;
+            }           
+
+            if (key != null)
+            {
+                if (key is int)
+                {
+                    // Keys of 1 or less are not loaded, so 0 and 1 leave the property component
+                    // empty.
+                    if ((int)key > 1)
+                    {
+                        result = this.LoadProperty((int)key);
+
+                    }
+                }
+                else
+                {
+                    int permitkey = 0;
+                    // A key that is not an IPropertyInformation falls through with permitkey 0, so
+                    // no property is loaded and no error is reported.
+                    try
+                    {
+                        permitkey = ((IPropertyInformation)key).PropertyKey;
+                    }
+                    catch (Exception) { }
+
+
+                    if (result.IsSuccess)
+                    {
+                        if (permitkey > 1)
+                        {
+                            result = this.LoadProperty(permitkey);
+                        }
+                    }
+
+                }
+
+            }
+
+            // The base result replaces any LoadProperty result, so a failed load is not returned
+            // from here.
+            result = base.InitViewEx(key, strUccControl);
+
+            return result;
+        }
+
+        /// <summary>
+        /// Fills gridProperty from the link collection that matches the saved Action, naming the
+        /// collection path, the component and the key column.
+        /// </summary>
+        protected override Result InitialLoad(string ID)
+        {
+            Result result = Result.Success; 
+
+            Grid grid = (Grid)this.FindControl("gridProperty");
+
+            switch (Action)
+            {
+
+                case "Occupancy":
+                    result = common.loadOccupancyGrid("PO.PropertyOccupancyLinks", "Welririx.Property.PropertyOccupancy", "OccupancyKey", grid);
+                    break;
+                case "Conveyance":
+                    result = common.loadConveyanceGrid("PO.PropertyConveyanceLinks", "Welririx.Property.PropertyConveyance", "ConveyanceKey", grid);
+                    break;
+                case "PressureVessel":
+                    result = common.loadPressureVesselGrid("PO.PropertyVesselLinkLinks", "Welririx.Property.PropertyVessels", "VesselKey", grid);
+                    break;
+                case "Facade":
+                    result = common.loadFacadeGrid("PO.PropertyFacadeLinks", "Welririx.Property.PropertyFacade", "FacadeKey", grid);
+                    break;
+                case "Equipment":
+                    result = common.loadEquipmentGrid("PO.PropertyEquipLinks", "Welririx.Property.PropertyEquipment", "EquipKey", grid);
+                    break;
+                case "CraneDerrick":
+                    result = common.loadCraneDerrickGrid("PO.PropCraneDerrickLinks", "Welririx.Property.PropertyCraneDerrick", "CraneDerrickKey", grid);
+                    break;
+                case "Material":
+                    result = common.loadMaterialGrid("PO.PropertyMaterialLinks", "Welririx.Property.PropertyMaterial", "MaterialKey", grid);
+                    break;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Loads the property held under CompListID and then its occupancy links; the result
+        /// returned is always Success.
+        /// </summary>
+        private Result LoadProperty(int propkey)
+        {
+            Result result = Result.Success;
+
+            IPropertyInformation permComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            // Set before LoadByKey so the child link collections are loaded together with the
+            // property.
+            permComp.ProcessCollectionsRecursively = true;
+            permComp.PropertyKey = propkey;
+               
+            permComp.LoadByKey();
+            permComp.PropertyOccupancyLinks.LoadByKey();
+         
+            return result;
+
+        }
+
+        /// <summary>
+        /// Routes a grid save to the add/update method for the current Action; an unknown Action
+        /// returns Success without touching data.
+        /// </summary>
+        public Welririx.Core.Result OnRowAddRule()
+        {
+            Welririx.Core.Result ReturnResult = Welririx.Core.Result.Success;        
+            
+            if (Action == "Occupancy")
+                ReturnResult = this.addOccupancyRow();
+            else if (Action == "Conveyance")
+                ReturnResult = this.addConveyanceRow();
+            else if (Action == "PressureVessel")
+                ReturnResult = this.addPressureVesselRow();
+            else if (Action == "Facade")
+                ReturnResult = this.addFacadeRow();
+            else if (Action == "Equipment")
+                ReturnResult = this.addEquipmentRow();
+            else if (Action == "CraneDerrick")
+                ReturnResult = this.addCraneDerrickRow();
+            else if (Action == "Material")
+                ReturnResult = this.addMaterialRow();
+            
+            return ReturnResult;
+        }
+
+        /// <summary>
+        /// Routes a grid delete to the delete method for the current Action; an unknown Action
+        /// returns Success.
+        /// </summary>
+        public Welririx.Core.Result OnRowDeleteRule()
+        {
+            Welririx.Core.Result ReturnResult = Welririx.Core.Result.Success;
+
+            if (Action == "Occupancy")
+                ReturnResult = this.deleteOccupancyRow();
+            else if (Action == "Conveyance")
+                ReturnResult = this.deleteConveyanceRow();
+            else if (Action == "PressureVessel")
+                ReturnResult = this.deletePressureVesselRow();
+            else if (Action == "Facade")
+                ReturnResult = this.deleteFacadeRow();
+            else if (Action == "Equipment")
+                ReturnResult = this.deleteEquipmentRow();
+            else if (Action == "CraneDerrick")
+                ReturnResult = this.deleteCraneDerrickRow();
+            else if (Action == "Material")
+                ReturnResult = this.deleteMaterialRow();
+            
+            return ReturnResult;
+        }
+        
+        /// <summary>
+        /// Saves the grid's added or updated occupancy rows for the loaded property and checks the
+        /// ID against the existing links before writing.
+        /// </summary>
+        private Welririx.Core.Result addOccupancyRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+            // The property key comes from the loaded link collection, so a new link attaches to
+            // the property shown on the panel.
+            int propkey = PropertyInformation.PropertyOccupancyLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or modified rows");
+
+            GridState.GridRowCollection rows = null;
+            // A save handles either added rows or updated rows, never both; when both are present,
+            // only the added rows are processed.
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                // When neither added nor updated rows exist, rows stays null and the foreach
+                // throws, which the catch below reports in an error box.
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropertyOccupancyLink herdlink = (IPropertyOccupancyLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancyLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyOccupancy herd = (IPropertyOccupancy)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancy", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    // Each grid cell is copied onto the link by its column binding, so column Bind
+                    // values must name link properties, including nested ones on the occupancy.
+                    // Only the last SetProperty result survives in ResultObject.
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropertyOccupancyLink item in PropertyInformation.PropertyOccupancyLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.OccupancyKey.PropertyOccupancyID == item.OccupancyKey.PropertyOccupancyID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.OccupancyKey.PropertyOccupancyID);
+                        }
+                        else
+                        {
+                            if (herdlink.OccupancyKey.PropertyOccupancyID == item.OccupancyKey.PropertyOccupancyID && herdlink.OccupancyKey.PropertyOccupancyKey != item.OccupancyKey.PropertyOccupancyKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.OccupancyKey.PropertyOccupancyID);    
+                        }
+                    }
+
+                    // The occupancy itself is saved and committed in its own transaction before
+                    // the link row is written, so a later failure in the link step does not undo
+                    // the occupancy.
+                    herdlink.OccupancyKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.OccupancyKey.Add();
+                    else
+                        ResultObject = herdlink.OccupancyKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.OccupancyKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        // A failed add or update of the occupancy stops the loop, so rows after
+                        // this one in the same save are not processed, while earlier rows stay
+                        // committed.
+                        herdlink.OccupancyKey.RollBackTransaction();
+                        return ResultObject;                      
+                    }
+
+                    // Only added rows create a link; an updated row changes the existing occupancy
+                    // and leaves its link as it was.
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            // A failed link insert is rolled back but does not stop the loop; its
+                            // result is kept only if no later row overwrites it.
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                // The link collection is reloaded after all rows so the grid refresh shows what
+                // was saved, including keys assigned on add.
+                PropertyInformation.PropertyOccupancyLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Same flow as addOccupancyRow for conveyances: save the conveyance, then link it when the
+        /// row is new.
+        /// </summary>
+        private Welririx.Core.Result addConveyanceRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+            int propkey = PropertyInformation.PropertyConveyanceLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
+
+            GridState.GridRowCollection rows = null;
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropertyConveyanceLink herdlink = (IPropertyConveyanceLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyanceLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyConveyance herd = (IPropertyConveyance)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyance", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropertyConveyanceLink item in PropertyInformation.PropertyConveyanceLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.ConveyanceKey.PropertyConveyanceID == item.ConveyanceKey.PropertyConveyanceID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.ConveyanceKey.PropertyConveyanceID);
+                        }
+                        else
+                        {
+                            if (herdlink.ConveyanceKey.PropertyConveyanceID == item.ConveyanceKey.PropertyConveyanceID && herdlink.ConveyanceKey.PropertyConveyanceKey != item.ConveyanceKey.PropertyConveyanceKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.ConveyanceKey.PropertyConveyanceID);
+                        }
+                    }                   
+
+                    herdlink.ConveyanceKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.ConveyanceKey.Add();
+                    else
+                        ResultObject = herdlink.ConveyanceKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.ConveyanceKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        herdlink.ConveyanceKey.RollBackTransaction();
+                        return ResultObject;
+                    }
+
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                PropertyInformation.PropertyConveyanceLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Same flow as addOccupancyRow for pressure vessels, using the vessel link collection.
+        /// </summary>
+        private Welririx.Core.Result addPressureVesselRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+
+            int propkey = PropertyInformation.PropertyVesselLinkLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
+
+            GridState.GridRowCollection rows = null;
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropertyVesselLink herdlink = (IPropertyVesselLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVesselLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyVessels herd = (IPropertyVessels)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVessels", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropertyVesselLink item in PropertyInformation.PropertyVesselLinkLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.VesselKey.PropertyVesselID == item.VesselKey.PropertyVesselID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.VesselKey.PropertyVesselID);
+                        }
+                        else
+                        {
+                            if (herdlink.VesselKey.PropertyVesselID == item.VesselKey.PropertyVesselID && herdlink.VesselKey.PropertyVesselKey != item.VesselKey.PropertyVesselKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.VesselKey.PropertyVesselID); 
+                        }
+                    }
+                    
+                    herdlink.VesselKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.VesselKey.Add();
+                    else
+                        ResultObject = herdlink.VesselKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.VesselKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        herdlink.VesselKey.RollBackTransaction();
+                        return ResultObject;
+                    }
+
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                PropertyInformation.PropertyVesselLinkLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Same flow as addOccupancyRow for facades.
+        /// </summary>
+        private Welririx.Core.Result addFacadeRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+            int propkey = PropertyInformation.PropertyFacadeLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
+
+            GridState.GridRowCollection rows = null;
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropertyFacadeLink herdlink = (IPropertyFacadeLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacadeLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyFacade herd = (IPropertyFacade)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacade", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropertyFacadeLink item in PropertyInformation.PropertyFacadeLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.FacadeKey.PropertyFacadeID == item.FacadeKey.PropertyFacadeID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.FacadeKey.PropertyFacadeID);
+                        }
+                        else
+                        {
+                            if (herdlink.FacadeKey.PropertyFacadeID == item.FacadeKey.PropertyFacadeID && herdlink.FacadeKey.PropertyFacadeKey != item.FacadeKey.PropertyFacadeKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.FacadeKey.PropertyFacadeID); 
+                        }
+                    }                    
+
+                    herdlink.FacadeKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.FacadeKey.Add();
+                    else
+                        ResultObject = herdlink.FacadeKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.FacadeKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        herdlink.FacadeKey.RollBackTransaction();
+                        return ResultObject;
+                    }
+
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                PropertyInformation.PropertyFacadeLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Same flow as addOccupancyRow for equipment.
+        /// </summary>
+        private Welririx.Core.Result addEquipmentRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+            int propkey = (int)PropertyInformation.PropertyEquipLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
+
+            GridState.GridRowCollection rows = null;
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropertyEquipLink herdlink = (IPropertyEquipLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyEquipment herd = (IPropertyEquipment)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipment", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropertyEquipLink item in PropertyInformation.PropertyEquipLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.EquipKey.PropertyEquipmentID == item.EquipKey.PropertyEquipmentID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.EquipKey.PropertyEquipmentID);
+                        }
+                        else
+                        {
+                            if (herdlink.EquipKey.PropertyEquipmentID == item.EquipKey.PropertyEquipmentID && herdlink.EquipKey.PropertyEquipmentKey != item.EquipKey.PropertyEquipmentKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.EquipKey.PropertyEquipmentID); 
+                        }
+                    }
+                   
+                    herdlink.EquipKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.EquipKey.Add();
+                    else
+                        ResultObject = herdlink.EquipKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.EquipKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        herdlink.EquipKey.RollBackTransaction();
+                        return ResultObject;
+                    }
+
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                PropertyInformation.PropertyEquipLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Same flow as addOccupancyRow for cranes and derricks.
+        /// </summary>
+        private Welririx.Core.Result addCraneDerrickRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+            int propkey = (int)PropertyInformation.PropCraneDerrickLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
+
+            GridState.GridRowCollection rows = null;
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropCraneDerrickLink herdlink = (IPropCraneDerrickLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropCraneDerrickLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyCraneDerrick herd = (IPropertyCraneDerrick)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyCraneDerrick", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropCraneDerrickLink item in PropertyInformation.PropCraneDerrickLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.CraneDerrickKey.CraneDerrickID == item.CraneDerrickKey.CraneDerrickID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.CraneDerrickKey.CraneDerrickID);
+                        }
+                        else
+                        {
+                            if (herdlink.CraneDerrickKey.CraneDerrickID == item.CraneDerrickKey.CraneDerrickID && herdlink.CraneDerrickKey.PropertyCraneDerrickKey != item.CraneDerrickKey.PropertyCraneDerrickKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.CraneDerrickKey.CraneDerrickID); 
+                        }
+                    }
+                    
+                    herdlink.CraneDerrickKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.CraneDerrickKey.Add();
+                    else
+                        ResultObject = herdlink.CraneDerrickKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.CraneDerrickKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        herdlink.CraneDerrickKey.RollBackTransaction();
+                        return ResultObject;
+                    }
+
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                PropertyInformation.PropCraneDerrickLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Same flow as addOccupancyRow for materials.
+        /// </summary>
+        private Welririx.Core.Result addMaterialRow()
+        {
+            Welririx.Core.Result ResultObject = Welririx.Core.Result.Success;
+
+            bool blnNewRow = false;
+            IPropertyInformation PropertyInformation = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            if (PropertyInformation == null)
+                return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
+
+            int propkey = PropertyInformation.PropertyMaterialLinks.PropertyKey;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+            if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
+
+            GridState.GridRowCollection rows = null;
+            if (grdState.AddedRows.Count > 0)
+            {
+                blnNewRow = true;
+                rows = grdState.AddedRows;
+            }
+            else if (grdState.UpdatedRows.Count > 0)
+                rows = grdState.UpdatedRows;
+
+            try
+            {
+                foreach (GridState.GridRow row in rows)
+                {
+                    IPropertyMaterialLink herdlink = (IPropertyMaterialLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterialLink", null, this.CurrentUser);
+                    herdlink.PropertyKey.PropertyKey = propkey;
+
+                    IPropertyMaterial herd = (IPropertyMaterial)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterial", null, this.CurrentUser);
+                    if (herd == null)
+                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+
+                    foreach (GridState.GridCell cell in row.Cells)
+                    {
+                        string bind = cell.Column.Bind;
+                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                    }
+
+                    //make sure we don't have a duplicate ID
+                    foreach (IPropertyMaterialLink item in PropertyInformation.PropertyMaterialLinks)
+                    {
+                        if (blnNewRow)
+                        {
+                            if (herdlink.MaterialKey.PropertyMaterialID == item.MaterialKey.PropertyMaterialID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.MaterialKey.PropertyMaterialID);
+                        }
+                        else
+                        {
+                            if (herdlink.MaterialKey.PropertyMaterialID == item.MaterialKey.PropertyMaterialID && herdlink.MaterialKey.PropertyMaterialKey != item.MaterialKey.PropertyMaterialKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.MaterialKey.PropertyMaterialID); 
+                        }
+                    }
+                   
+                    herdlink.MaterialKey.BeginTransaction();
+                    if (blnNewRow)
+                        ResultObject = herdlink.MaterialKey.Add();
+                    else
+                        ResultObject = herdlink.MaterialKey.Update();
+
+                    if (ResultObject.IsSuccess)
+                    {
+                        ResultObject = herdlink.MaterialKey.CommitTransaction();
+                    }
+                    else
+                    {
+                        herdlink.MaterialKey.RollBackTransaction();
+                        return ResultObject;
+                    }
+
+                    if (blnNewRow)
+                    {
+                        herdlink.BeginTransaction();
+                        ResultObject = herdlink.Add();
+
+                        if (ResultObject.IsSuccess)
+                        {
+                            ResultObject = herdlink.CommitTransaction();
+                        }
+                        else
+                        {
+                            herdlink.RollBackTransaction();
+                        }
+                    }
+                }
+
+                PropertyInformation.PropertyMaterialLinks.Load();
+                grdState.Refresh(true);
+            }
+            catch (System.Exception ex)
+            {
+                this.OpenErrorBox(ex);
+            }
+
+            return ResultObject;
+        }
+
+        /// <summary>
+        /// Deletes each grid key's link and then its occupancy, each in its own transaction; keys
+        /// with no matching link are skipped.
+        /// </summary>
+        private Welririx.Core.Result deleteOccupancyRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyOccupancyLinkCollection occs = PermComp.PropertyOccupancyLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");                                   
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                // int.Parse throws on a key that is not a whole number; there is no catch in this
+                // method.
+                string key = deleted[i].ToString();
+
+                foreach (IPropertyOccupancyLink item in occs)
+                {
+                    if (item.OccupancyKey.PropertyOccupancyKey == int.Parse(key))
+                    {
+                        IPropertyOccupancy herd = item.OccupancyKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        // The link is deleted before the occupancy it points to, so the occupancy
+                        // is not removed while a link still refers to it.
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        // The link's delete result is overwritten by the next line, so only the
+                        // occupancy's own delete and commit decide the returned result.
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += herd.CommitTransaction();
+                    }
+                }
+            }
+           
+            return resultObj;
+        }
+
+        /// <summary>
+        /// Same order as deleteOccupancyRow: link first, then the conveyance; only the conveyance's
+        /// result is returned.
+        /// </summary>
+        private Welririx.Core.Result deleteConveyanceRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyConveyanceLinkCollection occs = PermComp.PropertyConveyanceLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+                        
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                string key = deleted[i].ToString();
+
+                foreach (IPropertyConveyanceLink item in occs)
+                {
+                    if (item.ConveyanceKey.PropertyConveyanceKey == int.Parse(key))
+                    {
+                        IPropertyConveyance herd = item.ConveyanceKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += herd.CommitTransaction();
+                    }
+                }
+            }
+           
+            return resultObj;
+        }
+
+        /// <summary>
+        /// Same order as deleteOccupancyRow for pressure vessels.
+        /// </summary>
+        private Welririx.Core.Result deletePressureVesselRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyVesselLinkCollection occs = PermComp.PropertyVesselLinkLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+                      
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                string key = deleted[i].ToString();
+
+                foreach (IPropertyVesselLink item in occs)
+                {
+                    if (item.VesselKey.PropertyVesselKey == int.Parse(key))
+                    {
+                        IPropertyVessels herd = item.VesselKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += herd.CommitTransaction();
+                    }
+                }
+            }
+           
+            return resultObj;
+        }
+
+        /// <summary>
+        /// Same order as deleteOccupancyRow for facades.
+        /// </summary>
+        private Welririx.Core.Result deleteFacadeRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyFacadeLinkCollection occs = PermComp.PropertyFacadeLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");                       
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                string key = deleted[i].ToString();
+
+                foreach (IPropertyFacadeLink item in occs)
+                {
+                    if (item.FacadeKey.PropertyFacadeKey == int.Parse(key))
+                    {
+                        IPropertyFacade herd = item.FacadeKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += herd.CommitTransaction();
+                    }
+                }
+            }
+           
+            return resultObj;
+        }
+
+        /// <summary>
+        /// Same order as deleteOccupancyRow for equipment, and it also removes the item from the
+        /// collection.
+        /// </summary>
+        private Welririx.Core.Result deleteEquipmentRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyEquipLinkCollection occs = PermComp.PropertyEquipLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+                        
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                string key = deleted[i].ToString();
+
+                foreach (IPropertyEquipLink item in occs)
+                {
+                    if (item.EquipKey.PropertyEquipmentKey == int.Parse(key))
+                    {
+                        IPropertyEquipment herd = item.EquipKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                        {
+                            resultObj += herd.CommitTransaction();
+                            // Only this method drops the deleted item from the in-memory link
+                            // collection, and only after both commits succeed; the other delete
+                            // methods leave the collection as loaded.
+                            if (resultObj.IsSuccess)
+                                occs.Remove(herd);
+                        }
+                    }
+                }
+            }                    
+
+            return resultObj;
+        }
+
+        /// <summary>
+        /// Same order as deleteOccupancyRow for cranes and derricks.
+        /// </summary>
+        private Welririx.Core.Result deleteCraneDerrickRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropCraneDerrickLinkCollection occs = PermComp.PropCraneDerrickLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+                       
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                string key = deleted[i].ToString();
+
+                foreach (IPropCraneDerrickLink item in occs)
+                {
+                    if (item.CraneDerrickKey.PropertyCraneDerrickKey == int.Parse(key))
+                    {
+                        IPropertyCraneDerrick herd = item.CraneDerrickKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += herd.CommitTransaction();
+                    }
+                }
+            }
+           
+            return resultObj;
+        }
+
+        /// <summary>
+        /// Same order as deleteOccupancyRow for materials.
+        /// </summary>
+        private Welririx.Core.Result deleteMaterialRow()
+        {
+            Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
+
+            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyMaterialLinkCollection occs = PermComp.PropertyMaterialLinks;
+
+            GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
+                                    
+            ArrayList deleted = grdState.DeletedKeys;
+
+            for (int i = 0; i < deleted.Count; i++)
+            {
+                string key = deleted[i].ToString();
+
+                foreach (IPropertyMaterialLink item in occs)
+                {
+                    if (item.MaterialKey.PropertyMaterialKey == int.Parse(key))
+                    {
+                        IPropertyMaterial herd = item.MaterialKey;
+
+                        item.ProcessCollectionsRecursively = true;
+                        item.BeginTransaction();
+                        resultObj = item.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += item.CommitTransaction();
+
+                        resultObj = herd.BeginTransaction();
+                        resultObj += herd.Delete();
+
+                        if (resultObj.IsSuccess)
+                            resultObj += herd.CommitTransaction();
+                    }
+                }
+            }
+           
+            return resultObj;
+
+        }
+
+    }
+}
