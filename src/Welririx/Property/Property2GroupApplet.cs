@@ -33,7 +33,7 @@ namespace Welririx.Property
       return result;
     }
 
-    public Result InitViewEx(object item, string strUccControl)
+    public override Result InitViewEx(object item, string strUccControl)
     {
       Result result = Result.Success;
       // A group hierarchy collection is loaded and stored as it is. Any other item must be an int

@@ -437,7 +437,7 @@ namespace Welririx.Property
 		public Welririx.Core.Result DeleteContactLinkRule()
 		{
 			Welririx.Core.Result result = Result.Success;
-			Welririx.UI.Web.Controls.GridState gs = (Welririx.UI.Web.Controls.GridState) GetControlValContaining<Welririx.UI.Web.Controls.GridState>("grdContacts");
+			Welririx.UI.Web.Controls.GridState gs = (Welririx.UI.Web.Controls.GridState) GetControlValueContaining<Welririx.UI.Web.Controls.GridState>("grdContacts");
 			if (gs!=null)
 			{
 				this.DeleteGridRows(gs);

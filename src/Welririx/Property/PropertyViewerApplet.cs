@@ -1260,9 +1260,8 @@ namespace Welririx.Property
                 }
                 if (strNodeId == m_ROOT_ID)
                 {
-                    // This lookup uses "PI", not complistid, and returns quietly when no component
-                    // is registered under that id.
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    // Returns quietly when no component is registered under complistid.
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1309,7 +1308,7 @@ namespace Welririx.Property
 
                 if (strLastNode.StartsWith("Occupancy"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1333,7 +1332,7 @@ namespace Welririx.Property
                 }
                 if (strLastNode.StartsWith("Pressure"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1357,7 +1356,7 @@ namespace Welririx.Property
                 }
                 if (strLastNode.StartsWith("Conveyances"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1382,7 +1381,7 @@ namespace Welririx.Property
 
                 if (strLastNode.StartsWith("Cranes / Derricks"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1407,7 +1406,7 @@ namespace Welririx.Property
 
                 if (strLastNode.StartsWith("Equipment"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1434,7 +1433,7 @@ namespace Welririx.Property
 
                 if (strLastNode.StartsWith("Facades"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1459,7 +1458,7 @@ namespace Welririx.Property
 
                 if (strLastNode.StartsWith("Materials"))
                 {
-                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID("PI");
+                    IPropertyInformation propertyInformation = (IPropertyInformation)CompList.GetByID(complistid);
                     if (propertyInformation == null)
                         return;
 
@@ -1620,7 +1619,7 @@ namespace Welririx.Property
                 IComponent ic = null;
                 // The lookup runs even when the ID check failed, but dbRow is set and updated only
                 // for a valid row.
-                result = hierarchies.FindByKey(row.Cells[conKey].Value, ref ic);
+                result = hierarchies.FindByKey(row.Cells[conKey].Value, out ic);
                 if (result.IsSuccess)
                 {
                     if (validRow)
@@ -1645,7 +1644,7 @@ namespace Welririx.Property
                 IPropertyHierarchy dbRow = null;
 
                 IComponent ic = null;
-                result = hierarchies.FindByKey(key, ref ic);
+                result = hierarchies.FindByKey(key, out ic);
 
                 if (result.IsSuccess)
                 {
@@ -1692,7 +1691,7 @@ namespace Welririx.Property
             }
             catch (Exception e)
             {
-                result += new Result(0, ResultSeverity.error, e);
+                result += new Result(0, ResultSeverity.Error, e);
             }
             finally
             {
@@ -1720,7 +1719,7 @@ namespace Welririx.Property
             }
             catch (Exception e)
             {
-                result += new Result(0, ResultSeverity.error, e);
+                result += new Result(0, ResultSeverity.Error, e);
             }
             finally
             {

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="PropertyApplet.PropertyDetailPanel" %>
+<w:Grid id="gridProperty" runat="server" />

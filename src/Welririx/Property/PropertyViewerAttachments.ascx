@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<w:Label id="lblAttachments" runat="server" Text="No attachments." />

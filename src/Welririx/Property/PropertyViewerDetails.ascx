@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<w:Tree id="Tree" runat="server" RootText="Property" />
