@@ -141,13 +141,14 @@ namespace Welririx.Property.Tests
 		List<KeyValuePair<string, string>> Fields()
 		{
 			var fields = new List<KeyValuePair<string, string>>();
-			foreach (Match m in Regex.Matches(Html, "<(input|select)([^>]*)>(.*?</select>)?", RegexOptions.Singleline))
+			foreach (Match m in Regex.Matches(Html, "<select([^>]*)>(.*?)</select>|<input([^>]*)>", RegexOptions.Singleline))
 			{
-				string tag = m.Groups[2].Value, name = Attr(tag, "name"), type = Attr(tag, "type") ?? "text";
+				bool select = m.Groups[1].Success;
+				string tag = select ? m.Groups[1].Value : m.Groups[3].Value, name = Attr(tag, "name"), type = Attr(tag, "type") ?? "text";
 				if (name == null || name == "__VIEWSTATE" || tag.Contains("disabled=")) continue;
-				if (m.Groups[1].Value == "select")
+				if (select)
 				{
-					Match sel = Regex.Match(m.Groups[3].Value, "<option selected=\"selected\">([^<]*)");
+					Match sel = Regex.Match(m.Groups[2].Value, "<option selected=\"selected\">([^<]*)");
 					fields.Add(new KeyValuePair<string, string>(name, sel.Success ? Decode(sel.Groups[1].Value) : ""));
 				}
 				else if ((type != "checkbox" && type != "radio") || tag.Contains("checked="))
@@ -205,6 +206,7 @@ namespace Welririx.Property.Tests
 			Assert.True(set.Success, "No grid " + grid + " on\n" + Text);
 			return Regex.Matches(set.Groups[1].Value, "<tr><td><input type=\"radio\".*?</tr>", RegexOptions.Singleline).Cast<Match>()
 				.Select(r => Regex.Matches(r.Value, "<td>(.*?)</td>", RegexOptions.Singleline).Cast<Match>().Skip(1)
+					.Where(c => !Regex.IsMatch(c.Groups[1].Value, "\\$d\\d+\""))
 					.Select(c => c.Groups[1].Value.StartsWith("<input") ? Attr(c.Groups[1].Value, "value") : Decode(Regex.Replace(c.Groups[1].Value, "<[^>]+>", ""))).ToArray())
 				.ToList();
 		}

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Welririx.Property.Tests
 {
-	/// <summary>Jobs run on the property viewer (J3 to J10), opened from the start page.</summary>
+	/// <summary>Jobs run on the property viewer (J3 to J7, J9, J10), opened from the start page, and the rules they rest on.</summary>
 	[Collection("server")]
 	public class ViewerJobs
 	{
@@ -27,6 +27,48 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J3_WithoutViewRightOnlyThePermissionMessageShows()
+		{
+			Browser b = new Browser(server, limited: true).Open("J3", 2);
+			Assert.Contains("You do not have permission to View Properties!", b.Messages);
+			Assert.Null(b.Value("ebPropertyID"));
+		}
+
+		[Fact]
+		public void J3_EffectiveVersionThatIsNotCurrentBecomesCurrentOnlyOnYes()
+		{
+			Browser b = Viewer(4).Press("Save", "UpdatePropertyRule");
+			Assert.Contains("This version is in effect but is not the current version. Make it the current version?", b.Messages);
+			b.Press("No");
+			Assert.False(Viewer(4).Checked("CheckBox1"));
+
+			b.Press("Save", "UpdatePropertyRule").Press("Yes");
+			Assert.True(b.Checked("CheckBox1"));
+			Assert.True(Viewer(4).Checked("CheckBox1"));
+			Assert.False(Viewer(5).Checked("CheckBox1"));
+		}
+
+		[Fact]
+		public void J4_YesCreatesANewCurrentVersionAndNoLeavesItAlone()
+		{
+			Browser b = Viewer(7).Press("Create New Version");
+			Assert.Contains("Create a new version of this property? The version shown stops being current and expires now.", b.Messages);
+			b.Press("No");
+			Assert.Equal("1", Viewer(7).Value("ebVersion"));
+
+			b.Press("Create New Version").Press("Yes");
+			Assert.Contains("A new version of the property was created and is now the current version.", b.Messages);
+			Assert.Equal("2", b.Value("ebVersion"));
+			Assert.Equal("", b.Value("ebExpireDate"));
+			Assert.True(b.Checked("CheckBox1"));
+
+			Browser old = Viewer(7);
+			Assert.Equal("1", old.Value("ebVersion"));
+			Assert.NotEqual("", old.Value("ebExpireDate"));
+			Assert.False(old.Checked("CheckBox1"));
+		}
+
+		[Fact]
 		public void J5_ParcelIsLinkedOnceAndUnlinked()
 		{
 			Browser b = Viewer(3).Press("Parcels");
@@ -40,6 +82,81 @@ namespace Welririx.Property.Tests
 			b.Press("Delete marked", "", "grdProperty2Parcels$d" + row + "=on");
 			Assert.DoesNotContain(b.Rows("grdProperty2Parcels"), r => r[0] == "PCL-001");
 			Assert.DoesNotContain(Viewer(3).Press("Parcels").Rows("grdProperty2Parcels"), r => r[0] == "PCL-001");
+		}
+
+		[Fact]
+		public void J6_ContactIsLinkedOnceAndUnlinked()
+		{
+			Browser b = Viewer(6).Press("Contacts");
+			b.Press("Add", "ContactPopupRule").Press("Search", "", "lastName=Jon").Press("OK", "", "ContactList$sel=0");
+			Assert.Contains(b.Rows("grdContacts"), r => r[0] == "Jones");
+
+			b.Press("Add", "ContactPopupRule").Press("Search", "", "lastName=Jon").Press("OK", "", "ContactList$sel=0");
+			Assert.Contains("This contact is already linked to the property.", b.Messages);
+
+			int row = b.Rows("grdContacts").FindIndex(r => r[0] == "Jones");
+			b.Press("Delete marked", "", "grdContacts$d" + row + "=on");
+			Assert.DoesNotContain(Viewer(6).Press("Contacts").Rows("grdContacts"), r => r[0] == "Jones");
+		}
+
+		[Fact]
+		public void J7_AddressesAreLinkedFromThePopupAndTheMapAndUnlinked()
+		{
+			Browser b = Viewer(6).Press("Addresses");
+			b.Press("Add", "AddressPopupRule").Press("Search", "", "ebStreet=Mill").Press("OK", "", "grdAddresses$sel=0");
+			Assert.Contains(b.Rows("gridAddressLinks"), r => r[1] == "Mill Ln");
+
+			b.Press("Add", "AddressPopupRule").Press("Search", "", "ebStreet=Mill").Press("OK", "", "grdAddresses$sel=0");
+			Assert.Contains("This address is already linked to the property.", b.Messages);
+
+			int row = b.Rows("gridAddressLinks").FindIndex(r => r[1] == "Mill Ln");
+			b.Press("Delete marked", "", "gridAddressLinks$d" + row + "=on");
+			Assert.DoesNotContain(b.Rows("gridAddressLinks"), r => r[1] == "Mill Ln");
+
+			b.Press("Link picked", "", "MapDrawer1=3");
+			Assert.Contains(Viewer(6).Press("Addresses").Rows("gridAddressLinks"), r => r[1] == "Harbor Rd");
+			b.Press("Unlink picked", "", "MapDrawer1=3");
+			Assert.DoesNotContain(Viewer(6).Press("Addresses").Rows("gridAddressLinks"), r => r[1] == "Harbor Rd");
+		}
+
+		[Fact]
+		public void J9_ParentLinkIsAddedChangedAndDeleted()
+		{
+			Browser b = Viewer(2).Press("Hierarchy");
+			b.Press("Save", "UpdateParentsGrid", "grdParents$new$_gcParentPropertyId=P-200", "grdParents$new$_gcParentEffective=2024-01-01", "grdParents$new$_gcParentExpired=2025-01-01");
+			Assert.Equal(new[] { "P-200", "2024-01-01", "2025-01-01" }, b.Rows("grdParents").Single());
+
+			b.Press("Save", "UpdateParentsGrid", "grdParents$c0$_gcParentExpired=2026-06-30");
+			Assert.Equal("2026-06-30", Viewer(2).Press("Hierarchy").Rows("grdParents").Single()[2]);
+
+			b.Press("Save", "UpdateParentsGrid", "grdParents$d0=on");
+			Assert.Empty(Viewer(2).Press("Hierarchy").Rows("grdParents"));
+		}
+
+		[Fact]
+		public void J9_UnknownPropertyIdIsRefusedOnAddAndOnChange()
+		{
+			Browser b = Viewer(6).Press("Hierarchy");
+			b.Press("Save", "UpdateChildrenGrid", "grdChildren$new$_gcChildPropertyId=P-999", "grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2025-01-01");
+			Assert.Contains("There is no property with the ID P-999.", b.Messages);
+			Assert.Empty(b.Rows("grdChildren"));
+
+			b.Press("Save", "UpdateParentsGrid", "grdParents$c0$_gcParentPropertyId=P-998");
+			Assert.Contains("There is no property with the ID P-998.", b.Messages);
+			Assert.Equal("P-100", Viewer(6).Press("Hierarchy").Rows("grdParents").Single()[0]);
+		}
+
+		[Fact]
+		public void J10_TreeShowsCategoriesGroupsAndItems()
+		{
+			Browser b = Viewer(2).Press("Details").Press("+", "|Root");
+			foreach (string node in new[] { "Occupancy / Use", "Pressure Vessels", "Conveyances", "Cranes / Derricks", "Equipment", "Facades", "Materials", "Downtown" })
+				Assert.Contains(node + " <button", b.Html);
+
+			b.Press("+", "Root,GroupKey=2");
+			Assert.Contains("Root,GroupKey=2,GroupKey=4", b.Html);
+			b.Press("+", "Root,Occupancy / Use");
+			Assert.Contains("<li>Office floor 1</li>", b.Html);
 		}
 	}
 }

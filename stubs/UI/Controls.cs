@@ -119,8 +119,11 @@ namespace Welririx.UI.Web.Controls
 			w.Write("<style>table{border-collapse:collapse}td,th{border:1px solid #999;padding:2px 4px}.msg{color:#a00}</style>");
 			w.Write("<input type=\"hidden\" name=\"applet\" value=\"" + Html.E(a.instanceId) + "\"/>");
 			w.Write("<h3>" + Html.E(a.HostTitle) + "</h3>");
-			foreach (string m in a.messages) w.Write("<p class=\"msg\">" + Html.E(m) + "</p>");
-			a.messages.Clear();
+			foreach (VisualApplet shown in a.children.Where(c => c.embedded).Concat(new[] { a }))
+			{
+				foreach (string m in shown.messages) w.Write("<p class=\"msg\">" + Html.E(m) + "</p>");
+				shown.messages.Clear();
+			}
 			if (a.question != null)
 				w.Write("<p class=\"question\">" + Html.E(a.question.Text) + " " + Html.Button("Yes", "__answer", "", "Yes") + Html.Button("No", "__answer", "", "No") + "</p>");
 			w.Write("<p>" + Html.Button("Close", "__back", "", "") + " <a href=\"" + Html.E(AppletHost.Absolute(AppletHost.StartUrl)) + "\">Start page</a></p>");

@@ -114,6 +114,7 @@ namespace Welririx.Core.Business
 		internal readonly Dictionary<string, object> children = new Dictionary<string, object>();
 		internal bool persisted;
 		internal ComponentCollection holder;
+		bool loadTried;
 
 		/// <summary>The int property that keys the row; null for links, which get an inner key.</summary>
 		protected virtual string KeyName { get { return null; } }
@@ -139,8 +140,17 @@ namespace Welririx.Core.Business
 		public bool ProcessCollectionsRecursively { get; set; }
 		public bool CollectionAutoPage { get; set; }
 
+		/// <summary>
+		/// A field's value. A component that was only given its key (link.ParcelKey.ParcelKey = 5)
+		/// loads that row when another field is first read.
+		/// </summary>
 		internal T GetValue<T>(string name)
 		{
+			if (!persisted && !loadTried && KeyName != null && name != KeyName && setFields.Count == 1 && setFields.Contains(KeyName) && Key > 1)
+			{
+				loadTried = true;
+				LoadByKey();
+			}
 			object v;
 			if (!values.TryGetValue(name, out v) || v == null) return default(T);
 			return (T)Converter.ChangeType(v, typeof(T));
