@@ -1,0 +1,88 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Welririx.Property.Tests
+{
+	/// <summary>Creating properties (J11) and categories (J16 to J18), opened from the start page.</summary>
+	[Collection("server")]
+	public class CreateJobs
+	{
+		readonly Server server;
+
+		public CreateJobs(Server server) { this.server = server; }
+
+		[Fact]
+		public void J11_NewPropertyIsSavedAsVersionOneWithItsParcel()
+		{
+			Browser b = new Browser(server).Open("J11", 5);
+			b.Press("Information", "", "ebPropertyID=P-T11").Press("Parcels", "", "ebName=Test Eleven");
+			b.Press("Add", "ParcelPopupRule").Press("Search", "", "ebParcelID=PCL-002").Press("OK", "", "grdParcels$sel=0");
+			Assert.Equal("PCL-002", b.Rows("grdProperty2Parcels").Single()[0]);
+			b.Press("Save", "SavePropertyRule");
+			Assert.Contains("Create Property Information closed with: 5, Add", b.Messages);
+
+			Browser search = new Browser(server).Open("J1").Press("Search", "", "ebPropertyID=P-T11");
+			string key = Regex.Match(search.Html, "__open\\|\\|(\\d+)").Groups[1].Value;
+			Browser viewer = new Browser(server).Open("J3", key);
+			Assert.Equal("1", viewer.Value("ebVersion"));
+			Assert.Equal("Test Eleven", viewer.Value("ebName"));
+			Assert.Equal("PCL-002", viewer.Press("Parcels").Rows("grdProperty2Parcels").Single()[0]);
+		}
+
+		[Fact]
+		public void J11_TakenPropertyIdAndMissingRightAreRefused()
+		{
+			Browser b = new Browser(server).Open("J11", 2).Press("Save", "SavePropertyRule", "ebPropertyID=P-100");
+			Assert.Contains("A property with the ID P-100 already exists.", b.Messages);
+			Assert.Equal("Create Property Information", b.Title);
+
+			Assert.Contains("You do not have permission to Create a new Property.", new Browser(server, limited: true).Open("J11", 2).Messages);
+		}
+
+		[Fact]
+		public void J16_CategoryIsCreatedUnderAGroupAndAPropertyAndRenamed()
+		{
+			Browser b = new Browser(server).Open("J16", 3, "CreateGroup,Group2Group").Press("Save", "", "ebGroupID=T16 Child");
+			Assert.Contains("Create Category closed with: 3, Add", b.Messages);
+			Browser children = new Browser(server).Open("J18", 3, "Group");
+			Assert.Equal("T16 Child", children.Rows("gridProperty").Single()[0]);
+
+			b = new Browser(server).Open("J16", 6, "CreateGroup,Property2Group").Press("Save", "", "ebGroupID=T16 Category");
+			Assert.Contains("Create Category closed with: 6, Add", b.Messages);
+			Assert.Contains(new Browser(server).Open("J18", 6).Rows("gridProperty"), r => r[0] == "T16 Category");
+
+			string key = children.Value("gridProperty$k0");
+			b = new Browser(server).Open("J16", key, "RenameGroup");
+			Assert.Equal("T16 Child", b.Value("ebGroupID"));
+			Assert.Contains("Rename Category closed with: " + key + ", Replace", b.Press("Save", "", "ebGroupID=T16 Renamed").Messages);
+			Assert.Equal("T16 Renamed", new Browser(server).Open("J20", key).Value("ebGroupID"));
+		}
+
+		[Fact]
+		public void J16_EmptyActionOrNodeAndMissingRightsGiveTheirMessages()
+		{
+			Assert.Contains("No action", new Browser(server).Open("J16", 2, "").Messages);
+			Assert.Contains("No Parent Node", new Browser(server).Open("J16", null, "RenameGroup").Messages);
+			Assert.Contains("You do not have permission to Create a new Category.", new Browser(server, limited: true).Open("J16", 2, "CreateGroup,Group2Group").Messages);
+			Assert.Contains("You do not have permission to Rename Category.", new Browser(server, limited: true).Open("J16", 2, "RenameGroup").Messages);
+		}
+
+		[Fact]
+		public void J17_TypedGroupIdIsLinkedAndListed()
+		{
+			Browser b = new Browser(server).Open("J17", 7).Press("Save", "OnRowAddRule", "gridProperty$new$GroupID=Waterfront");
+			Assert.Contains(b.Rows("gridProperty"), r => r[0] == "Waterfront");
+			Assert.Contains(new Browser(server).Open("J18", 7).Rows("gridProperty"), r => r[0] == "Waterfront");
+		}
+
+		[Fact]
+		public void J18_ListsAPropertysGroupsAndAGroupsChildGroupsReadOnly()
+		{
+			Browser b = new Browser(server).Open("J18", 2);
+			Assert.Contains(b.Rows("gridProperty"), r => r[0] == "Downtown");
+			Assert.DoesNotContain("name=\"gridProperty$new", b.Html);
+			Assert.Contains(new Browser(server).Open("J18", 2, "Group").Rows("gridProperty"), r => r[0] == "Downtown North");
+		}
+	}
+}
