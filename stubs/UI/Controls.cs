@@ -278,10 +278,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter w) { RenderChildren(w); }
 	}
 
-	public class Icon
-	{
-		public string Url { get; set; }
-	}
+	public class Icon { }
 
 	/// <summary>Tab headers that post the tab change rule with the tab's ID, and the shown tab's content.</summary>
 	[ParseChildren(false), PersistChildren(true)]
@@ -444,11 +441,10 @@ namespace Welririx.UI.Web.Controls
 		internal override void Apply(VisualApplet a) { Tree.Nodes(a, tree, node).Clear(); }
 	}
 
-	public class CmdShowMessageBox : Command
+	/// <summary>The kinds of message box OpenMessageBox shows.</summary>
+	public static class CmdShowMessageBox
 	{
 		public enum MessageBoxType { MessageBoxTypeonForm }
 		public enum MessageBoxButton { OK, YESNO }
-
-		internal override void Apply(VisualApplet a) { }
 	}
 }
