@@ -73,7 +73,7 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
-		public void J12_PickCloseswithTheChosenRowAndQuitWithFalse()
+		public void J12_PickClosesWithTheChosenRowAndQuitWithFalse()
 		{
 			Browser b = new Browser(server).Open("J12").Press("Search", "", "ebParcelID=PCL-002");
 			Assert.Equal("P-100", b.Rows("grdSearch").Single()[0]);
