@@ -413,9 +413,15 @@ namespace Welririx.Search
 
 		public virtual Result QuitSearch() { return CloseModalView(false); }
 
+		/// <summary>The view's search grid: the first grid that names the component class it lists.</summary>
+		internal static Grid SearchGrid(Control view)
+		{
+			return view == null ? null : AppletHost.Descendants(view).OfType<Grid>().FirstOrDefault(g => !string.IsNullOrEmpty(g.Moniker));
+		}
+
 		internal Result RunSearch()
 		{
-			Grid grid = page == null ? null : AppletHost.Descendants(page).OfType<Grid>().FirstOrDefault(g => !string.IsNullOrEmpty(g.Moniker));
+			Grid grid = SearchGrid(page);
 			if (grid == null) return Result.Fail("This view has no search grid.");
 			string entity = grid.Moniker.Substring(grid.Moniker.LastIndexOf('.') + 1);
 			var where = new DBOperativeCollection();

@@ -12,7 +12,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Database;
+using Welririx.Core.Data;
 using Welririx.Search;
 
 namespace Welririx.UI.Web.Controls
@@ -356,12 +356,8 @@ namespace Welririx.UI.Web.Controls
 		protected override void Render(HtmlTextWriter w)
 		{
 			w.Write("<fieldset id=\"" + ID + "\"><legend>Map</legend>");
-			foreach (var row in DataStore.Select(ServerApplication.FindType(Moniker), r => true))
-			{
-				var c = (Component)ServerApplication.NewComponent(Moniker, null, null);
-				c.FromRow(row.Key, row.Value);
-				w.Write("<label><input type=\"checkbox\" name=\"" + ID + "\" value=\"" + row.Key + "\"/> " + Html.E(c.PrettyName) + "</label><br/>");
-			}
+			foreach (IComponent c in DBOperativeCollection.Search(Moniker, null))
+				w.Write("<label><input type=\"checkbox\" name=\"" + ID + "\" value=\"" + c.PrimaryKey + "\"/> " + Html.E(c.PrettyName) + "</label><br/>");
 			w.Write(Html.Button("Link picked", "OnSelectFromMapDrawer", ID, "") + " " + Html.Button("Unlink picked", "OnRemoveFromMapDrawer", ID, "") + "</fieldset>");
 		}
 	}
@@ -379,7 +375,7 @@ namespace Welririx.UI.Web.Controls
 			var browser = a as BrowserSearchApplet;
 			if (browser == null)
 			{
-				Grid grid = AppletHost.Descendants(Page).OfType<Grid>().FirstOrDefault(g => !string.IsNullOrEmpty(g.Moniker));
+				Grid grid = SearchApplet.SearchGrid(Page);
 				w.Write(" " + Html.Button("OK", "__choose", grid == null ? "" : grid.ID, "") + " " + Html.Button("Quit", "QuitSearch", "", "") + "</p>");
 				return;
 			}

@@ -241,12 +241,10 @@ namespace Welririx.UI.Web.Controls
 				w.Write("</tr>");
 			}
 			w.Write("</table>");
-			var rules = new List<string>();
 			if (!string.IsNullOrEmpty(OnRowAddRuleId) && (CanAdd || CanEdit)) w.Write(Html.Button(Editable ? "Save" : "Add", OnRowAddRuleId, ID, ""));
-			rules.Add(OnRowAddRuleId);
-			if (!string.IsNullOrEmpty(OnRowChangeRuleId) && CanEdit && !rules.Contains(OnRowChangeRuleId)) w.Write(" " + Html.Button("Save changes", OnRowChangeRuleId, ID, ""));
-			rules.Add(OnRowChangeRuleId);
-			if (!string.IsNullOrEmpty(OnRowDeleteRuleId) && CanDelete && !rules.Contains(OnRowDeleteRuleId)) w.Write(" " + Html.Button("Delete marked", OnRowDeleteRuleId, ID, ""));
+			if (!string.IsNullOrEmpty(OnRowChangeRuleId) && CanEdit && OnRowChangeRuleId != OnRowAddRuleId) w.Write(" " + Html.Button("Save changes", OnRowChangeRuleId, ID, ""));
+			if (!string.IsNullOrEmpty(OnRowDeleteRuleId) && CanDelete && OnRowDeleteRuleId != OnRowAddRuleId && OnRowDeleteRuleId != OnRowChangeRuleId)
+				w.Write(" " + Html.Button("Delete marked", OnRowDeleteRuleId, ID, ""));
 			w.Write("</fieldset>");
 		}
 	}

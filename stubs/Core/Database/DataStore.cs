@@ -64,11 +64,12 @@ namespace Welririx.Core.Database
 		/// <summary>Keys are handed out above 1, since the module reads 0 and 1 as "no record".</summary>
 		public static int NextKey(Type t)
 		{
-			lock (sync)
-			{
-				var table = Table(t);
-				return Math.Max(1, table.Count == 0 ? 1 : table.Keys.Max()) + 1;
-			}
+			lock (sync) return KeyAfter(Table(t));
+		}
+
+		static int KeyAfter(Dictionary<int, Dictionary<string, object>> table)
+		{
+			return Math.Max(1, table.Keys.DefaultIfEmpty(1).Max()) + 1;
 		}
 
 		public static bool Insert(Type t, int key, Dictionary<string, object> row)
@@ -200,7 +201,7 @@ namespace Welririx.Core.Database
 					row[a.Name] = meta.Convert(a.Name, a.Value);
 				}
 				if (!tables.ContainsKey(t)) tables[t] = new Dictionary<int, Dictionary<string, object>>();
-				if (key == 0) key = Math.Max(1, tables[t].Keys.DefaultIfEmpty(1).Max()) + 1;
+				if (key == 0) key = KeyAfter(tables[t]);
 				tables[t][key] = row;
 			}
 		}
