@@ -51,14 +51,14 @@ namespace Welririx.Property.Tests
 			Assert.Equal(new[] { 100, 250, 30.48, 76.2 }, new[] { road.FeetFromEntity, road.FeetToEntity, road.MetersFromEntity, road.MetersToEntity }.Select(d => System.Math.Round(d, 2)));
 			Assert.Equal(0, links.Single(a => a.AssetKey.AssetKey == 3).MetersFromEntity);
 
-			var assets = new Grid { ID = "grdAssets", Bind = "PO.AssetProperties", KeyColumn = "gcCompPropLinkKey", CanEdit = true };
+			var assets = new Grid { ID = "grdAssets", Bind = "PO.AssetProperties", KeyColumn = "gcCompPropLinkKey", CanEdit = true, OnRowChangeRuleId = "UpdateRoadwayDistance" };
 			assets.Columns.Add(new GridColumn("gcCompPropLinkKey", "Key", "AssetPropertyKey") { HideAlways = true });
 			assets.Columns.Add(new GridColumn("gcFeetFrom", "From", "FeetFromEntity"));
 			assets.Columns.Add(new GridColumn("gcFeetTo", "To", "FeetToEntity"));
 			assets.Columns.Add(new GridColumn("gcComments", "Comments", "Comments"));
 			viewer.VContext.SourceID = "grdAssets";
 			viewer.VContext.ControlValues["grdAssets"] = Posted(assets, viewer,
-				"grdAssets$n=1&grdAssets$k0=" + road.AssetPropertyKey + "&grdAssets$c0$gcFeetFrom=200&grdAssets$c0$gcFeetTo=250&grdAssets$c0$gcComments=Moved");
+				"__do=UpdateRoadwayDistance|grdAssets|*&grdAssets$n=1&grdAssets$k0=" + road.AssetPropertyKey + "&grdAssets$c0$gcFeetFrom=200&grdAssets$c0$gcFeetTo=250&grdAssets$c0$gcComments=Moved");
 			Assert.True(viewer.UpdateRoadwayDistance().IsSuccess);
 
 			var saved = new AssetProperty { AssetPropertyKey = road.AssetPropertyKey };

@@ -31,6 +31,20 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J11_AddressDeletedBeforeSavingIsNotSaved()
+		{
+			Browser b = new Browser(server).Open("J11", 2).Press("Addresses", "", "ebPropertyID=P-T11A");
+			b.Press("Add", "AddressPopupRule").Press("Search", "", "ebStreet=Mill").Press("OK", "", "grdAddresses$sel=0");
+			b.Press("Add", "AddressPopupRule").Press("Search", "", "ebStreet=Harbor").Press("OK", "", "grdAddresses$sel=0");
+			b.Delete("gridAddressLinks", b.Rows("gridAddressLinks").FindIndex(r => r[1] == "Harbor Rd"));
+			Assert.Equal("Mill Ln", b.Rows("gridAddressLinks").Single()[1]);
+			b.Press("Save", "SavePropertyRule");
+
+			Browser viewer = new Browser(server).Open("J3", Browser.KeyOf(server, "P-T11A"));
+			Assert.Equal("Mill Ln", viewer.Press("Addresses").Rows("gridAddressLinks").Single()[1]);
+		}
+
+		[Fact]
 		public void J11_TakenPropertyIdAndMissingRightAreRefused()
 		{
 			Browser b = new Browser(server).Open("J11", 2).Press("Save", "SavePropertyRule", "ebPropertyID=P-100");
@@ -71,7 +85,7 @@ namespace Welririx.Property.Tests
 		[Fact]
 		public void J17_TypedGroupIdIsLinkedAndListed()
 		{
-			Browser b = new Browser(server).Open("J17", 7).Press("Save", "OnRowAddRule", "gridProperty$new$GroupID=Waterfront");
+			Browser b = new Browser(server).Open("J17", 7).Press("Add", "OnRowAddRule", "gridProperty$new$GroupID=Waterfront");
 			Assert.Contains(b.Rows("gridProperty"), r => r[0] == "Waterfront");
 			Assert.Contains(new Browser(server).Open("J18", 7).Rows("gridProperty"), r => r[0] == "Waterfront");
 		}

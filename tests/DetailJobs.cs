@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -54,27 +55,36 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
-		public void J23_PropertyItemsAreAddedEditedAndDeleted()
+		public void J23_PropertyItemsAreAddedEditedAndDeletedOneActionAPress()
 		{
 			Browser b = new Browser(server).Open("J23", 6, "Occupancy");
-			b.Press("Save", "OnRowAddRule", "gridProperty$new$PropertyOccupancyID=T23 Shop", "gridProperty$new$MaxOccupancy=40", "gridProperty$new$Status=ACTIVE");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$PropertyOccupancyID=T23 Shop", "gridProperty$new$MaxOccupancy=40", "gridProperty$new$Status=ACTIVE");
 			Assert.Equal("T23 Shop", b.Rows("gridProperty").Single()[0]);
 			Assert.Equal("40", b.Value("gridProperty$c0$MaxOccupancy"));
 
-			b.Press("Save", "OnRowAddRule", "gridProperty$c0$Location=Ground floor");
-			Assert.Equal("Ground floor", new Browser(server).Open("J23", 6, "Occupancy").Value("gridProperty$c0$Location"));
+			b.Press("Save", "OnRowAddRule", "gridProperty$c0$Location=Ground floor", "gridProperty$new$PropertyOccupancyID=T23 Cafe");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$PropertyOccupancyID=T23 Cafe");
+			Assert.Empty(b.Press("Save", "OnRowAddRule").Messages);
+			Assert.Empty(b.Press("Add", "OnRowAddRule").Messages);
+			List<string[]> rows = new Browser(server).Open("J23", 6, "Occupancy").Rows("gridProperty");
+			Assert.Equal(new[] { "T23 Cafe", "T23 Shop" }, rows.Select(r => r[0]).OrderBy(s => s));
+			Assert.Contains(rows, r => r[0] == "T23 Shop" && r.Contains("Ground floor"));
 
-			b.Press("Delete marked", "", "gridProperty$d0=on");
+			b.Delete("gridProperty", 0).Delete("gridProperty", 0);
 			Assert.Empty(new Browser(server).Open("J23", 6, "Occupancy").Rows("gridProperty"));
 		}
 
 		[Fact]
-		public void J23_RepeatedDescriptionIsRefusedOnAddAndOnChange()
+		public void J23_EmptyOrRepeatedDescriptionIsRefused()
 		{
 			Browser b = new Browser(server).Open("J23", 6, "Material");
-			b.Press("Save", "OnRowAddRule", "gridProperty$new$MaterialID=T23 Brick");
-			b.Press("Save", "OnRowAddRule", "gridProperty$new$MaterialID=T23 Slate");
-			b.Press("Save", "OnRowAddRule", "gridProperty$new$MaterialID=T23 Brick");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$Location=Roof");
+			Assert.Contains("Description is required.", b.Messages);
+			Assert.Empty(b.Rows("gridProperty"));
+
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$MaterialID=T23 Brick");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$MaterialID=T23 Slate");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$MaterialID=T23 Brick");
 			Assert.Contains("Description must be unique T23 Brick", b.Messages);
 			Assert.Equal(2, b.Rows("gridProperty").Count);
 
@@ -92,17 +102,27 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J23_WithoutTheCreateRightNoNewRowIsOffered()
+		{
+			Browser b = new Browser(server, limited: true).Open("J23", 2, "Material");
+			Assert.Equal("Asbestos tiles", b.Rows("gridProperty").Single()[0]);
+			Assert.DoesNotContain("gridProperty$new", b.Html);
+			b.Post("OnRowAddRule|gridProperty|+", "gridProperty$new$MaterialID=T23 Posted");
+			Assert.Single(new Browser(server, limited: true).Open("J23", 2, "Material").Rows("gridProperty"));
+		}
+
+		[Fact]
 		public void J24_GroupItemsAreAddedAndDeleted()
 		{
 			Browser b = new Browser(server).Open("J24", 3, "Group2Conveyance");
-			b.Press("Save", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Lift", "gridProperty$new$PowerDoors=on", "gridProperty$new$Stops=4");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Lift", "gridProperty$new$PowerDoors=on", "gridProperty$new$Stops=4");
 			Assert.Equal("T24 Lift", b.Rows("gridProperty").Single()[0]);
 			Assert.True(b.Checked("gridProperty$c0$PowerDoors"));
 
-			b.Press("Save", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Lift");
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Lift");
 			Assert.Contains("Description must be unique T24 Lift", b.Messages);
 
-			b.Press("Delete marked", "", "gridProperty$d0=on");
+			b.Delete("gridProperty", 0);
 			Assert.Empty(new Browser(server).Open("J24", 3, "Group2Conveyance").Rows("gridProperty"));
 		}
 	}

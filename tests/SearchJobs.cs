@@ -110,6 +110,14 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J14_RefreshListsANewContactThatMatchesTheLastSearch()
+		{
+			Browser b = new Browser(server).Open("J14").Press("Search", "", "city=Springfield");
+			b.Press("New contact").Press("Save", "OnSave", "ebContactLastName=Ng", "ebContactCity=Springfield").Press("Continue");
+			Assert.Contains(b.Press("Refresh").Rows("ContactList"), r => r[0] == "Ng");
+		}
+
+		[Fact]
 		public void J15_EmptyNameIsRefusedAndATypedContactIsStored()
 		{
 			Browser b = new Browser(server).Open("J15").Press("Save", "OnSave");

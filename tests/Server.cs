@@ -18,8 +18,8 @@ namespace Welririx.Property.Tests
 	/// </summary>
 	public sealed class Server : IDisposable
 	{
-		/// <summary>The limited user lacks 3132 (view property), 3133 (create), 3135 / 3137 (categories) and 3154 (view occupancies).</summary>
-		const string LimitedRights = "3138-3153,3155-3158,30209";
+		/// <summary>The limited user lacks 3132 (view property), 3133 (create), 3135 / 3137 (categories), 3150 (create materials) and 3154 (view occupancies).</summary>
+		const string LimitedRights = "3138-3149,3151-3153,3155-3158,30209";
 		readonly List<Process> processes = new List<Process>();
 		readonly string run;
 
@@ -206,11 +206,24 @@ namespace Welririx.Property.Tests
 			Assert.True(set.Success, "No grid " + grid + " on\n" + Text);
 			return Regex.Matches(set.Groups[1].Value, "<tr><td><input type=\"radio\".*?</tr>", RegexOptions.Singleline).Cast<Match>()
 				.Select(r => Regex.Matches(r.Value, "<td>(.*?)</td>", RegexOptions.Singleline).Cast<Match>().Skip(1)
-					.Where(c => !Regex.IsMatch(c.Groups[1].Value, "\\$d\\d+\""))
+					.Where(c => !c.Groups[1].Value.StartsWith("<button"))
 					.Select(c => c.Groups[1].Value.StartsWith("<input") ? Attr(c.Groups[1].Value, "value") : Decode(Regex.Replace(c.Groups[1].Value, "<[^>]+>", ""))).ToArray())
 				.ToList();
 		}
 
 		public string Title { get { return Decode(Regex.Match(Html, "<h3>(.*?)</h3>").Groups[1].Value); } }
+
+		/// <summary>Presses the Delete button of a grid's row.</summary>
+		public Browser Delete(string grid, int row) { return Press("Delete", grid + "|-" + Value(grid + "$k" + row)); }
+
+		/// <summary>
+		/// The key of the newest version of a property that the property search (J1) lists: the
+		/// current one (a version that expired this very second is listed too).
+		/// </summary>
+		public static string KeyOf(Server server, string propertyId)
+		{
+			Browser search = new Browser(server).Open("J1").Press("Search", "", "ebPropertyID=" + propertyId);
+			return Regex.Matches(search.Html, "__open\\|\\|(\\d+)").Cast<Match>().Last().Groups[1].Value;
+		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Welririx.Property.Tests
 
 		public ViewerJobs(Server server) { this.server = server; }
 
-		Browser Viewer(int key) { return new Browser(server).Open("J3", key); }
+		Browser Viewer(object key) { return new Browser(server).Open("J3", key); }
 
 		[Fact]
 		public void J3_EditedFieldsAreSavedAndShownAgain()
@@ -69,6 +69,31 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J4_NewVersionGetsItsOwnCopyOfTheLinks()
+		{
+			Browser b = new Browser(server).Open("J11", 5).Press("Parcels", "", "ebPropertyID=P-T4");
+			b.Press("Add", "ParcelPopupRule").Press("Search", "", "ebParcelID=PCL-001").Press("OK", "", "grdParcels$sel=0");
+			b.Press("Addresses").Press("Add", "AddressPopupRule").Press("Search", "", "ebStreet=Mill").Press("OK", "", "grdAddresses$sel=0");
+			b.Press("Contacts").Press("Add", "ContactPopupRule").Press("Search", "", "lastName=Lee").Press("OK", "", "ContactList$sel=0");
+			b.Press("Save", "SavePropertyRule");
+			string first = Browser.KeyOf(server, "P-T4");
+			new Browser(server).Open("J17", first).Press("Add", "OnRowAddRule", "gridProperty$new$GroupID=Waterfront");
+
+			Viewer(first).Press("Create New Version").Press("Yes");
+			string current = Browser.KeyOf(server, "P-T4");
+			Assert.NotEqual(first, current);
+			foreach (string key in new[] { first, current })
+			{
+				Browser v = Viewer(key);
+				Assert.Equal("PCL-001", v.Press("Parcels").Rows("grdProperty2Parcels").Single()[0]);
+				Assert.Equal("Mill Ln", v.Press("Addresses").Rows("gridAddressLinks").Single()[1]);
+				Assert.Equal("Lee", v.Press("Contacts").Rows("grdContacts").Single()[0]);
+				Assert.Equal("Waterfront", new Browser(server).Open("J18", key).Rows("gridProperty").Single()[0]);
+			}
+			Assert.Contains("__open||" + current, new Browser(server).Open("J1").Press("Search", "", "ebParcelID=PCL-001").Html);
+		}
+
+		[Fact]
 		public void J5_ParcelIsLinkedOnceAndUnlinked()
 		{
 			Browser b = Viewer(3).Press("Parcels");
@@ -78,10 +103,9 @@ namespace Welririx.Property.Tests
 			b.Press("Add", "ParcelPopupRule").Press("Search", "", "ebParcelID=PCL-001").Press("OK", "", "grdParcels$sel=0");
 			Assert.Contains("This parcel is already linked to the property.", b.Messages);
 
-			int row = b.Rows("grdProperty2Parcels").FindIndex(r => r[0] == "PCL-001");
-			b.Press("Delete marked", "", "grdProperty2Parcels$d" + row + "=on");
+			b.Delete("grdProperty2Parcels", b.Rows("grdProperty2Parcels").FindIndex(r => r[0] == "PCL-001"));
 			Assert.DoesNotContain(b.Rows("grdProperty2Parcels"), r => r[0] == "PCL-001");
-			Assert.DoesNotContain(Viewer(3).Press("Parcels").Rows("grdProperty2Parcels"), r => r[0] == "PCL-001");
+			Assert.Equal("PCL-003", Viewer(3).Press("Parcels").Rows("grdProperty2Parcels").Single()[0]);
 		}
 
 		[Fact]
@@ -94,8 +118,7 @@ namespace Welririx.Property.Tests
 			b.Press("Add", "ContactPopupRule").Press("Search", "", "lastName=Jon").Press("OK", "", "ContactList$sel=0");
 			Assert.Contains("This contact is already linked to the property.", b.Messages);
 
-			int row = b.Rows("grdContacts").FindIndex(r => r[0] == "Jones");
-			b.Press("Delete marked", "", "grdContacts$d" + row + "=on");
+			b.Delete("grdContacts", b.Rows("grdContacts").FindIndex(r => r[0] == "Jones"));
 			Assert.DoesNotContain(Viewer(6).Press("Contacts").Rows("grdContacts"), r => r[0] == "Jones");
 		}
 
@@ -109,8 +132,7 @@ namespace Welririx.Property.Tests
 			b.Press("Add", "AddressPopupRule").Press("Search", "", "ebStreet=Mill").Press("OK", "", "grdAddresses$sel=0");
 			Assert.Contains("This address is already linked to the property.", b.Messages);
 
-			int row = b.Rows("gridAddressLinks").FindIndex(r => r[1] == "Mill Ln");
-			b.Press("Delete marked", "", "gridAddressLinks$d" + row + "=on");
+			b.Delete("gridAddressLinks", b.Rows("gridAddressLinks").FindIndex(r => r[1] == "Mill Ln"));
 			Assert.DoesNotContain(b.Rows("gridAddressLinks"), r => r[1] == "Mill Ln");
 
 			b.Press("Link picked", "", "MapDrawer1=3");
@@ -120,16 +142,26 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J8_APostOfTheAssetRuleRunsNoRuleWhileTheAssetsTabIsNotShown()
+		{
+			Browser b = Viewer(3);
+			Assert.DoesNotContain("grdAssets", b.Html);
+			b.Post("AddAssetPropLinkRule|grdAssets|");
+			Assert.Equal(Viewer(3).Title, b.Title);
+			Assert.DoesNotContain("grdAssetLookup", b.Html);
+		}
+
+		[Fact]
 		public void J9_ParentLinkIsAddedChangedAndDeleted()
 		{
 			Browser b = Viewer(2).Press("Hierarchy");
-			b.Press("Save", "UpdateParentsGrid", "grdParents$new$_gcParentPropertyId=P-200", "grdParents$new$_gcParentEffective=2024-01-01", "grdParents$new$_gcParentExpired=2025-01-01");
+			b.Press("Add", "UpdateParentsGrid", "grdParents$new$_gcParentPropertyId=P-200", "grdParents$new$_gcParentEffective=2024-01-01", "grdParents$new$_gcParentExpired=2025-01-01");
 			Assert.Equal(new[] { "P-200", "2024-01-01", "2025-01-01" }, b.Rows("grdParents").Single());
 
 			b.Press("Save", "UpdateParentsGrid", "grdParents$c0$_gcParentExpired=2026-06-30");
 			Assert.Equal("2026-06-30", Viewer(2).Press("Hierarchy").Rows("grdParents").Single()[2]);
 
-			b.Press("Save", "UpdateParentsGrid", "grdParents$d0=on");
+			b.Delete("grdParents", 0);
 			Assert.Empty(Viewer(2).Press("Hierarchy").Rows("grdParents"));
 		}
 
@@ -137,13 +169,27 @@ namespace Welririx.Property.Tests
 		public void J9_UnknownPropertyIdIsRefusedOnAddAndOnChange()
 		{
 			Browser b = Viewer(6).Press("Hierarchy");
-			b.Press("Save", "UpdateChildrenGrid", "grdChildren$new$_gcChildPropertyId=P-999", "grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2025-01-01");
+			b.Press("Add", "UpdateChildrenGrid", "grdChildren$new$_gcChildPropertyId=P-999", "grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2025-01-01");
 			Assert.Contains("There is no property with the ID P-999.", b.Messages);
 			Assert.Empty(b.Rows("grdChildren"));
 
 			b.Press("Save", "UpdateParentsGrid", "grdParents$c0$_gcParentPropertyId=P-998");
 			Assert.Contains("There is no property with the ID P-998.", b.Messages);
 			Assert.Equal("P-100", Viewer(6).Press("Hierarchy").Rows("grdParents").Single()[0]);
+		}
+
+		[Fact]
+		public void J9_TypedPropertyIdLinksItsCurrentVersion()
+		{
+			new Browser(server).Open("J11", 5).Press("Save", "SavePropertyRule", "ebPropertyID=P-T9");
+			string first = Browser.KeyOf(server, "P-T9");
+			Viewer(first).Press("Create New Version").Press("Yes");
+			string current = Browser.KeyOf(server, "P-T9");
+
+			Viewer(3).Press("Hierarchy").Press("Add", "UpdateChildrenGrid", "grdChildren$new$_gcChildPropertyId=P-T9",
+				"grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2030-01-01");
+			Assert.Equal("P-200", Viewer(current).Press("Hierarchy").Rows("grdParents").Single()[0]);
+			Assert.Empty(Viewer(first).Press("Hierarchy").Rows("grdParents"));
 		}
 
 		[Fact]

@@ -283,6 +283,11 @@ namespace Welririx.UI.Web
 				case "__choose": return a is SearchApplet ? ((SearchApplet)a).Choose(source) : null;
 				case "__open": return a is BrowserSearchApplet ? ((BrowserSearchApplet)a).OpenRow(arg) : null;
 			}
+			// As a page raises events only for its own controls, a rule runs only for a shown control of this applet's view.
+			Control raiser = a.FindControl(source);
+			if (raiser == null || !raiser.Visible || OwnerOf(raiser) != a) return null;
+			var grid = a.GetControlValue(source) as GridState;
+			if (grid != null && grid.Idle) return null;
 			var tree = a.GetControlValue(source) as TreeSelectionState;
 			if (tree != null) tree.ActionNodeId = arg;
 			return RunRule(a, rule, source, arg);

@@ -419,19 +419,30 @@ namespace Welririx.Search
 			return view == null ? null : AppletHost.Descendants(view).OfType<Grid>().FirstOrDefault(g => !string.IsNullOrEmpty(g.Moniker));
 		}
 
+		DBOperativeCollection lastWhere;
+
 		internal Result RunSearch()
 		{
 			Grid grid = SearchGrid(page);
 			if (grid == null) return Result.Fail("This view has no search grid.");
 			string entity = grid.Moniker.Substring(grid.Moniker.LastIndexOf('.') + 1);
-			var where = new DBOperativeCollection();
+			var where = lastWhere = new DBOperativeCollection();
 			foreach (EditBox box in AppletHost.Descendants(page).OfType<EditBox>())
 			{
 				string text = box.PostedText;
 				if (!string.IsNullOrEmpty(box.Bind) && !string.IsNullOrEmpty(text) && !BindPath.IsBound(this, box.Bind))
 					where.Add(new IDOperativeByCommonID(entity, entity + "." + box.Bind, ComparisonOperator.Like, "%" + text.Trim() + "%"));
 			}
-			CompList.Add(new ResultCollection(grid.Moniker, DBOperativeCollection.Search(entity, where)), grid.Bind);
+			return SearchAgain();
+		}
+
+		/// <summary>Lists in the search grid the rows that match the criteria last searched.</summary>
+		internal Result SearchAgain()
+		{
+			Grid grid = SearchGrid(page);
+			if (grid == null || lastWhere == null) return Result.Success;
+			string entity = grid.Moniker.Substring(grid.Moniker.LastIndexOf('.') + 1);
+			CompList.Add(new ResultCollection(grid.Moniker, DBOperativeCollection.Search(entity, lastWhere)), grid.Bind);
 			return Result.Success;
 		}
 

@@ -104,7 +104,7 @@ namespace Welririx.UI.Web.Controls
 		internal override void ShowView(VisualApplet a)
 		{
 			AppletHost.LoadView(holder, a.viewUrl);
-			if (a is BrowserSearchApplet) holder.Controls.Add(new SearchGridLayout());
+			if (a is BrowserSearchApplet) holder.Controls.Add(new SearchGridLayout { ID = "searchBar" });
 			base.ShowView(a);
 		}
 	}
@@ -376,7 +376,7 @@ namespace Welririx.UI.Web.Controls
 			if (browser == null)
 			{
 				Grid grid = SearchApplet.SearchGrid(Page);
-				w.Write(" " + Html.Button("OK", "__choose", grid == null ? "" : grid.ID, "") + " " + Html.Button("Quit", "QuitSearch", "", "") + "</p>");
+				w.Write(" " + Html.Button("OK", "__choose", grid == null ? "" : grid.ID, "") + " " + Html.Button("Quit", "QuitSearch", ID, "") + "</p>");
 				return;
 			}
 			w.Write("</p>");

@@ -11,6 +11,7 @@ using System.Web.UI.WebControls;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Database;
+using Welririx.Search;
 
 namespace Welririx.UI.Web.Controls
 {
@@ -70,8 +71,9 @@ namespace Welririx.UI.Web.Controls
 
 	/// <summary>
 	/// Lists the items of the collection at Bind, one column per GridColumn (its Bind read on the
-	/// item). An editable grid has inputs per cell, an add row, delete marks and buttons that post
-	/// its row rules; every grid lets a row be chosen.
+	/// item). An editable grid has inputs per cell and a Save for the changed rows, a new row with
+	/// its own Add, and a Delete on each row, each offered only with the grid's right for it;
+	/// every grid lets a row be chosen.
 	/// </summary>
 	[ParseChildren(false), PersistChildren(true)]
 	public class Grid : WebControl, IValueControl
@@ -105,6 +107,15 @@ namespace Welririx.UI.Web.Controls
 
 		bool Editable { get { return CanEdit || InlineEdit; } }
 
+		/// <summary>The user may do what the right guards; a right of 0 guards nothing.</summary>
+		static bool Allowed(int right) { return right == 0 || AppletHost.CurrentUser.HasAccess(right); }
+
+		bool AddOffered { get { return CanAdd && !string.IsNullOrEmpty(OnRowAddRuleId) && Allowed(AddAccessID); } }
+		bool InputRow { get { return AddOffered && Editable; } }
+		bool EditOffered { get { return Editable && Allowed(EditAccessID); } }
+		bool ChangeOffered { get { return EditOffered && !string.IsNullOrEmpty(OnRowChangeRuleId); } }
+		bool DeleteOffered { get { return CanDelete && !string.IsNullOrEmpty(OnRowDeleteRuleId) && Allowed(DeleteAccessID); } }
+
 		internal class Row
 		{
 			public object Item;
@@ -137,11 +148,30 @@ namespace Welririx.UI.Web.Controls
 
 		string Field(string part, int? row, string column) { return ID + "$" + part + (row.HasValue ? row.ToString() : "") + (column == null ? "" : "$" + column); }
 
+		/// <summary>A row whose required cell is empty is not passed on; the page says which cell it lacks.</summary>
+		static bool Complete(VisualApplet owner, GridState.GridRow row)
+		{
+			foreach (GridState.GridCell cell in row.Cells)
+				if (cell.Column.Required && Convert.ToString(cell.Value).Trim().Length == 0)
+				{
+					owner.messages.Add((cell.Column.DisplayName ?? cell.Column.ID) + " is required.");
+					return false;
+				}
+			return true;
+		}
+
+		/// <summary>
+		/// The grid's rows as posted. A press of one of the grid's own buttons ("Rule|grid|+" for the
+		/// new row, "*" for saving edits, "-key" for a row's Delete) gives its rule only that: the new
+		/// row, the changed rows, or the one key; with nothing to give, the state is idle and no rule runs.
+		/// </summary>
 		public object Collect(VisualApplet owner, NameValueCollection form)
 		{
 			List<GridColumn> cols = Columns.ToList();
-			var gs = new GridState(this) { PrimaryColumn = KeyColumn ?? cols.Select(c => c.ID).FirstOrDefault() };
+			var gs = new GridState(this) { Owner = owner, PrimaryColumn = KeyColumn ?? cols.Select(c => c.ID).FirstOrDefault() };
 			if (form == null || form[Field("n", null, null)] == null) return gs;
+			string[] pressed = (form["__do"] ?? "").Split('|');
+			string action = pressed.Length == 3 && pressed[1] == ID ? pressed[2] : "";
 			List<Row> rows = Rows(owner);
 			int n = Converter.CastToInt(form[Field("n", null, null)]);
 			for (int i = 0; i < n; i++)
@@ -153,7 +183,7 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn c in cols)
 				{
 					string before = cur == null ? "" : c.Text(cur.Raw[c.ID]), text = before;
-					if (Editable && !c.HideAlways)
+					if (EditOffered && !c.HideAlways)
 					{
 						string posted = form[Field("c", i, c.ID)];
 						text = c.DataType == DataType.Bool ? (posted != null ? "True" : "False") : posted ?? "";
@@ -161,27 +191,30 @@ namespace Welririx.UI.Web.Controls
 					}
 					row.Cells.Add(new GridState.GridCell(c, c.Typed(text)));
 				}
-				if (changed) gs.UpdatedRows.Add(row);
-				if (form[Field("d", i, null)] == "on") gs.DeletedKeys.Add(key);
+				if (action == "*" && ChangeOffered && changed && Complete(owner, row)) gs.UpdatedRows.Add(row);
+				if (action == "-" + key && DeleteOffered && cur != null) gs.DeletedKeys.Add(key);
 				if (form[Field("sel", null, null)] == i.ToString())
 				{
 					gs.SelectedKey = key;
 					gs.SelectedRows.Add(row);
 				}
 			}
-			if (CanAdd && Editable)
+			if (action == "+" && InputRow)
 			{
-				var added = new GridState.GridRow();
+				var row = new GridState.GridRow();
 				bool any = false;
 				foreach (GridColumn c in cols)
 				{
 					string posted = c.HideAlways ? null : form[Field("new", null, c.ID)];
 					string text = c.DataType == DataType.Bool ? (posted != null ? "True" : "False") : posted ?? "";
 					any |= c.DataType != DataType.Bool && text.Trim().Length > 0;
-					added.Cells.Add(new GridState.GridCell(c, c.Typed(text)));
+					row.Cells.Add(new GridState.GridCell(c, c.Typed(text)));
 				}
-				if (any) gs.AddedRows.Add(added);
+				if (any && Complete(owner, row)) gs.AddedRows.Add(row);
 			}
+			if (action == "+") gs.Idle = !AddOffered || (InputRow && gs.AddedRows.Count == 0) || pressed[0] != OnRowAddRuleId;
+			else if (action == "*") gs.Idle = gs.UpdatedRows.Count == 0 || pressed[0] != OnRowChangeRuleId;
+			else if (action.StartsWith("-")) gs.Idle = gs.DeletedKeys.Count == 0 || pressed[0] != OnRowDeleteRuleId;
 			return gs;
 		}
 
@@ -220,8 +253,8 @@ namespace Welririx.UI.Web.Controls
 			w.Write("<fieldset id=\"" + ID + "\"><legend>" + Html.E(Title ?? ID) + "</legend>");
 			w.Write("<input type=\"hidden\" name=\"" + Field("n", null, null) + "\" value=\"" + rows.Count + "\"/><table><tr><th></th>");
 			foreach (GridColumn c in cols) w.Write("<th>" + Html.E(c.DisplayName ?? c.Title ?? c.ID) + "</th>");
-			if (!string.IsNullOrEmpty(OnRowChooseRuleId)) w.Write("<th></th>");
-			w.Write(CanDelete ? "<th>Delete</th></tr>" : "</tr>");
+			bool buttons = !string.IsNullOrEmpty(OnRowChooseRuleId) || DeleteOffered;
+			w.Write(buttons ? "<th></th></tr>" : "</tr>");
 			for (int i = 0; i < rows.Count; i++)
 			{
 				w.Write("<tr><td><input type=\"radio\" name=\"" + Field("sel", null, null) + "\" value=\"" + i + "\"/><input type=\"hidden\" name=\"" +
@@ -229,22 +262,21 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridColumn c in cols)
 				{
 					string text = c.Text(rows[i].Raw[c.ID]);
-					w.Write("<td>" + (Editable ? Input(c, Field("c", i, c.ID), text) : Html.E(text)) + "</td>");
+					w.Write("<td>" + (EditOffered ? Input(c, Field("c", i, c.ID), text) : Html.E(text)) + "</td>");
 				}
-				if (!string.IsNullOrEmpty(OnRowChooseRuleId)) w.Write("<td>" + Html.Button("Open", OnRowChooseRuleId, ID, rows[i].Key) + "</td>");
-				w.Write(CanDelete ? "<td><input type=\"checkbox\" name=\"" + Field("d", i, null) + "\"/></td></tr>" : "</tr>");
+				if (buttons) w.Write("<td>" + (string.IsNullOrEmpty(OnRowChooseRuleId) ? "" : Html.Button("Open", OnRowChooseRuleId, ID, rows[i].Key)) +
+					(DeleteOffered ? Html.Button("Delete", OnRowDeleteRuleId, ID, "-" + rows[i].Key) : "") + "</td>");
+				w.Write("</tr>");
 			}
-			if (CanAdd && Editable)
+			if (InputRow)
 			{
 				w.Write("<tr><td>new</td>");
 				foreach (GridColumn c in cols) w.Write("<td>" + Input(c, Field("new", null, c.ID), "") + "</td>");
-				w.Write("</tr>");
+				w.Write("<td>" + Html.Button("Add", OnRowAddRuleId, ID, "+") + "</td></tr>");
 			}
 			w.Write("</table>");
-			if (!string.IsNullOrEmpty(OnRowAddRuleId) && (CanAdd || CanEdit)) w.Write(Html.Button(Editable ? "Save" : "Add", OnRowAddRuleId, ID, ""));
-			if (!string.IsNullOrEmpty(OnRowChangeRuleId) && CanEdit && OnRowChangeRuleId != OnRowAddRuleId) w.Write(" " + Html.Button("Save changes", OnRowChangeRuleId, ID, ""));
-			if (!string.IsNullOrEmpty(OnRowDeleteRuleId) && CanDelete && OnRowDeleteRuleId != OnRowAddRuleId && OnRowDeleteRuleId != OnRowChangeRuleId)
-				w.Write(" " + Html.Button("Delete marked", OnRowDeleteRuleId, ID, ""));
+			if (AddOffered && !InputRow) w.Write(Html.Button("Add", OnRowAddRuleId, ID, "+"));
+			if (ChangeOffered && rows.Count > 0) w.Write(" " + Html.Button("Save", OnRowChangeRuleId, ID, "*"));
 			w.Write("</fieldset>");
 		}
 	}
@@ -262,6 +294,9 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		internal Grid Grid { get; private set; }
+		internal VisualApplet Owner;
+		/// <summary>The post pressed one of the grid's own buttons but has nothing for its rule.</summary>
+		internal bool Idle;
 		public GridRowCollection AddedRows { get; private set; }
 		public GridRowCollection UpdatedRows { get; private set; }
 		public GridRowCollection SelectedRows { get; private set; }
@@ -269,8 +304,15 @@ namespace Welririx.UI.Web.Controls
 		public object SelectedKey { get; set; }
 		public string PrimaryColumn { get; set; }
 
-		/// <summary>The grid shows its collection afresh on every response, so there is nothing left to do.</summary>
-		public Result Refresh(bool reload) { return Result.Success; }
+		/// <summary>
+		/// A search grid runs its search again with the criteria last searched; any other grid shows
+		/// its collection afresh on every response.
+		/// </summary>
+		public Result Refresh(bool reload)
+		{
+			var search = Owner as SearchApplet;
+			return reload && search != null && SearchApplet.SearchGrid(search.page) == Grid ? search.SearchAgain() : Result.Success;
+		}
 
 		public class GridCell
 		{

@@ -388,7 +388,11 @@ namespace Welririx.Property
 		public Welririx.Core.Result DeleteAddressLinkRule()
 		{
 			Welririx.Core.Result result = Result.Success;
-
+			Welririx.UI.Web.Controls.GridState gs = (Welririx.UI.Web.Controls.GridState) GetControlValueContaining<Welririx.UI.Web.Controls.GridState>("gridAddressLinks");
+			if (gs!=null)
+			{
+				this.DeleteGridRows(gs);
+			}
 			return result;
 		}
 

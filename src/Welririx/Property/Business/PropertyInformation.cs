@@ -114,6 +114,12 @@ namespace Welririx.Property
 			return LoadByKey();
 		}
 
+		/// <summary>A property given by its PropertyID alone, with no key or version, is its current version.</summary>
+		public override Result Load()
+		{
+			return PropertyKey <= 1 && Version == 0 && !string.IsNullOrEmpty(PropertyID) ? LoadByID() : base.Load();
+		}
+
 		/// <summary>A new property is its own current version, in effect from today.</summary>
 		public override Result Add()
 		{
@@ -154,7 +160,8 @@ namespace Welririx.Property
 		}
 
 		/// <summary>
-		/// Copies this version into a new row with the next version number, which becomes current;
+		/// Copies this version into a new row with the next version number, which becomes current,
+		/// with its own copy of each parcel, address, contact, asset and group link of this version;
 		/// this version stops being current and expires now.
 		/// </summary>
 		public Result CreateNewVersion(out IPropertyInformation newVersion)
@@ -170,6 +177,12 @@ namespace Welririx.Property
 			copy.ExpireDate = null;
 			IsCurrent = false;
 			ExpireDate = DateTime.Now;
+			copy.ProcessCollectionsRecursively = true;
+			CopyLinks(Property_Parcels, copy.Property_Parcels);
+			CopyLinks(PropertyAddressLinks, copy.PropertyAddressLinks);
+			CopyLinks(PropertyInformationContactLinks, copy.PropertyInformationContactLinks);
+			CopyLinks(AssetProperties, copy.AssetProperties);
+			CopyLinks(PropertyInformationGroupLinks, copy.PropertyInformationGroupLinks);
 
 			Result result = BeginTransaction();
 			result += base.Update();
@@ -178,6 +191,18 @@ namespace Welririx.Property
 			else RollBackTransaction();
 			newVersion = copy;
 			return result;
+		}
+
+		/// <summary>Adds to the new version's collection a new link with the fields of each link, but for its own key and property.</summary>
+		static void CopyLinks(IComponentCollection from, IComponentCollection to)
+		{
+			foreach (IComponent link in from)
+			{
+				var copy = (IComponent)Activator.CreateInstance(link.GetType());
+				foreach (var p in link.GetType().GetProperties().Where(p => p.CanWrite && p.DeclaringType == link.GetType() && p.Name != "PropertyKey" && p.Name != "AssetPropertyKey"))
+					p.SetValue(copy, p.GetValue(link, null), null);
+				to.Add(copy);
+			}
 		}
 	}
 }
