@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Welririx.Property.Tests
@@ -22,9 +21,7 @@ namespace Welririx.Property.Tests
 			b.Press("Save", "SavePropertyRule");
 			Assert.Contains("Create Property Information closed with: 5, Add", b.Messages);
 
-			Browser search = new Browser(server).Open("J1").Press("Search", "", "ebPropertyID=P-T11");
-			string key = Regex.Match(search.Html, "__open\\|\\|(\\d+)").Groups[1].Value;
-			Browser viewer = new Browser(server).Open("J3", key);
+			Browser viewer = new Browser(server).Open("J3", Browser.KeyOf(server, "P-T11"));
 			Assert.Equal("1", viewer.Value("ebVersion"));
 			Assert.Equal("Test Eleven", viewer.Value("ebName"));
 			Assert.Equal("PCL-002", viewer.Press("Parcels").Rows("grdProperty2Parcels").Single()[0]);

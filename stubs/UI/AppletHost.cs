@@ -286,9 +286,9 @@ namespace Welririx.UI.Web
 			// As a page raises events only for its own controls, a rule runs only for a shown control of this applet's view.
 			Control raiser = a.FindControl(source);
 			if (raiser == null || !raiser.Visible || OwnerOf(raiser) != a) return null;
-			var grid = a.GetControlValue(source) as GridState;
-			if (grid != null && grid.Idle) return null;
-			var tree = a.GetControlValue(source) as TreeSelectionState;
+			object value = a.GetControlValue(source);
+			if (value is GridState && ((GridState)value).Idle) return null;
+			var tree = value as TreeSelectionState;
 			if (tree != null) tree.ActionNodeId = arg;
 			return RunRule(a, rule, source, arg);
 		}

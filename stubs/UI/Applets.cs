@@ -433,14 +433,13 @@ namespace Welririx.Search
 				if (!string.IsNullOrEmpty(box.Bind) && !string.IsNullOrEmpty(text) && !BindPath.IsBound(this, box.Bind))
 					where.Add(new IDOperativeByCommonID(entity, entity + "." + box.Bind, ComparisonOperator.Like, "%" + text.Trim() + "%"));
 			}
-			return SearchAgain();
+			return SearchAgain(grid);
 		}
 
-		/// <summary>Lists in the search grid the rows that match the criteria last searched.</summary>
-		internal Result SearchAgain()
+		/// <summary>Lists in the view's search grid the rows that match the criteria last searched.</summary>
+		internal Result SearchAgain(Grid grid)
 		{
-			Grid grid = SearchGrid(page);
-			if (grid == null || lastWhere == null) return Result.Success;
+			if (lastWhere == null) return Result.Success;
 			string entity = grid.Moniker.Substring(grid.Moniker.LastIndexOf('.') + 1);
 			CompList.Add(new ResultCollection(grid.Moniker, DBOperativeCollection.Search(entity, lastWhere)), grid.Bind);
 			return Result.Success;

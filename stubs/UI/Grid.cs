@@ -311,7 +311,7 @@ namespace Welririx.UI.Web.Controls
 		public Result Refresh(bool reload)
 		{
 			var search = Owner as SearchApplet;
-			return reload && search != null && SearchApplet.SearchGrid(search.page) == Grid ? search.SearchAgain() : Result.Success;
+			return reload && search != null && SearchApplet.SearchGrid(search.page) == Grid ? search.SearchAgain(Grid) : Result.Success;
 		}
 
 		public class GridCell

@@ -166,9 +166,7 @@ namespace Welririx.Property
 		/// </summary>
 		public Result CreateNewVersion(out IPropertyInformation newVersion)
 		{
-			var copy = new PropertyInformation();
-			foreach (var p in typeof(PropertyInformation).GetProperties().Where(p => p.CanWrite && p.Name != "PropertyKey"))
-				p.SetValue(copy, p.GetValue(this, null), null);
+			var copy = CopyOf(this, "PropertyKey");
 			copy.PropertyType.Code = PropertyType.Code;
 			copy.Status.Code = Status.Code;
 			copy.Version = Versions().Select(p => p.Version).DefaultIfEmpty(0).Max() + 1;
@@ -193,16 +191,20 @@ namespace Welririx.Property
 			return result;
 		}
 
-		/// <summary>Adds to the new version's collection a new link with the fields of each link, but for its own key and property.</summary>
+		/// <summary>A new component of the same class with the writable fields of this one, but for those named.</summary>
+		static T CopyOf<T>(T from, params string[] skip)
+		{
+			var copy = (T)Activator.CreateInstance(from.GetType());
+			foreach (var p in from.GetType().GetProperties().Where(p => p.CanWrite && !skip.Contains(p.Name)))
+				p.SetValue(copy, p.GetValue(from, null), null);
+			return copy;
+		}
+
+		/// <summary>Adds to the new version's collection a copy of each link, but for its own key and property.</summary>
 		static void CopyLinks(IComponentCollection from, IComponentCollection to)
 		{
 			foreach (IComponent link in from)
-			{
-				var copy = (IComponent)Activator.CreateInstance(link.GetType());
-				foreach (var p in link.GetType().GetProperties().Where(p => p.CanWrite && p.DeclaringType == link.GetType() && p.Name != "PropertyKey" && p.Name != "AssetPropertyKey"))
-					p.SetValue(copy, p.GetValue(link, null), null);
-				to.Add(copy);
-			}
+				to.Add(CopyOf(link, "PropertyKey", "AssetPropertyKey"));
 		}
 	}
 }
