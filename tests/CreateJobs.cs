@@ -42,6 +42,22 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J11_HierarchyRowsAreDeletedAndChangedBeforeSaving()
+		{
+			Browser b = new Browser(server).Open("J11", 2).Press("Hierarchy", "", "ebPropertyID=P-T11H");
+			foreach (string child in new[] { "P-300", "P-400" })
+				b.Press("Add", "UpdateChildrenGrid", "grdChildren$new$_gcChildPropertyId=" + child,
+					"grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2030-01-01");
+			b.Delete("grdChildren", b.Rows("grdChildren").FindIndex(r => r[0] == "P-400"));
+			b.Press("Save", "UpdateChildrenGrid", "grdChildren$c0$_gcChildExpired=2031-01-01");
+			Assert.Empty(b.Messages);
+			b.Press("Save", "SavePropertyRule");
+
+			Browser viewer = new Browser(server).Open("J3", Browser.KeyOf(server, "P-T11H"));
+			Assert.Equal(new[] { "P-300", "2024-01-01", "2031-01-01" }, viewer.Press("Hierarchy").Rows("grdChildren").Single());
+		}
+
+		[Fact]
 		public void J11_TakenPropertyIdAndMissingRightAreRefused()
 		{
 			Browser b = new Browser(server).Open("J11", 2).Press("Save", "SavePropertyRule", "ebPropertyID=P-100");

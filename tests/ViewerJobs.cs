@@ -146,9 +146,12 @@ namespace Welririx.Property.Tests
 		{
 			Browser b = Viewer(3);
 			Assert.DoesNotContain("grdAssets", b.Html);
-			b.Post("AddAssetPropLinkRule|grdAssets|");
-			Assert.Equal(Viewer(3).Title, b.Title);
-			Assert.DoesNotContain("grdAssetLookup", b.Html);
+			foreach (string source in new[] { "grdAssets", "button1" })
+			{
+				b.Post("AddAssetPropLinkRule|" + source + "|");
+				Assert.Equal(Viewer(3).Title, b.Title);
+				Assert.DoesNotContain("grdAssetLookup", b.Html);
+			}
 		}
 
 		[Fact]
@@ -190,6 +193,19 @@ namespace Welririx.Property.Tests
 				"grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2030-01-01");
 			Assert.Equal("P-200", Viewer(current).Press("Hierarchy").Rows("grdParents").Single()[0]);
 			Assert.Empty(Viewer(first).Press("Hierarchy").Rows("grdParents"));
+		}
+
+		[Fact]
+		public void J9_OneSaveKeepsEachChangedRow()
+		{
+			new Browser(server).Open("J11", 5).Press("Save", "SavePropertyRule", "ebPropertyID=P-T9S");
+			Browser b = Viewer(Browser.KeyOf(server, "P-T9S")).Press("Hierarchy");
+			foreach (string child in new[] { "P-300", "P-600" })
+				b.Press("Add", "UpdateChildrenGrid", "grdChildren$new$_gcChildPropertyId=" + child,
+					"grdChildren$new$_gcChildEffective=2024-01-01", "grdChildren$new$_gcChildExpired=2030-01-01");
+			b.Press("Save", "UpdateChildrenGrid", "grdChildren$c0$_gcChildExpired=2031-01-01", "grdChildren$c1$_gcChildExpired=2032-01-01");
+			var expires = Viewer(Browser.KeyOf(server, "P-T9S")).Press("Hierarchy").Rows("grdChildren").Select(r => r[2]).OrderBy(d => d);
+			Assert.Equal(new[] { "2031-01-01", "2032-01-01" }, expires);
 		}
 
 		[Fact]

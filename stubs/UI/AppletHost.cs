@@ -283,14 +283,22 @@ namespace Welririx.UI.Web
 				case "__choose": return a is SearchApplet ? ((SearchApplet)a).Choose(source) : null;
 				case "__open": return a is BrowserSearchApplet ? ((BrowserSearchApplet)a).OpenRow(arg) : null;
 			}
-			// As a page raises events only for its own controls, a rule runs only for a shown control of this applet's view.
+			// As a page validates its events, a rule runs only as the page last rendered offered it, for a shown control of this applet's view.
 			Control raiser = a.FindControl(source);
-			if (raiser == null || !raiser.Visible || OwnerOf(raiser) != a) return null;
+			if (!a.offered.Contains(action) || raiser == null || !raiser.Visible || OwnerOf(raiser) != a) return null;
 			object value = a.GetControlValue(source);
-			if (value is GridState && ((GridState)value).Idle) return null;
+			var gs = value as GridState;
+			if (gs != null && gs.Idle) return null;
 			var tree = value as TreeSelectionState;
 			if (tree != null) tree.ActionNodeId = arg;
-			return RunRule(a, rule, source, arg);
+			if (gs == null || gs.UpdatedRows.Count < 2) return RunRule(a, rule, source, arg);
+			// A Save of several changed rows raises the rule once for each, each call seeing only its row.
+			foreach (GridState.GridRow row in gs.UpdatedRows.Cast<GridState.GridRow>().ToList())
+			{
+				gs.UpdatedRows.Only(row);
+				Note(a, RunRule(a, rule, source, arg));
+			}
+			return null;
 		}
 
 		static void Apply(VisualApplet a)

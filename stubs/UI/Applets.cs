@@ -86,6 +86,8 @@ namespace Welririx.UI.Web
 		internal readonly List<string> messages = new List<string>();
 		internal readonly List<KeyValuePair<EventDelegate, object[]>> callbacks = new List<KeyValuePair<EventDelegate, object[]>>();
 		internal readonly List<Command> commands = new List<Command>();
+		/// <summary>The actions the page last rendered for this applet offered.</summary>
+		internal readonly HashSet<string> offered = new HashSet<string>();
 		internal readonly Dictionary<string, string> tabContent = new Dictionary<string, string>();
 		internal readonly Dictionary<string, string> selectedTab = new Dictionary<string, string>();
 		internal readonly Dictionary<string, Dictionary<string, List<TreeNodeWeb>>> trees = new Dictionary<string, Dictionary<string, List<TreeNodeWeb>>>();

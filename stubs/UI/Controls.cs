@@ -30,9 +30,13 @@ namespace Welririx.UI.Web.Controls
 	{
 		public static string E(object s) { return HttpUtility.HtmlEncode(Convert.ToString(s)); }
 
+		/// <summary>A button that posts "Rule|SourceID|Argument"; the page's applet notes it as offered.</summary>
 		public static string Button(string text, string rule, string source, string arg)
 		{
-			return "<button type=\"submit\" name=\"__do\" value=\"" + E(rule + "|" + source + "|" + arg) + "\">" + E(text) + "</button>";
+			string action = rule + "|" + source + "|" + arg;
+			var page = HttpContext.Current == null ? null : HttpContext.Current.Handler as Page;
+			if (page != null && page.Applet != null) page.Applet.offered.Add(action);
+			return "<button type=\"submit\" name=\"__do\" value=\"" + E(action) + "\">" + E(text) + "</button>";
 		}
 	}
 
@@ -76,7 +80,9 @@ namespace Welririx.UI.Web.Controls
 
 		protected override void Render(HtmlTextWriter writer)
 		{
-			if (!redirected) base.Render(writer);
+			if (redirected) return;
+			if (Applet != null) Applet.offered.Clear();
+			base.Render(writer);
 		}
 	}
 

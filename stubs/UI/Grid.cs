@@ -348,6 +348,7 @@ namespace Welririx.UI.Web.Controls
 			readonly List<GridRow> rows = new List<GridRow>();
 
 			internal void Add(GridRow r) { rows.Add(r); }
+			internal void Only(GridRow r) { rows.Clear(); rows.Add(r); }
 			public int Count { get { return rows.Count; } }
 			public GridRow this[int index] { get { return rows[index]; } }
 			public IEnumerator GetEnumerator() { return rows.GetEnumerator(); }

@@ -365,6 +365,7 @@ namespace Welririx.Core.Business
 		internal string parentField;
 		readonly List<IComponent> items = new List<IComponent>();
 		readonly List<Component> removed = new List<Component>();
+		int provisional;
 
 		protected abstract string ItemMoniker { get; }
 
@@ -414,9 +415,12 @@ namespace Welririx.Core.Business
 				item.children[parentField] = owner;
 		}
 
+		/// <summary>Lists the item; one not yet stored gets a provisional key (-1, -2, ...) until it is saved.</summary>
 		public virtual Result Add(IComponent item)
 		{
-			Attach((Component)item);
+			var c = (Component)item;
+			if (!c.persisted && c.Key == 0) c.Key = --provisional;
+			Attach(c);
 			items.Add(item);
 			return Result.Success;
 		}

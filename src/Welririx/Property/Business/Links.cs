@@ -159,13 +159,17 @@ namespace Welririx.Property
 		public DateTime EffectiveDate { get { return Get<DateTime>("EffectiveDate"); } set { Set("EffectiveDate", value); } }
 		public DateTime ExpireDate { get { return Get<DateTime>("ExpireDate"); } set { Set("ExpireDate", value); } }
 
-		/// <summary>Points the link at the given parent and child and dates, and saves it.</summary>
+		/// <summary>
+		/// Points the link at the given parent and child and dates, and saves it; a link not yet stored
+		/// only takes the values, which are stored when its property is saved.
+		/// </summary>
 		public Result UpdateHierarchyLink(IPropertyInformation parent, IPropertyInformation child, DateTime effective, DateTime expire)
 		{
 			ParentProperty = parent;
 			ChildProperty = child;
 			EffectiveDate = effective;
 			ExpireDate = expire;
+			if (Inquire().IsNoDataFound) return Result.Success;
 			Result result = BeginTransaction();
 			result += Update();
 			if (result.IsSuccess) CommitTransaction();
@@ -200,9 +204,10 @@ namespace Welririx.Property
 			return result;
 		}
 
-		/// <summary>Deletes the link, which also takes it out of this list.</summary>
+		/// <summary>Deletes the link, which also takes it out of this list; a link not yet stored is only taken out.</summary>
 		public Result DeleteHierarchyLink(IPropertyHierarchy link)
 		{
+			if (link.Inquire().IsNoDataFound) return Remove(link);
 			Result result = BeginTransaction();
 			result += link.Delete();
 			if (result.IsSuccess) CommitTransaction();
