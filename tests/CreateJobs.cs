@@ -28,6 +28,13 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J11_SaveOnTheScreenOpenedWithoutAnActionSavesNothing()
+		{
+			var create = (PropertyCreateApplet)Welririx.UI.Web.AppletHost.Open("Welririx.Property.PropertyCreateApplet", "InitView", new object[0]);
+			Assert.True(create.SavePropertyRule().IsSuccess);
+		}
+
+		[Fact]
 		public void J11_AddressDeletedBeforeSavingIsNotSaved()
 		{
 			Browser b = new Browser(server).Open("J11", 2).Press("Addresses", "", "ebPropertyID=P-T11A");

@@ -61,6 +61,8 @@ namespace Welririx.Property.Tests
 			b.Press("Add", "OnRowAddRule", "gridProperty$new$PropertyOccupancyID=T23 Shop", "gridProperty$new$MaxOccupancy=40", "gridProperty$new$Status=ACTIVE");
 			Assert.Equal("T23 Shop", b.Rows("gridProperty").Single()[0]);
 			Assert.Equal("40", b.Value("gridProperty$c0$MaxOccupancy"));
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$PropertyOccupancyID=T23 Late", "gridProperty$new$EffectiveDate=soon");
+			Assert.Contains("'soon' is not a date", b.Messages);
 
 			b.Press("Save", "OnRowAddRule", "gridProperty$c0$Location=Ground floor", "gridProperty$new$PropertyOccupancyID=T23 Cafe");
 			b.Press("Add", "OnRowAddRule", "gridProperty$new$PropertyOccupancyID=T23 Cafe");

@@ -47,6 +47,18 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
+		public void J1_AVersionThatExpiresLaterIsNotExpired()
+		{
+			new PropertyInformation { PropertyID = "P-T1", Version = 1, IsCurrent = true, ExpireDate = System.DateTime.Now.AddYears(1) }.Add();
+			var search = (PropertyBrowserSearchApplet)Welririx.UI.Web.AppletHost.Open("Welririx.Property.PropertyBrowserSearchApplet", "InitView", new object[0]);
+			((IPropertyInformation)search.CompList.GetByID("PO")).PropertyID = "P-T1";
+			search.VContext.ControlValues["cbExpired"] = false;
+			Welririx.Core.Data.Paging.DataSetPager data;
+			search.DoSearch(out data);
+			Assert.Single(data.Rows);
+		}
+
+		[Fact]
 		public void J2_SummaryZoomsToAContactAndReloadsAfterTheViewer()
 		{
 			Browser b = new Browser(server).Open("J2", 2);
@@ -63,8 +75,11 @@ namespace Welririx.Property.Tests
 		}
 
 		[Fact]
-		public void J2_J19_J20_KeysOf0And1LoadNothing()
+		public void J2_J19_J20_KeysOf0And1LoadNothingAndUnknownKeysOpenNoView()
 		{
+			Assert.Equal("", new Browser(server).Open("J2", 999).Title);
+			Assert.Equal("", new Browser(server).Open("J19", 999).Title);
+			Assert.Equal("", new Browser(server).Open("J23", 999, "Occupancy").Title);
 			Assert.Equal("", new Browser(server).Open("J2", 1).Value("ebPropertyID"));
 			Browser details = new Browser(server).Open("J19", 0);
 			Assert.Equal("", details.Value("ebPropertyID"));

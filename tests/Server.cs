@@ -218,7 +218,7 @@ namespace Welririx.Property.Tests
 
 		/// <summary>
 		/// The key of the newest version of a property that the property search (J1) lists: the
-		/// current one (a version that expired this very second is listed too).
+		/// current one.
 		/// </summary>
 		public static string KeyOf(Server server, string propertyId)
 		{

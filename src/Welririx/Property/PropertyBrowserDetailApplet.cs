@@ -42,7 +42,8 @@ namespace Welririx.Property
 			Result result = Result.Success;
 			
 			// The key may be a plain int or an IPropertyInformation; keys of 1 or less load
-			// nothing, and base.InitViewEx always runs and its result replaces any load result.
+			// nothing. base.InitViewEx runs only when nothing was loaded or the load found the
+			// property; otherwise the load result is returned.
 			if(key != null){
 				// we know it can be used as a key or as a business objects
 				if(key is int){
@@ -62,7 +63,9 @@ namespace Welririx.Property
 				}
 			}
 
-			result=base.InitViewEx(key,strUccControl);
+			if(result.IsSuccess && !result.IsNoDataFound){
+				result=base.InitViewEx(key,strUccControl);
+			}
 			return result;
 		}
 
@@ -71,7 +74,7 @@ namespace Welririx.Property
 			
 			IPropertyInformation obj = (IPropertyInformation)CompList.GetByID(CompListID);
 			obj.PropertyKey = propkey;
-			obj.LoadByKey();
+			result = obj.LoadByKey();
 			
 			return result;
 		}

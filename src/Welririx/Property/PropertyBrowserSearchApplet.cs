@@ -51,8 +51,10 @@ namespace Welririx.Property
 			DBOperativeCollection oWhere = new DBOperativeCollection();
 			// Passes bKeysOnly as false, so the PropertyKey column is not added to the select list
 			// here.
-			GetSearchParams(selectKeys, oWhere, null, false);
-			GetSearchResults(out data, selectKeys, oWhere);
+			result = GetSearchParams(selectKeys, oWhere, null, false);
+			data = null;
+			if (result.IsSuccess)
+				result = GetSearchResults(out data, selectKeys, oWhere);
 			return result;
 		}
 		public override Result GetSearchParams(DBOperativeCollection oSelect, DBOperativeCollection oWhere, DBOperativeCollection orderBy, bool bKeysOnly) {
@@ -119,7 +121,7 @@ namespace Welririx.Property
 			}
 			
 			// Leaving cbExpired unchecked keeps properties with no expiry date or an expiry date
-			// equal to now, joined with OR and nested under AND; checking it removes the filter.
+			// later than now, joined with OR and nested under AND; checking it removes the filter.
 			Object oCtrl = GetControlValueContaining("cbExpired");
 			if (oCtrl != null)
 			{
@@ -128,7 +130,7 @@ namespace Welririx.Property
 				{
 					DBOperativeCollection oExpireSearch = new DBOperativeCollection();
 					oExpireSearch.Add(new IDOperativeByCommonID("Property","PropertyInformation.ExpireDate",ComparisonOperator.IsNull,"null"));
-					oExpireSearch.Add(new IDOperativeByCommonID("Property","PropertyInformation.ExpireDate",ComparisonOperator.Equals, ServerApplication.GetDateNow()));
+					oExpireSearch.Add(new IDOperativeByCommonID("Property","PropertyInformation.ExpireDate",ComparisonOperator.GreaterThan, ServerApplication.GetDateNow()));
 					oWhere.Add(new IDOpNestCollection(oExpireSearch, Concatinator.OR, Concatinator.AND));
 				}
 			}

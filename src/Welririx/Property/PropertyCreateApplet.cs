@@ -281,7 +281,7 @@ namespace Welririx.Property
 			//the user clicks SAVE check for deplicates and Create an instance of Property Information Bus Obj and fill the data from
 			//the form and add it to the data base to save permanently.
 
-			if(this.CurrentAction.Equals("CreateProperty"))
+			if("CreateProperty".Equals(this.CurrentAction))
 			{
 				IPropertyInformation binfo = (IPropertyInformation)CompList.GetByID(complistid);
 				

@@ -42,8 +42,8 @@ namespace Welririx.Property
 		
 		/// <summary>
 		/// The key may be an int or an IPropertyInformation. Any other type is ignored by the empty
-		/// catch. Keys of 1 or less are treated as no property. The base call always runs, and its
-		/// result replaces the load result.
+		/// catch. Keys of 1 or less are treated as no property. The base call runs only when nothing
+		/// was loaded or the load found the property; otherwise the load result is returned.
 		/// </summary>
 		public override Welririx.Core.Result InitViewEx(object key, string strUccControl)
 		{
@@ -77,7 +77,8 @@ namespace Welririx.Property
 
 				}
 			}
-			result = base.InitViewEx(key, strUccControl);
+			if (result.IsSuccess && !result.IsNoDataFound)
+				result = base.InitViewEx(key, strUccControl);
 			return result;
 		}
 	
@@ -100,8 +101,8 @@ namespace Welririx.Property
 		}
 
 		/// <summary>
-		/// Every load result is discarded, so this always returns success. It needs the "PO"
-		/// component added by SetDefaultValues.
+		/// Returns the property's load result; the link collections' results are discarded. It
+		/// needs the "PO" component added by SetDefaultValues.
 		/// </summary>
 		private Welririx.Core.Result LoadProperty(int propkey)
 		{
@@ -112,7 +113,7 @@ namespace Welririx.Property
 			// load the data
 			propInfo.PropertyKey = propkey;
 		
-			Welririx.Core.Result res = propInfo.LoadByKey();
+			result = propInfo.LoadByKey();
 			// Each link collection is loaded explicitly after the main LoadByKey.
 			propInfo.PropertyInformationGroupLinks.LoadByKey();
 			int count = propInfo.PropertyInformationGroupLinks.Count;

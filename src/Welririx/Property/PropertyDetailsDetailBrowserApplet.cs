@@ -54,10 +54,6 @@ namespace Welririx.Property
         {
             Result result = Result.Success;
             
-            // Action is saved in page state before the permission check, so InitialLoad and the
-            // row rules act on it on later requests even when the check fails.
-            Action = action;
-
             //Make any security checks here, return error if user does not have right access
             switch (action)
             {                
@@ -90,6 +86,10 @@ namespace Welririx.Property
                         return this.OpenMessageBox("You do not have permission to View Pressure Vessels.");
                     break;
             }           
+
+            // Action is saved in page state only after the permission check passes, since
+            // InitialLoad and the row rules act on it on later requests.
+            Action = action;
 
             if (key != null)
             {
@@ -127,9 +127,10 @@ namespace Welririx.Property
 
             }
 
-            // The base result replaces any LoadProperty result, so a failed load is not returned
-            // from here.
-            result = base.InitViewEx(key, strUccControl);
+            // The view is shown only when no property was asked for or it loaded; otherwise the
+            // load result is returned.
+            if (result.IsSuccess && !result.IsNoDataFound)
+                result = base.InitViewEx(key, strUccControl);
 
             return result;
         }
@@ -174,8 +175,8 @@ namespace Welririx.Property
         }
 
         /// <summary>
-        /// Loads the property held under CompListID and then its occupancy links; the result
-        /// returned is always Success.
+        /// Loads the property held under CompListID and then its occupancy links, and returns the
+        /// property's load result.
         /// </summary>
         private Result LoadProperty(int propkey)
         {
@@ -187,7 +188,7 @@ namespace Welririx.Property
             permComp.ProcessCollectionsRecursively = true;
             permComp.PropertyKey = propkey;
                
-            permComp.LoadByKey();
+            result = permComp.LoadByKey();
             permComp.PropertyOccupancyLinks.LoadByKey();
          
             return result;
@@ -280,7 +281,7 @@ namespace Welririx.Property
             try
             {
                 // When neither added nor updated rows exist, rows stays null and the foreach
-                // throws, which the catch below reports in an error box.
+                // throws, which the catch below reports in an error box and returns as a failure.
                 foreach (GridState.GridRow row in rows)
                 {
                     IPropertyOccupancyLink herdlink = (IPropertyOccupancyLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancyLink", null, this.CurrentUser);
@@ -288,15 +289,17 @@ namespace Welririx.Property
 
                     IPropertyOccupancy herd = (IPropertyOccupancy)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancy", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyOccupancy");
 
                     // Each grid cell is copied onto the link by its column binding, so column Bind
                     // values must name link properties, including nested ones on the occupancy.
-                    // Only the last SetProperty result survives in ResultObject.
+                    // A cell that cannot be set stops the save with its result.
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -349,9 +352,11 @@ namespace Welririx.Property
                         }
                         else
                         {
-                            // A failed link insert is rolled back but does not stop the loop; its
-                            // result is kept only if no later row overwrites it.
+                            // A failed link insert is rolled back, the occupancy just committed
+                            // is deleted again, and the save stops with the failure.
                             herdlink.RollBackTransaction();
+                            herdlink.OccupancyKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -364,6 +369,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -405,12 +412,14 @@ namespace Welririx.Property
 
                     IPropertyConveyance herd = (IPropertyConveyance)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyance", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyConveyance");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -456,6 +465,8 @@ namespace Welririx.Property
                         else
                         {
                             herdlink.RollBackTransaction();
+                            herdlink.ConveyanceKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -466,6 +477,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -507,12 +520,14 @@ namespace Welririx.Property
 
                     IPropertyVessels herd = (IPropertyVessels)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVessels", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyVessels");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -558,6 +573,8 @@ namespace Welririx.Property
                         else
                         {
                             herdlink.RollBackTransaction();
+                            herdlink.VesselKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -568,6 +585,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -608,12 +627,14 @@ namespace Welririx.Property
 
                     IPropertyFacade herd = (IPropertyFacade)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacade", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyFacade");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -659,6 +680,8 @@ namespace Welririx.Property
                         else
                         {
                             herdlink.RollBackTransaction();
+                            herdlink.FacadeKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -669,6 +692,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -709,12 +734,14 @@ namespace Welririx.Property
 
                     IPropertyEquipment herd = (IPropertyEquipment)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipment", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyEquipment");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -760,6 +787,8 @@ namespace Welririx.Property
                         else
                         {
                             herdlink.RollBackTransaction();
+                            herdlink.EquipKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -770,6 +799,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -810,12 +841,14 @@ namespace Welririx.Property
 
                     IPropertyCraneDerrick herd = (IPropertyCraneDerrick)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyCraneDerrick", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyCraneDerrick");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -861,6 +894,8 @@ namespace Welririx.Property
                         else
                         {
                             herdlink.RollBackTransaction();
+                            herdlink.CraneDerrickKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -871,6 +906,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -911,12 +948,14 @@ namespace Welririx.Property
 
                     IPropertyMaterial herd = (IPropertyMaterial)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterial", null, this.CurrentUser);
                     if (herd == null)
-                        return new Result(100, ResultSeverity.Error, "Could not create new component " + herd.PrettyName);
+                        return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyMaterial");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
                         ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        if (!ResultObject.IsSuccess)
+                            return ResultObject;
                     }
 
                     //make sure we don't have a duplicate ID
@@ -962,6 +1001,8 @@ namespace Welririx.Property
                         else
                         {
                             herdlink.RollBackTransaction();
+                            herdlink.MaterialKey.Delete();
+                            return ResultObject;
                         }
                     }
                 }
@@ -972,6 +1013,8 @@ namespace Welririx.Property
             catch (System.Exception ex)
             {
                 this.OpenErrorBox(ex);
+                PropertyInformation.RollBackTransaction();
+                ResultObject = new Result(100, ResultSeverity.Error, ex);
             }
 
             return ResultObject;
@@ -1011,14 +1054,23 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
-                        // The link's delete result is overwritten by the next line, so only the
-                        // occupancy's own delete and commit decide the returned result.
+                        // A failed link or occupancy delete is rolled back and returned at once.
                         resultObj += herd.Delete();
 
                         if (resultObj.IsSuccess)
                             resultObj += herd.CommitTransaction();
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
+                        }
                     }
                 }
             }
@@ -1027,8 +1079,8 @@ namespace Welririx.Property
         }
 
         /// <summary>
-        /// Same order as deleteOccupancyRow: link first, then the conveyance; only the conveyance's
-        /// result is returned.
+        /// Same order as deleteOccupancyRow: link first, then the conveyance; a failed delete
+        /// is rolled back and returned.
         /// </summary>
         private Welririx.Core.Result deleteConveyanceRow()
         {
@@ -1057,12 +1109,22 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
                         resultObj += herd.Delete();
 
                         if (resultObj.IsSuccess)
                             resultObj += herd.CommitTransaction();
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
+                        }
                     }
                 }
             }
@@ -1100,12 +1162,22 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
                         resultObj += herd.Delete();
 
                         if (resultObj.IsSuccess)
                             resultObj += herd.CommitTransaction();
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
+                        }
                     }
                 }
             }
@@ -1142,12 +1214,22 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
                         resultObj += herd.Delete();
 
                         if (resultObj.IsSuccess)
                             resultObj += herd.CommitTransaction();
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
+                        }
                     }
                 }
             }
@@ -1186,6 +1268,11 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
                         resultObj += herd.Delete();
@@ -1195,9 +1282,18 @@ namespace Welririx.Property
                             resultObj += herd.CommitTransaction();
                             // Only this method drops the deleted item from the in-memory link
                             // collection, and only after both commits succeed; the other delete
-                            // methods leave the collection as loaded.
+                            // methods leave the collection as loaded. The loop stops there, as
+                            // the collection it runs over has changed.
                             if (resultObj.IsSuccess)
-                                occs.Remove(herd);
+                            {
+                                occs.Remove(item);
+                                break;
+                            }
+                        }
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
                         }
                     }
                 }
@@ -1236,12 +1332,22 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
                         resultObj += herd.Delete();
 
                         if (resultObj.IsSuccess)
                             resultObj += herd.CommitTransaction();
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
+                        }
                     }
                 }
             }
@@ -1279,12 +1385,22 @@ namespace Welririx.Property
 
                         if (resultObj.IsSuccess)
                             resultObj += item.CommitTransaction();
+                        else
+                        {
+                            item.RollBackTransaction();
+                            return resultObj;
+                        }
 
                         resultObj = herd.BeginTransaction();
                         resultObj += herd.Delete();
 
                         if (resultObj.IsSuccess)
                             resultObj += herd.CommitTransaction();
+                        else
+                        {
+                            herd.RollBackTransaction();
+                            return resultObj;
+                        }
                     }
                 }
             }

@@ -319,8 +319,8 @@ namespace Welririx.Property
         /// <summary>
         /// On "Yes", creates the new version and then reloads the component with Version set to 0.
         /// The version, expire date and current-flag controls are then refreshed from the reloaded
-        /// data. The results of CreateNewVersion and LoadByID are overwritten by the control
-        /// updates that follow.
+        /// data. A failed CreateNewVersion is returned at once; the result of LoadByID is
+        /// overwritten by the control updates that follow.
         /// </summary>
         public Result CreateNewVersionCanceledRule(params object[] args)
         {
@@ -330,6 +330,8 @@ namespace Welririx.Property
                 IPropertyInformation propinformationToks = (IPropertyInformation)this.CompList.GetByID(complistid);
                 IPropertyInformation newpropinformation;
                 result = propinformationToks.CreateNewVersion(out newpropinformation);
+                if (!result.IsSuccess)
+                    return result;
 
                 (propinformationToks as IPropertyInformationBase).Version = 0;
                 propinformationToks.LoadByID();
@@ -956,7 +958,7 @@ namespace Welririx.Property
                                     }
 
                                     // The link is added to the collection before the database
-                                    // insert and stays there even if the insert rolls back.
+                                    // insert and is taken out again if the insert rolls back.
                                     result += (propinformation as IPropertyInformationBase).AssetProperties.Add(propasset);
 
 
@@ -974,7 +976,8 @@ namespace Welririx.Property
                                         }
                                         else
                                         {
-                                            result = ((Core.Business.IComponent)propasset).RollBackTransaction();
+                                            result += ((Core.Business.IComponent)propasset).RollBackTransaction();
+                                            (propinformation as IPropertyInformationBase).AssetProperties.Remove((Core.Business.IComponent)propasset);
                                         }
                                     }
                                 }
@@ -1617,9 +1620,10 @@ namespace Welririx.Property
                 }
 
                 IComponent ic = null;
-                // The lookup runs even when the ID check failed, but dbRow is set and updated only
-                // for a valid row.
-                result = hierarchies.FindByKey(row.Cells[conKey].Value, out ic);
+                // The lookup runs after an unknown ID too, but not after a failed load; dbRow is
+                // set and updated only for a valid row.
+                if (result.IsSuccess)
+                    result = hierarchies.FindByKey(row.Cells[conKey].Value, out ic);
                 if (result.IsSuccess)
                 {
                     if (validRow)
@@ -1705,8 +1709,8 @@ namespace Welririx.Property
 
 
         /// <summary>
-        /// Same pattern as AddComponent, but the commit or rollback result replaces the delete
-        /// result.
+        /// Same pattern as AddComponent, but the commit result replaces the delete result; a failed
+        /// delete keeps its result through the rollback.
         /// </summary>
         private Result DeleteComponent(IComponent piComponent)
         {
@@ -1726,7 +1730,7 @@ namespace Welririx.Property
                 if (result.IsSuccess)
                     result = CurrentUser.GetProvider().Commit();
                 else
-                    result = CurrentUser.GetProvider().Rollback();
+                    result += CurrentUser.GetProvider().Rollback();
             }
             return result;
         }

@@ -10,7 +10,7 @@ using Welririx.Core.Database;
 
 namespace Welririx.Core.Data
 {
-	public enum ComparisonOperator { Equals, Like, IsNull }
+	public enum ComparisonOperator { Equals, Like, IsNull, GreaterThan }
 	public enum Concatinator { AND, OR }
 
 	public abstract class DBOperative
@@ -57,6 +57,8 @@ namespace Welririx.Core.Data
 					var like = new Regex("^" + Regex.Escape(Convert.ToString(Value)).Replace("%", ".*").Replace("_", ".") + "$",
 						RegexOptions.IgnoreCase | RegexOptions.Singleline);
 					return found.Any(v => v != null && like.IsMatch(PropertyPath.Format(v is CodeValue ? ((CodeValue)v).Code : v)));
+				case ComparisonOperator.GreaterThan:
+					return found.Any(v => v is IComparable && Value != null && ((IComparable)v).CompareTo(Converter.ChangeType(Value, v.GetType())) > 0);
 				default:
 					return found.Any(v => v != null && (Equals(v, Value) || PropertyPath.Format(v) == PropertyPath.Format(Value)));
 			}
