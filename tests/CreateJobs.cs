@@ -91,6 +91,7 @@ namespace Welririx.Property.Tests
 			Assert.Equal("T16 Child", b.Value("ebGroupID"));
 			Assert.Contains("Rename Category closed with: " + key + ", Replace", b.Press("Save", "", "ebGroupID=T16 Renamed").Messages);
 			Assert.Equal("T16 Renamed", new Browser(server).Open("J20", key).Value("ebGroupID"));
+			Assert.Contains("There is no PropertyGroup 999 to update.", new Browser(server).Open("J16", 999, "RenameGroup").Press("Save", "", "ebGroupID=T16 Ghost").Messages);
 		}
 
 		[Fact]

@@ -120,6 +120,9 @@ namespace Welririx.Property.Tests
 			b.Press("Add", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Lift", "gridProperty$new$PowerDoors=on", "gridProperty$new$Stops=4");
 			Assert.Equal("T24 Lift", b.Rows("gridProperty").Single()[0]);
 			Assert.True(b.Checked("gridProperty$c0$PowerDoors"));
+			b.Press("Add", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Hoist", "gridProperty$new$EffectiveDate=soon");
+			Assert.Contains("'soon' is not a date", b.Messages);
+			Assert.Single(b.Rows("gridProperty"));
 
 			b.Press("Add", "OnRowAddRule", "gridProperty$new$ConveyanceID=T24 Lift");
 			Assert.Contains("Description must be unique T24 Lift", b.Messages);

@@ -80,6 +80,7 @@ namespace Welririx.Property.Tests
 			Assert.Equal("", new Browser(server).Open("J2", 999).Title);
 			Assert.Equal("", new Browser(server).Open("J19", 999).Title);
 			Assert.Equal("", new Browser(server).Open("J23", 999, "Occupancy").Title);
+			Assert.Equal("", new Browser(server).Open("J17", 999).Title);
 			Assert.Equal("", new Browser(server).Open("J2", 1).Value("ebPropertyID"));
 			Browser details = new Browser(server).Open("J19", 0);
 			Assert.Equal("", details.Value("ebPropertyID"));

@@ -51,8 +51,8 @@ namespace Welririx.Property
 		}
 
 		/// <summary>
-		/// Validation is handed to the contact control child applet; if that child is absent or
-		/// throws, Success is returned unchanged.
+		/// Validation is handed to the contact control child applet; if that child is absent,
+		/// Success is returned unchanged, and if it throws, the error is returned.
 		/// </summary>
 		public Welririx.Core.Result OnSave()
 		{
@@ -66,8 +66,9 @@ namespace Welririx.Property
 					_hr = this.CallChildApplet(_child, "OnValidate");
 				}
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
+				_hr = new Welririx.Core.Result(100, Welririx.Core.ResultSeverity.Error, e);
 			}
 			return _hr;
 		}

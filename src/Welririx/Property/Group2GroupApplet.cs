@@ -72,8 +72,12 @@ namespace Welririx.Property
 				}
 			}
 
-			// Base initialisation always runs and its result replaces any LoadProperty result.
-			_hr = base.InitViewEx(key, strUccControl);
+			// Base initialisation runs only when nothing was loaded or the property was found;
+			// otherwise the LoadProperty result is returned.
+			if (_hr.IsSuccess && !_hr.IsNoDataFound)
+			{
+				_hr = base.InitViewEx(key, strUccControl);
+			}
 			return _hr;
 		}
 
@@ -123,7 +127,7 @@ namespace Welririx.Property
 			// operations on the property.
 			_property.ProcessCollectionsRecursively = true;
 			_property.PropertyKey = propkey;
-			_property.LoadByKey();
+			_hr = _property.LoadByKey();
 			_property.PropertyInformationGroupLinks.LoadByKey();
 			int _cnt = _property.PropertyInformationGroupLinks.Count;
 			string _x = _property.PropertyID;
@@ -181,10 +185,14 @@ namespace Welririx.Property
 			_propertyInfo.ProcessCollectionsRecursively = true;
 			_propertyInfo.BeginTransaction();
 			hr = _propertyInfo.PropertyInformationGroupLinks.Update();
-			// On failure the transaction is neither committed nor rolled back here.
+			// On failure the transaction is rolled back.
 			if (hr.IsSuccess)
 			{
 				_propertyInfo.CommitTransaction();
+			}
+			else
+			{
+				_propertyInfo.RollBackTransaction();
 			}
 
 			return hr;

@@ -75,7 +75,6 @@ namespace Welririx.Property
 		public Result InitViewEx(object key, string strUccControl, string action)
 		{
 			Result result = Result.Success;
-			Action = action;
 
 			//Check user/group rights
 			if (action == "Group2Conveyance" && !this.HasRight(ViewConveyance))
@@ -121,6 +120,9 @@ namespace Welririx.Property
 				OpenMessageBox("You do not have permission to View Pressure Vessels.");
 				return result; //don't load the applet
 			}
+
+			// Saved only once the rights check passed, as the grid rules act on it later.
+			Action = action;
 
 			// Exactly one collection is registered per action. An action that matches none of
 			// these branches leaves the ID unregistered, so every later GetByID for it has nothing
@@ -410,7 +412,8 @@ namespace Welririx.Property
 			try
 			{
 				// If the grid has neither added nor updated rows, newRows is still null here, and
-				// the exception this raises is caught below and shown through OpenErrorBox.
+				// the exception this raises is caught below, shown through OpenErrorBox and returned
+				// as a failure.
 				foreach (GridState.GridRow row in newRows)
 				{
 					IGroupOccupancyLink gPanel = (IGroupOccupancyLink)ServerApplication.NewComponent(
@@ -434,6 +437,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -498,6 +505,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.OccupancyKey.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -510,6 +519,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -558,6 +569,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -616,6 +631,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.Conveyance.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -626,6 +643,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -674,6 +693,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -732,6 +755,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.VesselKey.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -742,6 +767,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -790,6 +817,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -848,6 +879,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.Facade.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -858,6 +891,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -906,6 +941,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -964,6 +1003,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.Equipment.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -974,6 +1015,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -1022,6 +1065,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -1080,6 +1127,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.CraneDerrick.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -1090,6 +1139,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -1138,6 +1189,10 @@ namespace Welririx.Property
 						{
 							string bind = cell.Column.Bind;
 							result = gPanel.SetProperty(bind, cell.Value);
+							if (!result.IsSuccess)
+							{
+								return result;
+							}
 						}
 					}
 
@@ -1196,6 +1251,8 @@ namespace Welririx.Property
 						else
 						{
 							gPanel.RollBackTransaction();
+							gPanel.Material.Delete();
+							return result;
 						}
 					}
 				}//end for each
@@ -1206,6 +1263,8 @@ namespace Welririx.Property
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
+				panels.RollBackTransaction();
+				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
 		}
@@ -1241,14 +1300,23 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
-						// Assigning here replaces the result of the link delete, so the value
-						// returned reflects the record delete of the last matching row.
+						// A failed link or record delete is rolled back and returned at once.
 						result = panel.BeginTransaction();
 						result += panel.Delete();
 						if (result.IsSuccess)
 						{
 							result += panel.CommitTransaction();
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}
@@ -1286,12 +1354,22 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
 						result = panel.BeginTransaction();
 						result += panel.Delete();
 						if (result.IsSuccess)
 						{
 							result += panel.CommitTransaction();
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}
@@ -1327,12 +1405,22 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
 						result = panel.BeginTransaction();
 						result += panel.Delete();
 						if (result.IsSuccess)
 						{
 							result += panel.CommitTransaction();
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}
@@ -1368,12 +1456,22 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
 						result = panel.BeginTransaction();
 						result += panel.Delete();
 						if (result.IsSuccess)
 						{
 							result += panel.CommitTransaction();
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}
@@ -1409,6 +1507,11 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
 						result = panel.BeginTransaction();
 						result += panel.Delete();
@@ -1419,9 +1522,15 @@ namespace Welririx.Property
 							{
 								// Removal happens only when the delete and the commit both
 								// succeeded, so a failed delete leaves the entry in the
-								// collection.
-								panels.Remove(panel);
+								// collection. The loop stops there, as the collection has changed.
+								panels.Remove(link);
+								break;
 							}
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}
@@ -1457,12 +1566,22 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
 						result = panel.BeginTransaction();
 						result += panel.Delete();
 						if (result.IsSuccess)
 						{
 							result += panel.CommitTransaction();
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}
@@ -1498,12 +1617,22 @@ namespace Welririx.Property
 						{
 							result += link.CommitTransaction();
 						}
+						else
+						{
+							link.RollBackTransaction();
+							return result;
+						}
 
 						result = panel.BeginTransaction();
 						result += panel.Delete();
 						if (result.IsSuccess)
 						{
 							result += panel.CommitTransaction();
+						}
+						else
+						{
+							panel.RollBackTransaction();
+							return result;
 						}
 					}
 				}

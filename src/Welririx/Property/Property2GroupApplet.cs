@@ -188,13 +188,16 @@ namespace Welririx.Property
       // Recursive processing is needed so that Add also saves the new group links.
       prop.ProcessCollectionsRecursively = true;
       result += prop.BeginTransaction();
-      // Stops right after a failed begin or add; the transaction is committed only when both
-      // succeed.
+      // Stops right after a failed begin or add, rolling back a failed add; the transaction is
+      // committed only when both succeed.
       if (result != Result.Success)
         return result;
       result += prop.Add();
       if (result != Result.Success)
+      {
+        prop.RollBackTransaction();
         return result;
+      }
       if(result.IsSuccess)
         prop.CommitTransaction();
       return result;

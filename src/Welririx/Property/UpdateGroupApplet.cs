@@ -191,7 +191,8 @@ namespace Welririx.Property
 
     /// <summary>
     /// Saves the dialog. Rename updates in place and closes with "Replace". Create adds the group,
-    /// then links it to either a parent group or a property, and closes with "Add".
+    /// then links it to either a parent group or a property, and closes with "Add". A failed
+    /// rename or group add is rolled back and returned, and the dialog stays open.
     /// </summary>
     public Result UpdateGroup()
     {
@@ -206,6 +207,11 @@ namespace Welririx.Property
       {
         group.BeginTransaction();
         res = group.Update();
+        if (!res.IsSuccess)
+        {
+          group.RollBackTransaction();
+          return res;
+        }
         res = group.CommitTransaction();
 
           CloseModalView(true, new Object[] { ParentKey, "Replace" });
@@ -217,6 +223,11 @@ namespace Welririx.Property
       {
         group.BeginTransaction();
         res = group.Add();
+        if (!res.IsSuccess)
+        {
+          group.RollBackTransaction();
+          return res;
+        }
         res = group.CommitTransaction();
 
         // GroupKey is read only after Add and commit, because the new key is used for the link
@@ -244,6 +255,11 @@ namespace Welririx.Property
           
         group.BeginTransaction();
         res = group.Add();
+        if (!res.IsSuccess)
+        {
+          group.RollBackTransaction();
+          return res;
+        }
         res = group.CommitTransaction();
 
         int currentGroupKey = group.GroupKey;
@@ -267,9 +283,11 @@ namespace Welririx.Property
         res = propertyInformation.BeginTransaction();
         res = propertyInformation.Update();
 
-          // The property transaction is committed only when Update succeeded.
+          // The property transaction is committed only when Update succeeded, else rolled back.
           if (res.IsSuccess)
           res = propertyInformation.CommitTransaction();
+          else
+          propertyInformation.RollBackTransaction();
       }
      
       // Removes the dialog's group so the next open starts fresh.
