@@ -100,7 +100,7 @@ namespace Welririx.Property
 
             int occupancyCount = BOComponent.GroupOccupancyLinks.Count;
 
-            Grid oGrid = (Grid)FindControl("grdOccupancy") as Grid;
+            Grid oGrid = (Grid)FindControl("grdOccupancy");
             // The grid is only ever hidden here and never shown again, and a missing control is
             // skipped.
             if (oGrid != null && occupancyCount == 0)
@@ -110,7 +110,7 @@ namespace Welririx.Property
 
             int vesselCount = BOComponent.GroupVesselLinks.Count;
 
-            Grid vGrid = (Grid)FindControl("grdVessel") as Grid;
+            Grid vGrid = (Grid)FindControl("grdVessel");
             if (vGrid != null && vesselCount == 0)
             {
                 vGrid.Visible = false;

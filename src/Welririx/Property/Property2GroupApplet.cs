@@ -40,14 +40,14 @@ namespace Welririx.Property
       // property key, or the cast throws.
       if (item is IGroupHierarchyCollection)
       {
-        ((IReadOnlyComponent)((IGroupHierarchyCollection)item)).Load();
+        ((IGroupHierarchyCollection)item).Load();
         CompList.Add((IComponent)item, CompListID);
       }
       else
       {
         IPropertyInformation propInfo = (IPropertyInformation)NewComponent("Welririx.Property.PropertyInformation");
         propInfo.PropertyKey = (int)item;
-        ((IReadOnlyComponent)propInfo).Load();
+        propInfo.Load();
         CompList.Add(propInfo, CompListID);
       }
       result = base.InitViewEx(item, strUccControl);
@@ -172,7 +172,7 @@ namespace Welririx.Property
             IPropertyInformationGroupLinkCollection coll = prop.PropertyInformationGroupLinks;
             group = (IPropertyGroup)NewComponent("Welririx.Property.PropertyGroup");
             group.GroupID = cell.Value.ToString();
-            ((IComponent)group).LoadByID();
+            group.LoadByID();
             int rKey = coll.PropertyKey;
             coll.Add(group);
 
