@@ -65,8 +65,7 @@ namespace Welririx.Property
 		/// </summary>
 		protected override Result SetDefaultValues()
 		{
-			Result res = base.SetDefaultValues();
-			return res;
+			return base.SetDefaultValues();
 		}
 
 		/// <summary>

@@ -39,9 +39,7 @@ namespace Welririx.Property
         #region Public Methods
         public Result InitView(string med, string node)
         {
-            Result rRes = Result.Success;
-
-            return rRes;
+            return Result.Success;
         }
 
         public override Result InitViewEx(object key, string strUccControl)

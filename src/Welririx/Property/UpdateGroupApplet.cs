@@ -44,9 +44,7 @@ namespace Welririx.Property
 
     protected override Result SetDefaultValues()
     {
-      Result res = base.SetDefaultValues();
-
-      return res;
+      return base.SetDefaultValues();
     }
 
     /// <summary>
