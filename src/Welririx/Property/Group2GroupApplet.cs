@@ -57,17 +57,17 @@ namespace Welririx.Property
 				}
 				else
 				{
-					// If the key is not a link collection, the cast throws and is swallowed, i
-					// stays 0, and nothing is loaded.
-					int i = 0;
+					// If the key is not a link collection, the cast throws and is swallowed,
+					// propertyKey stays 0, and nothing is loaded.
+					int propertyKey = 0;
 					try
 					{
-						i = ((IPropertyInformationGroupLinkCollection)key).PropertyKey;
+						propertyKey = ((IPropertyInformationGroupLinkCollection)key).PropertyKey;
 					}
 					catch (Exception) { }
-					if (_hr.IsSuccess && i > 1)
+					if (_hr.IsSuccess && propertyKey > 1)
 					{
-						_hr = LoadProperty(i);
+						_hr = LoadProperty(propertyKey);
 					}
 				}
 			}
@@ -130,9 +130,9 @@ namespace Welririx.Property
 			_hr = _property.LoadByKey();
 			_property.PropertyInformationGroupLinks.LoadByKey();
 			int _cnt = _property.PropertyInformationGroupLinks.Count;
-			string _x = _property.PropertyID;
-			int _propKey = _property.PropertyInformationGroupLinks.GroupKey;
-			int _groupKey = _property.PropertyInformationGroupLinks.PropertyKey;
+			string _propertyID = _property.PropertyID;
+			int _groupKey = _property.PropertyInformationGroupLinks.GroupKey;
+			int _propKey = _property.PropertyInformationGroupLinks.PropertyKey;
 			_property.PropertyOccupancyLinks.LoadByKey();
 			_cnt = _property.PropertyOccupancyLinks.Count;
 			_property.PropertyVesselLinkLinks.LoadByKey();

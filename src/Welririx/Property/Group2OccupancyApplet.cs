@@ -172,18 +172,18 @@ namespace Welririx.Property
 				else
 				{
 					// Any key that is not an occupancy link collection makes the cast throw. The
-					// exception is swallowed, propertyKey stays 0, and nothing is loaded.
-					int propertyKey = 0;
+					// exception is swallowed, groupKey stays 0, and nothing is loaded.
+					int groupKey = 0;
 					try
 					{
-						propertyKey = ((IGroupOccupancyLinkCollection)key).GroupKey;
+						groupKey = ((IGroupOccupancyLinkCollection)key).GroupKey;
 					}
 					catch (Exception)
 					{ }
 
-					if (result.IsSuccess && propertyKey > 1)
+					if (result.IsSuccess && groupKey > 1)
 					{
-						result = LoadProperty(propertyKey);
+						result = LoadProperty(groupKey);
 					}
 				}
 			}

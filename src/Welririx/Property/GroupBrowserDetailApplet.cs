@@ -59,18 +59,18 @@ namespace Welririx.Property
                 }
                 else
                 {
-                    int propkey = 0;
+                    int groupKey = 0;
                     try
                     {
-                        // A key that is not an IPropertyGroup is caught here, so propkey stays 0
+                        // A key that is not an IPropertyGroup is caught here, so groupKey stays 0
                         // and nothing is loaded.
-                        propkey = ((IPropertyGroup)key).GroupKey;
+                        groupKey = ((IPropertyGroup)key).GroupKey;
                     }
                     catch (Exception) { }
 
-                    if (rRes.IsSuccess && propkey > 1)
+                    if (rRes.IsSuccess && groupKey > 1)
                     {
-                        rRes = LoadProperty(propkey);
+                        rRes = LoadProperty(groupKey);
                     }
                 }
             }

@@ -62,10 +62,10 @@ namespace Welririx.Property
 
       grid = (Grid)FindControl("gridProperty");
 
-      IComponent obj = CompList.GetByID(CompListID); 
+      IComponent component = CompList.GetByID(CompListID); 
       // The grid binds to different paths depending on which component InitViewEx stored: group
       // links under GroupKey, or the hierarchy itself under ChildKey.
-      if (obj is IPropertyInformation)
+      if (component is IPropertyInformation)
       {
         grid.Bind = "PO.PropertyInformationGroupLinks";
         grid.Title = "Associated Groups";
@@ -94,7 +94,7 @@ namespace Welririx.Property
         grid.KeyColumn = "GroupKey";
         grid.Visible = true;
       }
-      else if (obj is IGroupHierarchyCollection)
+      else if (component is IGroupHierarchyCollection)
       {
         grid.Bind = CompListID;
         grid.Title = "Associated Groups";
@@ -138,13 +138,13 @@ namespace Welririx.Property
       int c = prop.PropertyInformationGroupLinks.Count;
       string id = prop.PropertyID;
       int groupkey = prop.PropertyInformationGroupLinks.GroupKey;
-      int propkey2 = prop.PropertyInformationGroupLinks.PropertyKey;
+      int linksPropkey = prop.PropertyInformationGroupLinks.PropertyKey;
 
       prop.PropertyOccupancyLinks.LoadByKey();
-      int vols = prop.PropertyOccupancyLinks.Count;
+      int occupancyCount = prop.PropertyOccupancyLinks.Count;
 
       prop.PropertyVesselLinkLinks.LoadByKey();
-      int vels = prop.PropertyVesselLinkLinks.Count;
+      int vesselCount = prop.PropertyVesselLinkLinks.Count;
 
       return result;
     }
@@ -173,7 +173,7 @@ namespace Welririx.Property
             group = (IPropertyGroup)NewComponent("Welririx.Property.PropertyGroup");
             group.GroupID = cell.Value.ToString();
             group.LoadByID();
-            int rKey = coll.PropertyKey;
+            int propertyKey = coll.PropertyKey;
             coll.Add(group);
 
             // Refreshes the grid state after each added link, then stops scanning that row's
