@@ -391,9 +391,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupOccupancyLinkCollection panels = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
+			IGroupOccupancyLinkCollection links = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.GroupKey;
+			int groupkey = links.GroupKey;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			// Added rows take priority. When the grid holds both added and updated rows, only the
@@ -415,15 +415,15 @@ namespace Welririx.Property
 				// as a failure.
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupOccupancyLink gPanel = (IGroupOccupancyLink)ServerApplication.NewComponent(
+					IGroupOccupancyLink rowLink = (IGroupOccupancyLink)ServerApplication.NewComponent(
 							"Welririx.Property.GroupOccupancyLink", null, CurrentUser);
-					gPanel.GroupKey.GroupKey = groupkey;
+					rowLink.GroupKey.GroupKey = groupkey;
 
-					IPropertyOccupancy panel = (IPropertyOccupancy)ServerApplication.NewComponent(
+					IPropertyOccupancy item = (IPropertyOccupancy)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyOccupancy", null, CurrentUser);
 					// If the occupancy component cannot be created, the method returns before any
 					// cell value is applied or anything is written.
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyOccupancy");
 					}
@@ -435,7 +435,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -443,50 +443,50 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupOccupancyLink link in panels)
+					foreach (IGroupOccupancyLink link in links)
 					{
 						// On insert, any existing link with the same occupancy ID is a duplicate.
 						// For example, adding ID "A" when "A" already exists is rejected.
 						if (add)
 						{
-							if (gPanel.OccupancyKey.PropertyOccupancyID == link.OccupancyKey.PropertyOccupancyID)
+							if (rowLink.OccupancyKey.PropertyOccupancyID == link.OccupancyKey.PropertyOccupancyID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.OccupancyKey.PropertyOccupancyID);
+									rowLink.OccupancyKey.PropertyOccupancyID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.OccupancyKey.PropertyOccupancyID == link.OccupancyKey.PropertyOccupancyID
-								&& gPanel.OccupancyKey.PropertyOccupancyKey != link.OccupancyKey.PropertyOccupancyKey)
+							if (rowLink.OccupancyKey.PropertyOccupancyID == link.OccupancyKey.PropertyOccupancyID
+								&& rowLink.OccupancyKey.PropertyOccupancyKey != link.OccupancyKey.PropertyOccupancyKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.OccupancyKey.PropertyOccupancyID);
+									rowLink.OccupancyKey.PropertyOccupancyID);
 							}
 						}
 					}
 
 					//add to FLN or update occupancy key in FLN
-					result = gPanel.OccupancyKey.BeginTransaction();
+					result = rowLink.OccupancyKey.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.OccupancyKey.Add();
+						result = rowLink.OccupancyKey.Add();
 					}
 					else
 					{
-						result = gPanel.OccupancyKey.Update();
+						result = rowLink.OccupancyKey.Update();
 					}
 
 					// When the item record fails to save, it is rolled back and the method returns
 					// at once, so no group link is created for that row.
 					if (result.IsSuccess)
 					{
-						result = gPanel.OccupancyKey.CommitTransaction();
+						result = rowLink.OccupancyKey.CommitTransaction();
 					}
 					else
 					{
-						gPanel.OccupancyKey.RollBackTransaction();
+						rowLink.OccupancyKey.RollBackTransaction();
 						return result;
 					}
 
@@ -495,16 +495,16 @@ namespace Welririx.Property
 					if (add)
 					{
 						//link Occupancy to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.OccupancyKey.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.OccupancyKey.Delete();
 							return result;
 						}
 					}
@@ -512,13 +512,13 @@ namespace Welririx.Property
 
 				// The collection is reloaded and the grid refreshed so the grid shows the saved
 				// rows, including any keys assigned on insert.
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -532,9 +532,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupConveyanceLinkCollection panels = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
+			IGroupConveyanceLinkCollection links = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.Group;
+			int groupkey = links.Group;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			if (grid.AddedRows.Count > 0)
@@ -551,13 +551,13 @@ namespace Welririx.Property
 			{
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupConveyanceLink gPanel = (IGroupConveyanceLink)ServerApplication.NewComponent(
+					IGroupConveyanceLink rowLink = (IGroupConveyanceLink)ServerApplication.NewComponent(
 							"Welririx.Property.GroupConveyanceLink", null, CurrentUser);
-					gPanel.Group.GroupKey = groupkey;
+					rowLink.Group.GroupKey = groupkey;
 
-					IPropertyConveyance panel = (IPropertyConveyance)ServerApplication.NewComponent(
+					IPropertyConveyance item = (IPropertyConveyance)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyConveyance", null, CurrentUser);
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyConveyance");
 					}
@@ -567,7 +567,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -575,74 +575,74 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupConveyanceLink link in panels)
+					foreach (IGroupConveyanceLink link in links)
 					{
 						if (add)
 						{
-							if (gPanel.Conveyance.PropertyConveyanceID == link.Conveyance.PropertyConveyanceID)
+							if (rowLink.Conveyance.PropertyConveyanceID == link.Conveyance.PropertyConveyanceID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Conveyance.PropertyConveyanceID);
+									rowLink.Conveyance.PropertyConveyanceID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.Conveyance.PropertyConveyanceID == link.Conveyance.PropertyConveyanceID
-								&& gPanel.Conveyance.PropertyConveyanceKey != link.Conveyance.PropertyConveyanceKey)
+							if (rowLink.Conveyance.PropertyConveyanceID == link.Conveyance.PropertyConveyanceID
+								&& rowLink.Conveyance.PropertyConveyanceKey != link.Conveyance.PropertyConveyanceKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Conveyance.PropertyConveyanceID);
+									rowLink.Conveyance.PropertyConveyanceID);
 							}
 						}
 					}
 
 					//add to FLN or update Conveyance key in FLN
-					result = gPanel.Conveyance.BeginTransaction();
+					result = rowLink.Conveyance.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.Conveyance.Add();
+						result = rowLink.Conveyance.Add();
 					}
 					else
 					{
-						result = gPanel.Conveyance.Update();
+						result = rowLink.Conveyance.Update();
 					}
 
 					if (result.IsSuccess)
 					{
-						result = gPanel.Conveyance.CommitTransaction();
+						result = rowLink.Conveyance.CommitTransaction();
 					}
 					else
 					{
-						gPanel.Conveyance.RollBackTransaction();
+						rowLink.Conveyance.RollBackTransaction();
 						return result;
 					}
 
 					if (add)
 					{
 						//link Conveyance to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.Conveyance.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.Conveyance.Delete();
 							return result;
 						}
 					}
 				}//end for each
 
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -656,9 +656,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupVesselLinkCollection panels = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
+			IGroupVesselLinkCollection links = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.GroupKey;
+			int groupkey = links.GroupKey;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			if (grid.AddedRows.Count > 0)
@@ -675,13 +675,13 @@ namespace Welririx.Property
 			{
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupVesselLink gPanel = (IGroupVesselLink)ServerApplication.NewComponent(
+					IGroupVesselLink rowLink = (IGroupVesselLink)ServerApplication.NewComponent(
 							"Welririx.Property.GroupVesselLink", null, CurrentUser);
-					gPanel.GroupKey.GroupKey = groupkey;
+					rowLink.GroupKey.GroupKey = groupkey;
 
-					IPropertyVessels panel = (IPropertyVessels)ServerApplication.NewComponent(
+					IPropertyVessels item = (IPropertyVessels)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyVessels", null, CurrentUser);
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyVessels");
 					}
@@ -691,7 +691,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -699,74 +699,74 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupVesselLink link in panels)
+					foreach (IGroupVesselLink link in links)
 					{
 						if (add)
 						{
-							if (gPanel.VesselKey.PropertyVesselID == link.VesselKey.PropertyVesselID)
+							if (rowLink.VesselKey.PropertyVesselID == link.VesselKey.PropertyVesselID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.VesselKey.PropertyVesselID);
+									rowLink.VesselKey.PropertyVesselID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.VesselKey.PropertyVesselID == link.VesselKey.PropertyVesselID
-								&& gPanel.VesselKey.PropertyVesselKey != link.VesselKey.PropertyVesselKey)
+							if (rowLink.VesselKey.PropertyVesselID == link.VesselKey.PropertyVesselID
+								&& rowLink.VesselKey.PropertyVesselKey != link.VesselKey.PropertyVesselKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.VesselKey.PropertyVesselID);
+									rowLink.VesselKey.PropertyVesselID);
 							}
 						}
 					}
 
 					//add to FLN or update Vessel key in FLN
-					result = gPanel.VesselKey.BeginTransaction();
+					result = rowLink.VesselKey.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.VesselKey.Add();
+						result = rowLink.VesselKey.Add();
 					}
 					else
 					{
-						result = gPanel.VesselKey.Update();
+						result = rowLink.VesselKey.Update();
 					}
 
 					if (result.IsSuccess)
 					{
-						result = gPanel.VesselKey.CommitTransaction();
+						result = rowLink.VesselKey.CommitTransaction();
 					}
 					else
 					{
-						gPanel.VesselKey.RollBackTransaction();
+						rowLink.VesselKey.RollBackTransaction();
 						return result;
 					}
 
 					if (add)
 					{
 						//link Vessel to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.VesselKey.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.VesselKey.Delete();
 							return result;
 						}
 					}
 				}//end for each
 
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -780,9 +780,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupFacadeCollection panels = (IGroupFacadeCollection)CompList.GetByID(CompListID);
+			IGroupFacadeCollection links = (IGroupFacadeCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.Group;
+			int groupkey = links.Group;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			if (grid.AddedRows.Count > 0)
@@ -799,13 +799,13 @@ namespace Welririx.Property
 			{
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupFacade gPanel = (IGroupFacade)ServerApplication.NewComponent(
+					IGroupFacade rowLink = (IGroupFacade)ServerApplication.NewComponent(
 							"Welririx.Property.GroupFacade", null, CurrentUser);
-					gPanel.Group.GroupKey = groupkey;
+					rowLink.Group.GroupKey = groupkey;
 
-					IPropertyFacade panel = (IPropertyFacade)ServerApplication.NewComponent(
+					IPropertyFacade item = (IPropertyFacade)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyFacade", null, CurrentUser);
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyFacade");
 					}
@@ -815,7 +815,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -823,74 +823,74 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupFacade link in panels)
+					foreach (IGroupFacade link in links)
 					{
 						if (add)
 						{
-							if (gPanel.Facade.PropertyFacadeID == link.Facade.PropertyFacadeID)
+							if (rowLink.Facade.PropertyFacadeID == link.Facade.PropertyFacadeID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Facade.PropertyFacadeID);
+									rowLink.Facade.PropertyFacadeID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.Facade.PropertyFacadeID == link.Facade.PropertyFacadeID
-								&& gPanel.Facade.PropertyFacadeKey != link.Facade.PropertyFacadeKey)
+							if (rowLink.Facade.PropertyFacadeID == link.Facade.PropertyFacadeID
+								&& rowLink.Facade.PropertyFacadeKey != link.Facade.PropertyFacadeKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Facade.PropertyFacadeID);
+									rowLink.Facade.PropertyFacadeID);
 							}
 						}
 					}
 
 					//add to FLN or update Facade key in FLN
-					result = gPanel.Facade.BeginTransaction();
+					result = rowLink.Facade.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.Facade.Add();
+						result = rowLink.Facade.Add();
 					}
 					else
 					{
-						result = gPanel.Facade.Update();
+						result = rowLink.Facade.Update();
 					}
 
 					if (result.IsSuccess)
 					{
-						result = gPanel.Facade.CommitTransaction();
+						result = rowLink.Facade.CommitTransaction();
 					}
 					else
 					{
-						gPanel.Facade.RollBackTransaction();
+						rowLink.Facade.RollBackTransaction();
 						return result;
 					}
 
 					if (add)
 					{
 						//link Facade to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.Facade.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.Facade.Delete();
 							return result;
 						}
 					}
 				}//end for each
 
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -904,9 +904,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupEquipmentCollection panels = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
+			IGroupEquipmentCollection links = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.Group;
+			int groupkey = links.Group;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			if (grid.AddedRows.Count > 0)
@@ -923,13 +923,13 @@ namespace Welririx.Property
 			{
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupEquipment gPanel = (IGroupEquipment)ServerApplication.NewComponent(
+					IGroupEquipment rowLink = (IGroupEquipment)ServerApplication.NewComponent(
 							"Welririx.Property.GroupEquipment", null, CurrentUser);
-					gPanel.Group.GroupKey = groupkey;
+					rowLink.Group.GroupKey = groupkey;
 
-					IPropertyEquipLink panel = (IPropertyEquipLink)ServerApplication.NewComponent(
+					IPropertyEquipLink item = (IPropertyEquipLink)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyEquipLink", null, CurrentUser);
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyEquipLink");
 					}
@@ -939,7 +939,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -947,74 +947,74 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupEquipment link in panels)
+					foreach (IGroupEquipment link in links)
 					{
 						if (add)
 						{
-							if (gPanel.Equipment.PropertyEquipmentID == link.Equipment.PropertyEquipmentID)
+							if (rowLink.Equipment.PropertyEquipmentID == link.Equipment.PropertyEquipmentID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Equipment.PropertyEquipmentID);
+									rowLink.Equipment.PropertyEquipmentID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.Equipment.PropertyEquipmentID == link.Equipment.PropertyEquipmentID
-								&& gPanel.Equipment.PropertyEquipmentKey != link.Equipment.PropertyEquipmentKey)
+							if (rowLink.Equipment.PropertyEquipmentID == link.Equipment.PropertyEquipmentID
+								&& rowLink.Equipment.PropertyEquipmentKey != link.Equipment.PropertyEquipmentKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Equipment.PropertyEquipmentID);
+									rowLink.Equipment.PropertyEquipmentID);
 							}
 						}
 					}
 
 					//add to FLN or update Equipment key in FLN
-					result = gPanel.Equipment.BeginTransaction();
+					result = rowLink.Equipment.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.Equipment.Add();
+						result = rowLink.Equipment.Add();
 					}
 					else
 					{
-						result = gPanel.Equipment.Update();
+						result = rowLink.Equipment.Update();
 					}
 
 					if (result.IsSuccess)
 					{
-						result = gPanel.Equipment.CommitTransaction();
+						result = rowLink.Equipment.CommitTransaction();
 					}
 					else
 					{
-						gPanel.Equipment.RollBackTransaction();
+						rowLink.Equipment.RollBackTransaction();
 						return result;
 					}
 
 					if (add)
 					{
 						//link Equipment to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.Equipment.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.Equipment.Delete();
 							return result;
 						}
 					}
 				}//end for each
 
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -1028,9 +1028,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupCraneDerrickCollection panels = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
+			IGroupCraneDerrickCollection links = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.Group;
+			int groupkey = links.Group;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			if (grid.AddedRows.Count > 0)
@@ -1047,13 +1047,13 @@ namespace Welririx.Property
 			{
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupCraneDerrick gPanel = (IGroupCraneDerrick)ServerApplication.NewComponent(
+					IGroupCraneDerrick rowLink = (IGroupCraneDerrick)ServerApplication.NewComponent(
 							"Welririx.Property.GroupCraneDerrick", null, CurrentUser);
-					gPanel.Group.GroupKey = groupkey;
+					rowLink.Group.GroupKey = groupkey;
 
-					IPropertyCraneDerrick panel = (IPropertyCraneDerrick)ServerApplication.NewComponent(
+					IPropertyCraneDerrick item = (IPropertyCraneDerrick)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyCraneDerrick", null, CurrentUser);
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyCraneDerrick");
 					}
@@ -1063,7 +1063,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -1071,74 +1071,74 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupCraneDerrick link in panels)
+					foreach (IGroupCraneDerrick link in links)
 					{
 						if (add)
 						{
-							if (gPanel.CraneDerrick.CraneDerrickID == link.CraneDerrick.CraneDerrickID)
+							if (rowLink.CraneDerrick.CraneDerrickID == link.CraneDerrick.CraneDerrickID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.CraneDerrick.CraneDerrickID);
+									rowLink.CraneDerrick.CraneDerrickID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.CraneDerrick.CraneDerrickID == link.CraneDerrick.CraneDerrickID
-								&& gPanel.CraneDerrick.PropertyCraneDerrickKey != link.CraneDerrick.PropertyCraneDerrickKey)
+							if (rowLink.CraneDerrick.CraneDerrickID == link.CraneDerrick.CraneDerrickID
+								&& rowLink.CraneDerrick.PropertyCraneDerrickKey != link.CraneDerrick.PropertyCraneDerrickKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.CraneDerrick.CraneDerrickID);
+									rowLink.CraneDerrick.CraneDerrickID);
 							}
 						}
 					}
 
 					//add to FLN or update CraneDerrick key in FLN
-					result = gPanel.CraneDerrick.BeginTransaction();
+					result = rowLink.CraneDerrick.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.CraneDerrick.Add();
+						result = rowLink.CraneDerrick.Add();
 					}
 					else
 					{
-						result = gPanel.CraneDerrick.Update();
+						result = rowLink.CraneDerrick.Update();
 					}
 
 					if (result.IsSuccess)
 					{
-						result = gPanel.CraneDerrick.CommitTransaction();
+						result = rowLink.CraneDerrick.CommitTransaction();
 					}
 					else
 					{
-						gPanel.CraneDerrick.RollBackTransaction();
+						rowLink.CraneDerrick.RollBackTransaction();
 						return result;
 					}
 
 					if (add)
 					{
 						//link CraneDerrick to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.CraneDerrick.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.CraneDerrick.Delete();
 							return result;
 						}
 					}
 				}//end for each
 
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -1152,9 +1152,9 @@ namespace Welririx.Property
 		{
 			Result result = Result.Success;
 			bool add = false;
-			IGroupMaterialLinkCollection panels = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
+			IGroupMaterialLinkCollection links = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
 
-			int groupkey = panels.Group;
+			int groupkey = links.Group;
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			GridState.GridRowCollection newRows = null;
 			if (grid.AddedRows.Count > 0)
@@ -1171,13 +1171,13 @@ namespace Welririx.Property
 			{
 				foreach (GridState.GridRow row in newRows)
 				{
-					IGroupMaterialLink gPanel = (IGroupMaterialLink)ServerApplication.NewComponent(
+					IGroupMaterialLink rowLink = (IGroupMaterialLink)ServerApplication.NewComponent(
 							"Welririx.Property.GroupMaterialLink", null, CurrentUser);
-					gPanel.Group.GroupKey = groupkey;
+					rowLink.Group.GroupKey = groupkey;
 
-					IPropertyMaterial panel = (IPropertyMaterial)ServerApplication.NewComponent(
+					IPropertyMaterial item = (IPropertyMaterial)ServerApplication.NewComponent(
 						"Welririx.Property.PropertyMaterial", null, CurrentUser);
-					if (panel == null)
+					if (item == null)
 					{
 						return new Result(100, ResultSeverity.Error, "Could not create new component " + "Welririx.Property.PropertyMaterial");
 					}
@@ -1187,7 +1187,7 @@ namespace Welririx.Property
 						if (cell.Value.ToString().Length > 0)
 						{
 							string bind = cell.Column.Bind;
-							result = gPanel.SetProperty(bind, cell.Value);
+							result = rowLink.SetProperty(bind, cell.Value);
 							if (!result.IsSuccess)
 							{
 								return result;
@@ -1195,74 +1195,74 @@ namespace Welririx.Property
 						}
 					}
 
-					foreach (IGroupMaterialLink link in panels)
+					foreach (IGroupMaterialLink link in links)
 					{
 						if (add)
 						{
-							if (gPanel.Material.PropertyMaterialID == link.Material.PropertyMaterialID)
+							if (rowLink.Material.PropertyMaterialID == link.Material.PropertyMaterialID)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Material.PropertyMaterialID);
+									rowLink.Material.PropertyMaterialID);
 							}
 						}
 						else
 						{
 							//its an update
-							if (gPanel.Material.PropertyMaterialID == link.Material.PropertyMaterialID
-								&& gPanel.Material.PropertyMaterialKey != link.Material.PropertyMaterialKey)
+							if (rowLink.Material.PropertyMaterialID == link.Material.PropertyMaterialID
+								&& rowLink.Material.PropertyMaterialKey != link.Material.PropertyMaterialKey)
 							{
 								return new Result(100, ResultSeverity.Error, "Description must be unique " +
-									gPanel.Material.PropertyMaterialID);
+									rowLink.Material.PropertyMaterialID);
 							}
 						}
 					}
 
 					//add to FLN or update Material key in FLN
-					result = gPanel.Material.BeginTransaction();
+					result = rowLink.Material.BeginTransaction();
 					if (add)
 					{
-						result = gPanel.Material.Add();
+						result = rowLink.Material.Add();
 					}
 					else
 					{
-						result = gPanel.Material.Update();
+						result = rowLink.Material.Update();
 					}
 
 					if (result.IsSuccess)
 					{
-						result = gPanel.Material.CommitTransaction();
+						result = rowLink.Material.CommitTransaction();
 					}
 					else
 					{
-						gPanel.Material.RollBackTransaction();
+						rowLink.Material.RollBackTransaction();
 						return result;
 					}
 
 					if (add)
 					{
 						//link Material to Group
-						result = gPanel.BeginTransaction();
-						result = gPanel.Add();
+						result = rowLink.BeginTransaction();
+						result = rowLink.Add();
 						if (result.IsSuccess)
 						{
-							result = gPanel.CommitTransaction();
+							result = rowLink.CommitTransaction();
 						}
 						else
 						{
-							gPanel.RollBackTransaction();
-							gPanel.Material.Delete();
+							rowLink.RollBackTransaction();
+							rowLink.Material.Delete();
 							return result;
 						}
 					}
 				}//end for each
 
-				panels.Load();
+				links.Load();
 				grid.Refresh(true);
 			}
 			catch (Exception e)
 			{
 				OpenErrorBox(e);
-				panels.RollBackTransaction();
+				links.RollBackTransaction();
 				result = new Result(100, ResultSeverity.Error, e);
 			}
 			return result;
@@ -1276,7 +1276,7 @@ namespace Welririx.Property
 		private Result deleteOccupancyRow()
 		{
 			Result result = Result.Success;
-			IGroupOccupancyLinkCollection panels = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
+			IGroupOccupancyLinkCollection links = (IGroupOccupancyLinkCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1285,11 +1285,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupOccupancyLink link in panels)
+				foreach (IGroupOccupancyLink link in links)
 				{
 					if (link.OccupancyKey.PropertyOccupancyKey == Int32.Parse(key))
 					{
-						IPropertyOccupancy panel = link.OccupancyKey;
+						IPropertyOccupancy item = link.OccupancyKey;
 						// Recursive processing is set before Delete so the link's dependent
 						// collections are handled with it.
 						link.ProcessCollectionsRecursively = true;
@@ -1306,15 +1306,15 @@ namespace Welririx.Property
 						}
 
 						// A failed link or record delete is rolled back and returned at once.
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
@@ -1332,7 +1332,7 @@ namespace Welririx.Property
 		private Result deleteConveyanceRow()
 		{
 			Result result = Result.Success;
-			IGroupConveyanceLinkCollection panels = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
+			IGroupConveyanceLinkCollection links = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1341,11 +1341,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupConveyanceLink link in panels)
+				foreach (IGroupConveyanceLink link in links)
 				{
 					if (link.Conveyance.PropertyConveyanceKey == Int32.Parse(key))
 					{
-						IPropertyConveyance panel = link.Conveyance;
+						IPropertyConveyance item = link.Conveyance;
 						link.ProcessCollectionsRecursively = true;
 						link.BeginTransaction();
 						result = link.Delete();
@@ -1359,15 +1359,15 @@ namespace Welririx.Property
 							return result;
 						}
 
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
@@ -1383,7 +1383,7 @@ namespace Welririx.Property
 		private Result deletePressureVesselRow()
 		{
 			Result result = Result.Success;
-			IGroupVesselLinkCollection panels = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
+			IGroupVesselLinkCollection links = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1392,11 +1392,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupVesselLink link in panels)
+				foreach (IGroupVesselLink link in links)
 				{
 					if (link.VesselKey.PropertyVesselKey == Int32.Parse(key))
 					{
-						IPropertyVessels panel = link.VesselKey;
+						IPropertyVessels item = link.VesselKey;
 						link.ProcessCollectionsRecursively = true;
 						link.BeginTransaction();
 						result = link.Delete();
@@ -1410,15 +1410,15 @@ namespace Welririx.Property
 							return result;
 						}
 
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
@@ -1434,7 +1434,7 @@ namespace Welririx.Property
 		private Result deleteFacadeRow()
 		{
 			Result result = Result.Success;
-			IGroupFacadeCollection panels = (IGroupFacadeCollection)CompList.GetByID(CompListID);
+			IGroupFacadeCollection links = (IGroupFacadeCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1443,11 +1443,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupFacade link in panels)
+				foreach (IGroupFacade link in links)
 				{
 					if (link.Facade.PropertyFacadeKey == Int32.Parse(key))
 					{
-						IPropertyFacade panel = link.Facade;
+						IPropertyFacade item = link.Facade;
 						link.ProcessCollectionsRecursively = true;
 						link.BeginTransaction();
 						result = link.Delete();
@@ -1461,15 +1461,15 @@ namespace Welririx.Property
 							return result;
 						}
 
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
@@ -1485,7 +1485,7 @@ namespace Welririx.Property
 		private Result deleteEquipmentRow()
 		{
 			Result result = Result.Success;
-			IGroupEquipmentCollection panels = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
+			IGroupEquipmentCollection links = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1494,11 +1494,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupEquipment link in panels)
+				foreach (IGroupEquipment link in links)
 				{
 					if (link.Equipment.PropertyEquipmentKey == Int32.Parse(key))
 					{
-						IPropertyEquipment panel = link.Equipment;
+						IPropertyEquipment item = link.Equipment;
 						link.ProcessCollectionsRecursively = true;
 						link.BeginTransaction();
 						result = link.Delete();
@@ -1512,23 +1512,23 @@ namespace Welririx.Property
 							return result;
 						}
 
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 							if (result.IsSuccess)
 							{
 								// Removal happens only when the delete and the commit both
 								// succeeded, so a failed delete leaves the entry in the
 								// collection. The loop stops there, as the collection has changed.
-								panels.Remove(link);
+								links.Remove(link);
 								break;
 							}
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
@@ -1544,7 +1544,7 @@ namespace Welririx.Property
 		private Result deleteCraneDerrickRow()
 		{
 			Result result = Result.Success;
-			IGroupCraneDerrickCollection panels = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
+			IGroupCraneDerrickCollection links = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1553,11 +1553,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupCraneDerrick link in panels)
+				foreach (IGroupCraneDerrick link in links)
 				{
 					if (link.CraneDerrick.PropertyCraneDerrickKey == Int32.Parse(key))
 					{
-						IPropertyCraneDerrick panel = link.CraneDerrick;
+						IPropertyCraneDerrick item = link.CraneDerrick;
 						link.ProcessCollectionsRecursively = true;
 						link.BeginTransaction();
 						result = link.Delete();
@@ -1571,15 +1571,15 @@ namespace Welririx.Property
 							return result;
 						}
 
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
@@ -1595,7 +1595,7 @@ namespace Welririx.Property
 		private Result deleteMaterialRow()
 		{
 			Result result = Result.Success;
-			IGroupMaterialLinkCollection panels = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
+			IGroupMaterialLinkCollection links = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
 
 			GridState grid = (GridState)GetControlValueContaining("gridProperty");
 			System.Collections.ArrayList deletedKeys = grid.DeletedKeys;
@@ -1604,11 +1604,11 @@ namespace Welririx.Property
 			{
 				string key = deletedKeys[i].ToString();
 
-				foreach (IGroupMaterialLink link in panels)
+				foreach (IGroupMaterialLink link in links)
 				{
 					if (link.Material.PropertyMaterialKey == Int32.Parse(key))
 					{
-						IPropertyMaterial panel = link.Material;
+						IPropertyMaterial item = link.Material;
 						link.ProcessCollectionsRecursively = true;
 						link.BeginTransaction();
 						result = link.Delete();
@@ -1622,15 +1622,15 @@ namespace Welririx.Property
 							return result;
 						}
 
-						result = panel.BeginTransaction();
-						result += panel.Delete();
+						result = item.BeginTransaction();
+						result += item.Delete();
 						if (result.IsSuccess)
 						{
-							result += panel.CommitTransaction();
+							result += item.CommitTransaction();
 						}
 						else
 						{
-							panel.RollBackTransaction();
+							item.RollBackTransaction();
 							return result;
 						}
 					}
