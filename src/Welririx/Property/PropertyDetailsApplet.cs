@@ -36,8 +36,7 @@ namespace Welririx.Property
 	
 		public Welririx.Core.Result InitView(string med , string node)
 		{
-			Welririx.Core.Result res = Welririx.Core.Result.Success;
-			return res;
+			return Welririx.Core.Result.Success;
 		}
 		
 		/// <summary>
@@ -91,9 +90,9 @@ namespace Welririx.Property
 			Welririx.UI.Web.Controls.Grid gridOccupancy = (Grid)FindControl("grdOccupancy");
 			if(gridOccupancy !=null)
 			{
-				System.Web.UI.WebControls.Unit value = gridOccupancy.Height;
-				string str1 = value.ToString();
-				string str = gridOccupancy.Width.ToString();
+				System.Web.UI.WebControls.Unit height = gridOccupancy.Height;
+				string heightText = height.ToString();
+				string widthText = gridOccupancy.Width.ToString();
 			}
 			string instance = this.Context.InstanceId; 
 
@@ -116,14 +115,14 @@ namespace Welririx.Property
 			result = propInfo.LoadByKey();
 			// Each link collection is loaded explicitly after the main LoadByKey.
 			propInfo.PropertyInformationGroupLinks.LoadByKey();
-			int count = propInfo.PropertyInformationGroupLinks.Count;
+			int groupLinkCount = propInfo.PropertyInformationGroupLinks.Count;
 			string propertyID = propInfo.PropertyID;
 			object gKey = propInfo.PropertyInformationGroupLinks.GroupKey;
 			object pKey = propInfo.PropertyInformationGroupLinks.PropertyKey;
 			propInfo.PropertyOccupancyLinks.LoadByKey();
-			int count1 = propInfo.PropertyOccupancyLinks.Count;
+			int occupancyLinkCount = propInfo.PropertyOccupancyLinks.Count;
 			propInfo.PropertyVesselLinkLinks.LoadByKey();
-			string count2 = propInfo.PropertyVesselLinkLinks.Count.ToString();
+			string vesselLinkCount = propInfo.PropertyVesselLinkLinks.Count.ToString();
 			return result;
 		}
 	}
