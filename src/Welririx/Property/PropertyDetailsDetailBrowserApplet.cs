@@ -711,7 +711,7 @@ namespace Welririx.Property
             if (PropertyInformation == null)
                 return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
 
-            int propkey = (int)PropertyInformation.PropertyEquipLinks.PropertyKey;
+            int propkey = PropertyInformation.PropertyEquipLinks.PropertyKey;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
             if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
@@ -818,7 +818,7 @@ namespace Welririx.Property
             if (PropertyInformation == null)
                 return new Welririx.Core.Result(100, ResultSeverity.Error, "Could not load PropertyInformation from component list.");
 
-            int propkey = (int)PropertyInformation.PropCraneDerrickLinks.PropertyKey;
+            int propkey = PropertyInformation.PropCraneDerrickLinks.PropertyKey;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
             if (grdState == null) return new Result(100, ResultSeverity.Error, "Could not find grid or grids added rows in control list");
