@@ -105,21 +105,21 @@ namespace Welririx.Property
                 }
                 else
                 {
-                    int permitkey = 0;
-                    // A key that is not an IPropertyInformation falls through with permitkey 0, so
+                    int propertyKey = 0;
+                    // A key that is not an IPropertyInformation falls through with propertyKey 0, so
                     // no property is loaded and no error is reported.
                     try
                     {
-                        permitkey = ((IPropertyInformation)key).PropertyKey;
+                        propertyKey = ((IPropertyInformation)key).PropertyKey;
                     }
                     catch (Exception) { }
 
 
                     if (result.IsSuccess)
                     {
-                        if (permitkey > 1)
+                        if (propertyKey > 1)
                         {
-                            result = this.LoadProperty(permitkey);
+                            result = this.LoadProperty(propertyKey);
                         }
                     }
 
@@ -182,14 +182,14 @@ namespace Welririx.Property
         {
             Result result = Result.Success;
 
-            IPropertyInformation permComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
             // Set before LoadByKey so the child link collections are loaded together with the
             // property.
-            permComp.ProcessCollectionsRecursively = true;
-            permComp.PropertyKey = propkey;
+            propInfo.ProcessCollectionsRecursively = true;
+            propInfo.PropertyKey = propkey;
                
-            result = permComp.LoadByKey();
-            permComp.PropertyOccupancyLinks.LoadByKey();
+            result = propInfo.LoadByKey();
+            propInfo.PropertyOccupancyLinks.LoadByKey();
          
             return result;
 
@@ -284,11 +284,11 @@ namespace Welririx.Property
                 // throws, which the catch below reports in an error box and returns as a failure.
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropertyOccupancyLink herdlink = (IPropertyOccupancyLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancyLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropertyOccupancyLink link = (IPropertyOccupancyLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancyLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyOccupancy herd = (IPropertyOccupancy)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancy", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyOccupancy occupancy = (IPropertyOccupancy)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyOccupancy", null, this.CurrentUser);
+                    if (occupancy == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyOccupancy");
 
                     // Each grid cell is copied onto the link by its column binding, so column Bind
@@ -297,7 +297,7 @@ namespace Welririx.Property
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -307,35 +307,35 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.OccupancyKey.PropertyOccupancyID == item.OccupancyKey.PropertyOccupancyID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.OccupancyKey.PropertyOccupancyID);
+                            if (link.OccupancyKey.PropertyOccupancyID == item.OccupancyKey.PropertyOccupancyID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.OccupancyKey.PropertyOccupancyID);
                         }
                         else
                         {
-                            if (herdlink.OccupancyKey.PropertyOccupancyID == item.OccupancyKey.PropertyOccupancyID && herdlink.OccupancyKey.PropertyOccupancyKey != item.OccupancyKey.PropertyOccupancyKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.OccupancyKey.PropertyOccupancyID);    
+                            if (link.OccupancyKey.PropertyOccupancyID == item.OccupancyKey.PropertyOccupancyID && link.OccupancyKey.PropertyOccupancyKey != item.OccupancyKey.PropertyOccupancyKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.OccupancyKey.PropertyOccupancyID);    
                         }
                     }
 
                     // The occupancy itself is saved and committed in its own transaction before
                     // the link row is written, so a later failure in the link step does not undo
                     // the occupancy.
-                    herdlink.OccupancyKey.BeginTransaction();
+                    link.OccupancyKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.OccupancyKey.Add();
+                        ResultObject = link.OccupancyKey.Add();
                     else
-                        ResultObject = herdlink.OccupancyKey.Update();
+                        ResultObject = link.OccupancyKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.OccupancyKey.CommitTransaction();
+                        ResultObject = link.OccupancyKey.CommitTransaction();
                     }
                     else
                     {
                         // A failed add or update of the occupancy stops the loop, so rows after
                         // this one in the same save are not processed, while earlier rows stay
                         // committed.
-                        herdlink.OccupancyKey.RollBackTransaction();
+                        link.OccupancyKey.RollBackTransaction();
                         return ResultObject;                      
                     }
 
@@ -343,19 +343,19 @@ namespace Welririx.Property
                     // and leaves its link as it was.
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
                             // A failed link insert is rolled back, the occupancy just committed
                             // is deleted again, and the save stops with the failure.
-                            herdlink.RollBackTransaction();
-                            herdlink.OccupancyKey.Delete();
+                            link.RollBackTransaction();
+                            link.OccupancyKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -407,17 +407,17 @@ namespace Welririx.Property
             {
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropertyConveyanceLink herdlink = (IPropertyConveyanceLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyanceLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropertyConveyanceLink link = (IPropertyConveyanceLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyanceLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyConveyance herd = (IPropertyConveyance)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyance", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyConveyance conveyance = (IPropertyConveyance)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyConveyance", null, this.CurrentUser);
+                    if (conveyance == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyConveyance");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -427,45 +427,45 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.ConveyanceKey.PropertyConveyanceID == item.ConveyanceKey.PropertyConveyanceID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.ConveyanceKey.PropertyConveyanceID);
+                            if (link.ConveyanceKey.PropertyConveyanceID == item.ConveyanceKey.PropertyConveyanceID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.ConveyanceKey.PropertyConveyanceID);
                         }
                         else
                         {
-                            if (herdlink.ConveyanceKey.PropertyConveyanceID == item.ConveyanceKey.PropertyConveyanceID && herdlink.ConveyanceKey.PropertyConveyanceKey != item.ConveyanceKey.PropertyConveyanceKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.ConveyanceKey.PropertyConveyanceID);
+                            if (link.ConveyanceKey.PropertyConveyanceID == item.ConveyanceKey.PropertyConveyanceID && link.ConveyanceKey.PropertyConveyanceKey != item.ConveyanceKey.PropertyConveyanceKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.ConveyanceKey.PropertyConveyanceID);
                         }
                     }                   
 
-                    herdlink.ConveyanceKey.BeginTransaction();
+                    link.ConveyanceKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.ConveyanceKey.Add();
+                        ResultObject = link.ConveyanceKey.Add();
                     else
-                        ResultObject = herdlink.ConveyanceKey.Update();
+                        ResultObject = link.ConveyanceKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.ConveyanceKey.CommitTransaction();
+                        ResultObject = link.ConveyanceKey.CommitTransaction();
                     }
                     else
                     {
-                        herdlink.ConveyanceKey.RollBackTransaction();
+                        link.ConveyanceKey.RollBackTransaction();
                         return ResultObject;
                     }
 
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
-                            herdlink.RollBackTransaction();
-                            herdlink.ConveyanceKey.Delete();
+                            link.RollBackTransaction();
+                            link.ConveyanceKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -515,17 +515,17 @@ namespace Welririx.Property
             {
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropertyVesselLink herdlink = (IPropertyVesselLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVesselLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropertyVesselLink link = (IPropertyVesselLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVesselLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyVessels herd = (IPropertyVessels)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVessels", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyVessels vessel = (IPropertyVessels)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyVessels", null, this.CurrentUser);
+                    if (vessel == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyVessels");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -535,45 +535,45 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.VesselKey.PropertyVesselID == item.VesselKey.PropertyVesselID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.VesselKey.PropertyVesselID);
+                            if (link.VesselKey.PropertyVesselID == item.VesselKey.PropertyVesselID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + link.VesselKey.PropertyVesselID);
                         }
                         else
                         {
-                            if (herdlink.VesselKey.PropertyVesselID == item.VesselKey.PropertyVesselID && herdlink.VesselKey.PropertyVesselKey != item.VesselKey.PropertyVesselKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.VesselKey.PropertyVesselID); 
+                            if (link.VesselKey.PropertyVesselID == item.VesselKey.PropertyVesselID && link.VesselKey.PropertyVesselKey != item.VesselKey.PropertyVesselKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + link.VesselKey.PropertyVesselID); 
                         }
                     }
                     
-                    herdlink.VesselKey.BeginTransaction();
+                    link.VesselKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.VesselKey.Add();
+                        ResultObject = link.VesselKey.Add();
                     else
-                        ResultObject = herdlink.VesselKey.Update();
+                        ResultObject = link.VesselKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.VesselKey.CommitTransaction();
+                        ResultObject = link.VesselKey.CommitTransaction();
                     }
                     else
                     {
-                        herdlink.VesselKey.RollBackTransaction();
+                        link.VesselKey.RollBackTransaction();
                         return ResultObject;
                     }
 
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
-                            herdlink.RollBackTransaction();
-                            herdlink.VesselKey.Delete();
+                            link.RollBackTransaction();
+                            link.VesselKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -622,17 +622,17 @@ namespace Welririx.Property
             {
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropertyFacadeLink herdlink = (IPropertyFacadeLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacadeLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropertyFacadeLink link = (IPropertyFacadeLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacadeLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyFacade herd = (IPropertyFacade)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacade", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyFacade facade = (IPropertyFacade)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyFacade", null, this.CurrentUser);
+                    if (facade == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyFacade");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -642,45 +642,45 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.FacadeKey.PropertyFacadeID == item.FacadeKey.PropertyFacadeID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.FacadeKey.PropertyFacadeID);
+                            if (link.FacadeKey.PropertyFacadeID == item.FacadeKey.PropertyFacadeID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + link.FacadeKey.PropertyFacadeID);
                         }
                         else
                         {
-                            if (herdlink.FacadeKey.PropertyFacadeID == item.FacadeKey.PropertyFacadeID && herdlink.FacadeKey.PropertyFacadeKey != item.FacadeKey.PropertyFacadeKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + herdlink.FacadeKey.PropertyFacadeID); 
+                            if (link.FacadeKey.PropertyFacadeID == item.FacadeKey.PropertyFacadeID && link.FacadeKey.PropertyFacadeKey != item.FacadeKey.PropertyFacadeKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description/Version must be unique " + link.FacadeKey.PropertyFacadeID); 
                         }
                     }                    
 
-                    herdlink.FacadeKey.BeginTransaction();
+                    link.FacadeKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.FacadeKey.Add();
+                        ResultObject = link.FacadeKey.Add();
                     else
-                        ResultObject = herdlink.FacadeKey.Update();
+                        ResultObject = link.FacadeKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.FacadeKey.CommitTransaction();
+                        ResultObject = link.FacadeKey.CommitTransaction();
                     }
                     else
                     {
-                        herdlink.FacadeKey.RollBackTransaction();
+                        link.FacadeKey.RollBackTransaction();
                         return ResultObject;
                     }
 
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
-                            herdlink.RollBackTransaction();
-                            herdlink.FacadeKey.Delete();
+                            link.RollBackTransaction();
+                            link.FacadeKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -729,17 +729,17 @@ namespace Welririx.Property
             {
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropertyEquipLink herdlink = (IPropertyEquipLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropertyEquipLink link = (IPropertyEquipLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyEquipment herd = (IPropertyEquipment)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipment", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyEquipment equipment = (IPropertyEquipment)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyEquipment", null, this.CurrentUser);
+                    if (equipment == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyEquipment");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -749,45 +749,45 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.EquipKey.PropertyEquipmentID == item.EquipKey.PropertyEquipmentID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.EquipKey.PropertyEquipmentID);
+                            if (link.EquipKey.PropertyEquipmentID == item.EquipKey.PropertyEquipmentID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.EquipKey.PropertyEquipmentID);
                         }
                         else
                         {
-                            if (herdlink.EquipKey.PropertyEquipmentID == item.EquipKey.PropertyEquipmentID && herdlink.EquipKey.PropertyEquipmentKey != item.EquipKey.PropertyEquipmentKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.EquipKey.PropertyEquipmentID); 
+                            if (link.EquipKey.PropertyEquipmentID == item.EquipKey.PropertyEquipmentID && link.EquipKey.PropertyEquipmentKey != item.EquipKey.PropertyEquipmentKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.EquipKey.PropertyEquipmentID); 
                         }
                     }
                    
-                    herdlink.EquipKey.BeginTransaction();
+                    link.EquipKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.EquipKey.Add();
+                        ResultObject = link.EquipKey.Add();
                     else
-                        ResultObject = herdlink.EquipKey.Update();
+                        ResultObject = link.EquipKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.EquipKey.CommitTransaction();
+                        ResultObject = link.EquipKey.CommitTransaction();
                     }
                     else
                     {
-                        herdlink.EquipKey.RollBackTransaction();
+                        link.EquipKey.RollBackTransaction();
                         return ResultObject;
                     }
 
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
-                            herdlink.RollBackTransaction();
-                            herdlink.EquipKey.Delete();
+                            link.RollBackTransaction();
+                            link.EquipKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -836,17 +836,17 @@ namespace Welririx.Property
             {
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropCraneDerrickLink herdlink = (IPropCraneDerrickLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropCraneDerrickLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropCraneDerrickLink link = (IPropCraneDerrickLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropCraneDerrickLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyCraneDerrick herd = (IPropertyCraneDerrick)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyCraneDerrick", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyCraneDerrick craneDerrick = (IPropertyCraneDerrick)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyCraneDerrick", null, this.CurrentUser);
+                    if (craneDerrick == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyCraneDerrick");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -856,45 +856,45 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.CraneDerrickKey.CraneDerrickID == item.CraneDerrickKey.CraneDerrickID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.CraneDerrickKey.CraneDerrickID);
+                            if (link.CraneDerrickKey.CraneDerrickID == item.CraneDerrickKey.CraneDerrickID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.CraneDerrickKey.CraneDerrickID);
                         }
                         else
                         {
-                            if (herdlink.CraneDerrickKey.CraneDerrickID == item.CraneDerrickKey.CraneDerrickID && herdlink.CraneDerrickKey.PropertyCraneDerrickKey != item.CraneDerrickKey.PropertyCraneDerrickKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.CraneDerrickKey.CraneDerrickID); 
+                            if (link.CraneDerrickKey.CraneDerrickID == item.CraneDerrickKey.CraneDerrickID && link.CraneDerrickKey.PropertyCraneDerrickKey != item.CraneDerrickKey.PropertyCraneDerrickKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.CraneDerrickKey.CraneDerrickID); 
                         }
                     }
                     
-                    herdlink.CraneDerrickKey.BeginTransaction();
+                    link.CraneDerrickKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.CraneDerrickKey.Add();
+                        ResultObject = link.CraneDerrickKey.Add();
                     else
-                        ResultObject = herdlink.CraneDerrickKey.Update();
+                        ResultObject = link.CraneDerrickKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.CraneDerrickKey.CommitTransaction();
+                        ResultObject = link.CraneDerrickKey.CommitTransaction();
                     }
                     else
                     {
-                        herdlink.CraneDerrickKey.RollBackTransaction();
+                        link.CraneDerrickKey.RollBackTransaction();
                         return ResultObject;
                     }
 
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
-                            herdlink.RollBackTransaction();
-                            herdlink.CraneDerrickKey.Delete();
+                            link.RollBackTransaction();
+                            link.CraneDerrickKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -943,17 +943,17 @@ namespace Welririx.Property
             {
                 foreach (GridState.GridRow row in rows)
                 {
-                    IPropertyMaterialLink herdlink = (IPropertyMaterialLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterialLink", null, this.CurrentUser);
-                    herdlink.PropertyKey.PropertyKey = propkey;
+                    IPropertyMaterialLink link = (IPropertyMaterialLink)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterialLink", null, this.CurrentUser);
+                    link.PropertyKey.PropertyKey = propkey;
 
-                    IPropertyMaterial herd = (IPropertyMaterial)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterial", null, this.CurrentUser);
-                    if (herd == null)
+                    IPropertyMaterial material = (IPropertyMaterial)Welririx.Core.ServerApplication.NewComponent("Welririx.Property.PropertyMaterial", null, this.CurrentUser);
+                    if (material == null)
                         return new Result(100, ResultSeverity.Error, "Could not create new component Welririx.Property.PropertyMaterial");
 
                     foreach (GridState.GridCell cell in row.Cells)
                     {
                         string bind = cell.Column.Bind;
-                        ResultObject = herdlink.SetProperty(bind, cell.Value);
+                        ResultObject = link.SetProperty(bind, cell.Value);
                         if (!ResultObject.IsSuccess)
                             return ResultObject;
                     }
@@ -963,45 +963,45 @@ namespace Welririx.Property
                     {
                         if (blnNewRow)
                         {
-                            if (herdlink.MaterialKey.PropertyMaterialID == item.MaterialKey.PropertyMaterialID)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.MaterialKey.PropertyMaterialID);
+                            if (link.MaterialKey.PropertyMaterialID == item.MaterialKey.PropertyMaterialID)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.MaterialKey.PropertyMaterialID);
                         }
                         else
                         {
-                            if (herdlink.MaterialKey.PropertyMaterialID == item.MaterialKey.PropertyMaterialID && herdlink.MaterialKey.PropertyMaterialKey != item.MaterialKey.PropertyMaterialKey)
-                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + herdlink.MaterialKey.PropertyMaterialID); 
+                            if (link.MaterialKey.PropertyMaterialID == item.MaterialKey.PropertyMaterialID && link.MaterialKey.PropertyMaterialKey != item.MaterialKey.PropertyMaterialKey)
+                                return new Welririx.Core.Result(100, ResultSeverity.Error, "Description must be unique " + link.MaterialKey.PropertyMaterialID); 
                         }
                     }
                    
-                    herdlink.MaterialKey.BeginTransaction();
+                    link.MaterialKey.BeginTransaction();
                     if (blnNewRow)
-                        ResultObject = herdlink.MaterialKey.Add();
+                        ResultObject = link.MaterialKey.Add();
                     else
-                        ResultObject = herdlink.MaterialKey.Update();
+                        ResultObject = link.MaterialKey.Update();
 
                     if (ResultObject.IsSuccess)
                     {
-                        ResultObject = herdlink.MaterialKey.CommitTransaction();
+                        ResultObject = link.MaterialKey.CommitTransaction();
                     }
                     else
                     {
-                        herdlink.MaterialKey.RollBackTransaction();
+                        link.MaterialKey.RollBackTransaction();
                         return ResultObject;
                     }
 
                     if (blnNewRow)
                     {
-                        herdlink.BeginTransaction();
-                        ResultObject = herdlink.Add();
+                        link.BeginTransaction();
+                        ResultObject = link.Add();
 
                         if (ResultObject.IsSuccess)
                         {
-                            ResultObject = herdlink.CommitTransaction();
+                            ResultObject = link.CommitTransaction();
                         }
                         else
                         {
-                            herdlink.RollBackTransaction();
-                            herdlink.MaterialKey.Delete();
+                            link.RollBackTransaction();
+                            link.MaterialKey.Delete();
                             return ResultObject;
                         }
                     }
@@ -1028,8 +1028,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropertyOccupancyLinkCollection occs = PermComp.PropertyOccupancyLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyOccupancyLinkCollection links = propInfo.PropertyOccupancyLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");                                   
             ArrayList deleted = grdState.DeletedKeys;
@@ -1040,11 +1040,11 @@ namespace Welririx.Property
                 // method.
                 string key = deleted[i].ToString();
 
-                foreach (IPropertyOccupancyLink item in occs)
+                foreach (IPropertyOccupancyLink item in links)
                 {
                     if (item.OccupancyKey.PropertyOccupancyKey == int.Parse(key))
                     {
-                        IPropertyOccupancy herd = item.OccupancyKey;
+                        IPropertyOccupancy occupancy = item.OccupancyKey;
 
                         item.ProcessCollectionsRecursively = true;
                         // The link is deleted before the occupancy it points to, so the occupancy
@@ -1060,15 +1060,15 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
+                        resultObj = occupancy.BeginTransaction();
                         // A failed link or occupancy delete is rolled back and returned at once.
-                        resultObj += herd.Delete();
+                        resultObj += occupancy.Delete();
 
                         if (resultObj.IsSuccess)
-                            resultObj += herd.CommitTransaction();
+                            resultObj += occupancy.CommitTransaction();
                         else
                         {
-                            herd.RollBackTransaction();
+                            occupancy.RollBackTransaction();
                             return resultObj;
                         }
                     }
@@ -1086,8 +1086,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropertyConveyanceLinkCollection occs = PermComp.PropertyConveyanceLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyConveyanceLinkCollection links = propInfo.PropertyConveyanceLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
                         
@@ -1097,11 +1097,11 @@ namespace Welririx.Property
             {
                 string key = deleted[i].ToString();
 
-                foreach (IPropertyConveyanceLink item in occs)
+                foreach (IPropertyConveyanceLink item in links)
                 {
                     if (item.ConveyanceKey.PropertyConveyanceKey == int.Parse(key))
                     {
-                        IPropertyConveyance herd = item.ConveyanceKey;
+                        IPropertyConveyance conveyance = item.ConveyanceKey;
 
                         item.ProcessCollectionsRecursively = true;
                         item.BeginTransaction();
@@ -1115,14 +1115,14 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
-                        resultObj += herd.Delete();
+                        resultObj = conveyance.BeginTransaction();
+                        resultObj += conveyance.Delete();
 
                         if (resultObj.IsSuccess)
-                            resultObj += herd.CommitTransaction();
+                            resultObj += conveyance.CommitTransaction();
                         else
                         {
-                            herd.RollBackTransaction();
+                            conveyance.RollBackTransaction();
                             return resultObj;
                         }
                     }
@@ -1139,8 +1139,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropertyVesselLinkCollection occs = PermComp.PropertyVesselLinkLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyVesselLinkCollection links = propInfo.PropertyVesselLinkLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
                       
@@ -1150,11 +1150,11 @@ namespace Welririx.Property
             {
                 string key = deleted[i].ToString();
 
-                foreach (IPropertyVesselLink item in occs)
+                foreach (IPropertyVesselLink item in links)
                 {
                     if (item.VesselKey.PropertyVesselKey == int.Parse(key))
                     {
-                        IPropertyVessels herd = item.VesselKey;
+                        IPropertyVessels vessel = item.VesselKey;
 
                         item.ProcessCollectionsRecursively = true;
                         item.BeginTransaction();
@@ -1168,14 +1168,14 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
-                        resultObj += herd.Delete();
+                        resultObj = vessel.BeginTransaction();
+                        resultObj += vessel.Delete();
 
                         if (resultObj.IsSuccess)
-                            resultObj += herd.CommitTransaction();
+                            resultObj += vessel.CommitTransaction();
                         else
                         {
-                            herd.RollBackTransaction();
+                            vessel.RollBackTransaction();
                             return resultObj;
                         }
                     }
@@ -1192,8 +1192,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropertyFacadeLinkCollection occs = PermComp.PropertyFacadeLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyFacadeLinkCollection links = propInfo.PropertyFacadeLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");                       
             ArrayList deleted = grdState.DeletedKeys;
@@ -1202,11 +1202,11 @@ namespace Welririx.Property
             {
                 string key = deleted[i].ToString();
 
-                foreach (IPropertyFacadeLink item in occs)
+                foreach (IPropertyFacadeLink item in links)
                 {
                     if (item.FacadeKey.PropertyFacadeKey == int.Parse(key))
                     {
-                        IPropertyFacade herd = item.FacadeKey;
+                        IPropertyFacade facade = item.FacadeKey;
 
                         item.ProcessCollectionsRecursively = true;
                         item.BeginTransaction();
@@ -1220,14 +1220,14 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
-                        resultObj += herd.Delete();
+                        resultObj = facade.BeginTransaction();
+                        resultObj += facade.Delete();
 
                         if (resultObj.IsSuccess)
-                            resultObj += herd.CommitTransaction();
+                            resultObj += facade.CommitTransaction();
                         else
                         {
-                            herd.RollBackTransaction();
+                            facade.RollBackTransaction();
                             return resultObj;
                         }
                     }
@@ -1245,8 +1245,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropertyEquipLinkCollection occs = PermComp.PropertyEquipLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyEquipLinkCollection links = propInfo.PropertyEquipLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
                         
@@ -1256,11 +1256,11 @@ namespace Welririx.Property
             {
                 string key = deleted[i].ToString();
 
-                foreach (IPropertyEquipLink item in occs)
+                foreach (IPropertyEquipLink item in links)
                 {
                     if (item.EquipKey.PropertyEquipmentKey == int.Parse(key))
                     {
-                        IPropertyEquipment herd = item.EquipKey;
+                        IPropertyEquipment equipment = item.EquipKey;
 
                         item.ProcessCollectionsRecursively = true;
                         item.BeginTransaction();
@@ -1274,25 +1274,25 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
-                        resultObj += herd.Delete();
+                        resultObj = equipment.BeginTransaction();
+                        resultObj += equipment.Delete();
 
                         if (resultObj.IsSuccess)
                         {
-                            resultObj += herd.CommitTransaction();
+                            resultObj += equipment.CommitTransaction();
                             // Only this method drops the deleted item from the in-memory link
                             // collection, and only after both commits succeed; the other delete
                             // methods leave the collection as loaded. The loop stops there, as
                             // the collection it runs over has changed.
                             if (resultObj.IsSuccess)
                             {
-                                occs.Remove(item);
+                                links.Remove(item);
                                 break;
                             }
                         }
                         else
                         {
-                            herd.RollBackTransaction();
+                            equipment.RollBackTransaction();
                             return resultObj;
                         }
                     }
@@ -1309,8 +1309,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropCraneDerrickLinkCollection occs = PermComp.PropCraneDerrickLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropCraneDerrickLinkCollection links = propInfo.PropCraneDerrickLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
                        
@@ -1320,11 +1320,11 @@ namespace Welririx.Property
             {
                 string key = deleted[i].ToString();
 
-                foreach (IPropCraneDerrickLink item in occs)
+                foreach (IPropCraneDerrickLink item in links)
                 {
                     if (item.CraneDerrickKey.PropertyCraneDerrickKey == int.Parse(key))
                     {
-                        IPropertyCraneDerrick herd = item.CraneDerrickKey;
+                        IPropertyCraneDerrick craneDerrick = item.CraneDerrickKey;
 
                         item.ProcessCollectionsRecursively = true;
                         item.BeginTransaction();
@@ -1338,14 +1338,14 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
-                        resultObj += herd.Delete();
+                        resultObj = craneDerrick.BeginTransaction();
+                        resultObj += craneDerrick.Delete();
 
                         if (resultObj.IsSuccess)
-                            resultObj += herd.CommitTransaction();
+                            resultObj += craneDerrick.CommitTransaction();
                         else
                         {
-                            herd.RollBackTransaction();
+                            craneDerrick.RollBackTransaction();
                             return resultObj;
                         }
                     }
@@ -1362,8 +1362,8 @@ namespace Welririx.Property
         {
             Welririx.Core.Result resultObj = Welririx.Core.Result.Success;
 
-            IPropertyInformation PermComp = (IPropertyInformation)this.CompList.GetByID(CompListID);
-            IPropertyMaterialLinkCollection occs = PermComp.PropertyMaterialLinks;
+            IPropertyInformation propInfo = (IPropertyInformation)this.CompList.GetByID(CompListID);
+            IPropertyMaterialLinkCollection links = propInfo.PropertyMaterialLinks;
 
             GridState grdState = (GridState)this.GetControlValueContaining("gridProperty");
                                     
@@ -1373,11 +1373,11 @@ namespace Welririx.Property
             {
                 string key = deleted[i].ToString();
 
-                foreach (IPropertyMaterialLink item in occs)
+                foreach (IPropertyMaterialLink item in links)
                 {
                     if (item.MaterialKey.PropertyMaterialKey == int.Parse(key))
                     {
-                        IPropertyMaterial herd = item.MaterialKey;
+                        IPropertyMaterial material = item.MaterialKey;
 
                         item.ProcessCollectionsRecursively = true;
                         item.BeginTransaction();
@@ -1391,14 +1391,14 @@ namespace Welririx.Property
                             return resultObj;
                         }
 
-                        resultObj = herd.BeginTransaction();
-                        resultObj += herd.Delete();
+                        resultObj = material.BeginTransaction();
+                        resultObj += material.Delete();
 
                         if (resultObj.IsSuccess)
-                            resultObj += herd.CommitTransaction();
+                            resultObj += material.CommitTransaction();
                         else
                         {
-                            herd.RollBackTransaction();
+                            material.RollBackTransaction();
                             return resultObj;
                         }
                     }
