@@ -50,19 +50,19 @@ namespace Welririx.Property
         }
         else
         {
-          // A key that is not an IPropertyOccupancy throws inside the try and leaves priorId at 0,
+          // A key that is not an IPropertyOccupancy throws inside the try and leaves occupancyKey at 0,
           // so nothing is loaded.
-          int priorId = 0;
+          int occupancyKey = 0;
           try
           {
-            priorId = ((IPropertyOccupancy)key).PropertyOccupancyKey;
+            occupancyKey = ((IPropertyOccupancy)key).PropertyOccupancyKey;
           }
           catch (Exception){}
           if (result.IsSuccess)
           {
-            if (priorId > 1)
+            if (occupancyKey > 1)
             {
-              result = LoadProperty(priorId);
+              result = LoadProperty(occupancyKey);
             }
           }
         }
