@@ -32,9 +32,7 @@ namespace Welririx.Property
     }
     protected override Result RetrieveStateSettings()
     {
-      Result res = base.RetrieveStateSettings();
-
-      return res;
+      return base.RetrieveStateSettings();
     }
 
     protected override void SaveStateSettings(bool final)
