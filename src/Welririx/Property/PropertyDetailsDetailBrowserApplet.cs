@@ -318,8 +318,7 @@ namespace Welririx.Property
                     }
 
                     // The occupancy itself is saved and committed in its own transaction before
-                    // the link row is written, so a later failure in the link step does not undo
-                    // the occupancy.
+                    // the link row is written.
                     link.OccupancyKey.BeginTransaction();
                     if (blnNewRow)
                         ResultObject = link.OccupancyKey.Add();
