@@ -285,10 +285,10 @@ namespace Welririx.Property
             Result result = Result.Success;
             if ((args.Length > 0) && args[0].Equals("Yes"))
             {
-                IPropertyInformation propinformationToks = (IPropertyInformation)this.CompList.GetByID(complistid);
-                if (propinformationToks != null)
+                IPropertyInformation propinformation = (IPropertyInformation)this.CompList.GetByID(complistid);
+                if (propinformation != null)
                 {
-                  result = propinformationToks.SetToCurrent();
+                  result = propinformation.SetToCurrent();
                 }
             }
 
@@ -327,18 +327,18 @@ namespace Welririx.Property
             Result result = Result.Success;
             if ((args.Length > 0) && args[0].Equals("Yes"))
             {
-                IPropertyInformation propinformationToks = (IPropertyInformation)this.CompList.GetByID(complistid);
+                IPropertyInformation propinformation = (IPropertyInformation)this.CompList.GetByID(complistid);
                 IPropertyInformation newpropinformation;
-                result = propinformationToks.CreateNewVersion(out newpropinformation);
+                result = propinformation.CreateNewVersion(out newpropinformation);
                 if (!result.IsSuccess)
                     return result;
 
-                (propinformationToks as IPropertyInformationBase).Version = 0;
-                propinformationToks.LoadByID();
+                (propinformation as IPropertyInformationBase).Version = 0;
+                propinformation.LoadByID();
                 
-                result = SetControlValueContaining("ebVersion", (propinformationToks as IPropertyInformationBase).Version.ToString());
-                result = SetControlValueContaining("ebExpireDate", (propinformationToks as IPropertyInformationBase).ExpireDate.ToString());
-                result = SetControlValueContaining("CheckBox1", (propinformationToks as IPropertyInformationBase).IsCurrent);
+                result = SetControlValueContaining("ebVersion", (propinformation as IPropertyInformationBase).Version.ToString());
+                result = SetControlValueContaining("ebExpireDate", (propinformation as IPropertyInformationBase).ExpireDate.ToString());
+                result = SetControlValueContaining("CheckBox1", (propinformation as IPropertyInformationBase).IsCurrent);
 
               string closemessage = LoadLocalString("CreateNewVersionConfirmation");
                 OpenMessageBox( closemessage );
@@ -432,9 +432,9 @@ namespace Welririx.Property
                             }
                             else if (result.IsSuccess && !result.IsNoDataFound)
                             {
-                                string openresult = "";
-                                LoadLocalString(ref openresult, "PropParcelIsDup");
-                                OpenMessageBox(openresult);
+                                string message = "";
+                                LoadLocalString(ref message, "PropParcelIsDup");
+                                OpenMessageBox(message);
                             }
 
                             this.RefreshCurrentGrid();
@@ -574,9 +574,9 @@ namespace Welririx.Property
                             }
                             else if (result.IsSuccess && !result.IsNoDataFound)
                             {
-                                string openresult = "";
-                                LoadLocalString(ref openresult, "PropContactIsDup");
-                                OpenMessageBox(openresult);
+                                string message = "";
+                                LoadLocalString(ref message, "PropContactIsDup");
+                                OpenMessageBox(message);
                             }
 
 
@@ -799,9 +799,9 @@ namespace Welririx.Property
                     }
                     else if (result.IsSuccess && !result.IsNoDataFound)
                     {
-                        string openresult = "";
-                        LoadLocalString(ref openresult, "PropAddressIsDup");
-                        OpenMessageBox(openresult);
+                        string message = "";
+                        LoadLocalString(ref message, "PropAddressIsDup");
+                        OpenMessageBox(message);
                     }
 
 
@@ -1035,39 +1035,39 @@ namespace Welririx.Property
             Result result = Result.Success;
 
             string strassetPropertyKey = "gcCompPropLinkKey";
-            IAssetProperty asset = (IAssetProperty)NewComponent("Welririx.AssetManagement.AssetProperty");
+            IAssetProperty propasset = (IAssetProperty)NewComponent("Welririx.AssetManagement.AssetProperty");
             GridState gridstate = (this.GetControlValue(VContext.SourceID) as GridState);
 
             if (gridstate != null && gridstate.UpdatedRows.Count > 0)
             {
                 GridState.GridRow row = gridstate.UpdatedRows[0];
-                (asset as IAssetPropertyBase).AssetPropertyKey = Converter.CastToInt(row.Cells[strassetPropertyKey].Value);
+                (propasset as IAssetPropertyBase).AssetPropertyKey = Converter.CastToInt(row.Cells[strassetPropertyKey].Value);
             
-                result = ((Core.Business.IComponent)asset).LoadByKey();
-                (asset as IAssetPropertyBase).Comments = row.Cells["gcComments"].Value.ToString();
+                result = ((Core.Business.IComponent)propasset).LoadByKey();
+                (propasset as IAssetPropertyBase).Comments = row.Cells["gcComments"].Value.ToString();
 
-                if (result.IsSuccess && !result.IsNoDataFound && asset.AssetKey.AssetType.AssetType == 100)
+                if (result.IsSuccess && !result.IsNoDataFound && propasset.AssetKey.AssetType.AssetType == 100)
                 {
                         double dblFeetFrom = Welririx.Core.Converter.CastToDouble(row.Cells["gcFeetFrom"].Value);
                         double dblFeetTo = Welririx.Core.Converter.CastToDouble(row.Cells["gcFeetTo"].Value);
 
-                        asset.FeetFromEntity = dblFeetFrom;
-                        asset.FeetToEntity = dblFeetTo;
-                        asset.MetersFromEntity = dblFeetFrom * 0.3048;
-                        asset.MetersToEntity = dblFeetTo * 0.3048;
+                        propasset.FeetFromEntity = dblFeetFrom;
+                        propasset.FeetToEntity = dblFeetTo;
+                        propasset.MetersFromEntity = dblFeetFrom * 0.3048;
+                        propasset.MetersToEntity = dblFeetTo * 0.3048;
                 }
-                result += (asset as IComponent).BeginTransaction();
+                result += (propasset as IComponent).BeginTransaction();
                 if (result.IsSuccess)
                 {
-                    result = asset.Update();
+                    result = propasset.Update();
                 }
                 if(result.IsSuccess)
                 {
-                    result += (asset as IComponent).CommitTransaction();
+                    result += (propasset as IComponent).CommitTransaction();
                 }
                 else
                 {
-                    result += (asset as IComponent).RollBackTransaction();
+                    result += (propasset as IComponent).RollBackTransaction();
                     OpenErrorBox(result);
                 }
             }
@@ -1163,11 +1163,11 @@ namespace Welririx.Property
             try
             {
                 Tree objTree = (Tree)FindControl(VContext.SourceID);
-                TreeSelectionState objId = (GetControlValue(VContext.SourceID) as TreeSelectionState);
-                if (objId != null)
+                TreeSelectionState selectionState = (GetControlValue(VContext.SourceID) as TreeSelectionState);
+                if (selectionState != null)
                 {
                     TreeNodeWeb[] arrNodes = new TreeNodeWeb[200];
-                    string strSelectedNode = objId.ActionNodeId;
+                    string strSelectedNode = selectionState.ActionNodeId;
                     int nNodecnt = 0;
                     this.PopulateChildNodes(strSelectedNode, arrNodes, out nNodecnt);
                 }
@@ -1273,10 +1273,10 @@ namespace Welririx.Property
 
                     int nCount = propertyInformation.PropertyInformationGroupLinks.Count;
 
-                    foreach (IPropertyInformationGroupLink groupof in propertyInformation.PropertyInformationGroupLinks)
+                    foreach (IPropertyInformationGroupLink groupLink in propertyInformation.PropertyInformationGroupLinks)
                     {
-                        strTreeNodeId = strNodeId + ",GroupKey=" + groupof.GroupKey.GroupKey;
-                        strTextNodeText = groupof.GroupKey.GroupID;
+                        strTreeNodeId = strNodeId + ",GroupKey=" + groupLink.GroupKey.GroupKey;
+                        strTextNodeText = groupLink.GroupKey.GroupID;
                         TreeNodeWeb node = new TreeNodeWeb(strTreeNodeId, strTextNodeText);
                         node.IconUrl = "none";
                         node.IsSortedByText = true;
@@ -1511,7 +1511,7 @@ namespace Welririx.Property
 
                 foreach (TabPage page in tabLayer.Pages)
                 {
-                    string clientId = page.ID;
+                    string pageId = page.ID;
                     string title = page.Title;
                     string method = page.Method;
                     Icon icon = page.Icon;
@@ -1521,14 +1521,14 @@ namespace Welririx.Property
 
                 }
             }
-            EditBox ebpravity = (EditBox)FindControl("ebPropertyID");
-            if (ebpravity != null)
+            EditBox ebPropertyID = (EditBox)FindControl("ebPropertyID");
+            if (ebPropertyID != null)
             {
-                string labl = ebpravity.LabelText;
-                ebpravity.Bind = "PO.PropertyID";
+                string labelText = ebPropertyID.LabelText;
+                ebPropertyID.Bind = "PO.PropertyID";
 
-                ebpravity.Enabled = true;
-                ebpravity.DisabledCanEdit = true;
+                ebPropertyID.Enabled = true;
+                ebPropertyID.DisabledCanEdit = true;
             }
         }
 
