@@ -125,7 +125,7 @@ namespace Welririx.Property
             {
                 Welririx.Core.Result base_result = base.InitInfoViewer(key, complistid);
                 IPropertyInformation propinformation = (IPropertyInformation)this.CompList.GetByID(complistid);
-                (propinformation as IPropertyInformationBase).PropertyKey = ParseKey(key);
+                propinformation.PropertyKey = ParseKey(key);
                 // Loads the child collections (parcels, contacts, addresses, assets and so on)
                 // together with the property, so the tabs and link handlers can read them from
                 // memory.
@@ -333,12 +333,12 @@ namespace Welririx.Property
                 if (!result.IsSuccess)
                     return result;
 
-                (propinformation as IPropertyInformationBase).Version = 0;
+                propinformation.Version = 0;
                 propinformation.LoadByID();
                 
-                result = SetControlValueContaining("ebVersion", (propinformation as IPropertyInformationBase).Version.ToString());
-                result = SetControlValueContaining("ebExpireDate", (propinformation as IPropertyInformationBase).ExpireDate.ToString());
-                result = SetControlValueContaining("CheckBox1", (propinformation as IPropertyInformationBase).IsCurrent);
+                result = SetControlValueContaining("ebVersion", propinformation.Version.ToString());
+                result = SetControlValueContaining("ebExpireDate", propinformation.ExpireDate.ToString());
+                result = SetControlValueContaining("CheckBox1", propinformation.IsCurrent);
 
               string closemessage = LoadLocalString("CreateNewVersionConfirmation");
                 OpenMessageBox( closemessage );
@@ -400,18 +400,18 @@ namespace Welririx.Property
                             IProperty_Parcel link = (IProperty_Parcel)NewComponent("Welririx.Property.Property_Parcel");
                             IParcel linkparcel =(IParcel) NewComponent("Welririx.Property.Parcel");
 
-                            ((linkparcel as IParcelBase).ParcelKey) = pkey;
-                            result = ((Core.Business.IComponent)linkparcel).LoadByKey();
-                            (link as IProperty_ParcelBase).ParcelKey = linkparcel;
-                            (link as IProperty_ParcelBase).PropertyKey = propinformation;
+                            linkparcel.ParcelKey = pkey;
+                            result = linkparcel.LoadByKey();
+                            link.ParcelKey = linkparcel;
+                            link.PropertyKey = propinformation;
 
                             // Loading the link by its two keys is the duplicate check: NoDataFound
                             // means the link does not exist yet.
-                            result = ((Core.Business.IComponent)link).LoadByKey();
+                            result = link.LoadByKey();
 
                             if (result.IsSuccess && result.IsNoDataFound)
                             {
-                                result = ((Core.Business.IComponent)link).BeginTransaction();
+                                result = link.BeginTransaction();
 
                                 if (result.IsSuccess)
                                 {
@@ -422,12 +422,12 @@ namespace Welririx.Property
                                 // commit, so a rolled-back add never appears in the grid.
                                 if (result.IsSuccess)
                                 {
-                                    ((Core.Business.IComponent)link).CommitTransaction();
-                                    (propinformation as IPropertyInformationBase).Property_Parcels.Add((Core.Business.IComponent)link);
+                                    link.CommitTransaction();
+                                    propinformation.Property_Parcels.Add(link);
                                 }
                                 else
                                 {
-                                    ((Core.Business.IComponent)link).RollBackTransaction();
+                                    link.RollBackTransaction();
                                 }
                             }
                             else if (result.IsSuccess && !result.IsNoDataFound)
@@ -466,30 +466,30 @@ namespace Welririx.Property
                 {
                     
                     int pkey = ParseKey(arrKeys[0]);
-                    for (int i = 0; i < (propinformation as IPropertyInformationBase).Property_Parcels.Count; i++)
+                    for (int i = 0; i < propinformation.Property_Parcels.Count; i++)
                     {
-                        IProperty_Parcel obj = (IProperty_Parcel)(propinformation as IPropertyInformationBase).Property_Parcels[i];
+                        IProperty_Parcel obj = (IProperty_Parcel)propinformation.Property_Parcels[i];
                         
-                        if ((obj as IProperty_ParcelBase).ParcelKey.ParcelKey == pkey)
+                        if (obj.ParcelKey.ParcelKey == pkey)
                         {
                             // Remove from collection. Actual delete is saved during the update
-                            result = (propinformation as IPropertyInformationBase).Property_Parcels.RemoveAt(i);
-                            result = ((Core.Business.IComponent)propinformation).Inquire();
+                            result = propinformation.Property_Parcels.RemoveAt(i);
+                            result = propinformation.Inquire();
                             if (result.IsSuccess && !result.IsNoDataFound)
                             {
-                                result = ((Core.Business.IComponent)obj).BeginTransaction();
+                                result = obj.BeginTransaction();
                                 if (result.IsSuccess)
                                 {
-                                    result = ((Core.Business.IComponent)obj).Delete();
+                                    result = obj.Delete();
                                 }
 
                                 if (result.IsSuccess)
                                 {
-                                    ((Core.Business.IComponent)obj).CommitTransaction();
+                                    obj.CommitTransaction();
                                 }
                                 else
                                 {
-                                    ((Core.Business.IComponent)obj).RollBackTransaction();
+                                    obj.RollBackTransaction();
                                 }
                             }
                             break;
@@ -546,16 +546,16 @@ namespace Welririx.Property
                             IPropertyInformationContact link = (IPropertyInformationContact)NewComponent("Welririx.Property.PropertyInformationContact");
                             IContact linkcontact = (IContact)NewComponent("Welririx.Resources.Contact");
 
-                            (linkcontact as IContactBase).ContactKey = pkey;
-                            result = ((Core.Business.IComponent)linkcontact).LoadByKey();
-                            (link as IPropertyInformationContactBase).ContactKey = linkcontact;
-                            (link as IPropertyInformationContactBase).PropertyKey = propinformation;
+                            linkcontact.ContactKey = pkey;
+                            result = linkcontact.LoadByKey();
+                            link.ContactKey = linkcontact;
+                            link.PropertyKey = propinformation;
 
-                            result = ((Core.Business.IComponent)link).LoadByKey();
+                            result = link.LoadByKey();
 
                             if (result.IsSuccess && result.IsNoDataFound)
                             {
-                                result = ((Core.Business.IComponent)link).BeginTransaction();
+                                result = link.BeginTransaction();
 
                                 if (result.IsSuccess)
                                 {
@@ -564,12 +564,12 @@ namespace Welririx.Property
 
                                 if (result.IsSuccess)
                                 {
-                                    ((Core.Business.IComponent)link).CommitTransaction();
-                                    (propinformation as IPropertyInformationBase).PropertyInformationContactLinks.Add((Core.Business.IComponent)link);
+                                    link.CommitTransaction();
+                                    propinformation.PropertyInformationContactLinks.Add(link);
                                 }
                                 else
                                 {
-                                    ((Core.Business.IComponent)link).RollBackTransaction();
+                                    link.RollBackTransaction();
                                 }
                             }
                             else if (result.IsSuccess && !result.IsNoDataFound)
@@ -677,16 +677,16 @@ namespace Welririx.Property
                     {
 
                         int pkey = ParseKey(arrKeys[0]);
-                        for (int i = 0; i < (prop as IPropertyInformationBase).PropertyInformationContactLinks.Count; i++)
+                        for (int i = 0; i < prop.PropertyInformationContactLinks.Count; i++)
                         {
-                            IPropertyInformationContact obj = (IPropertyInformationContact)(prop as IPropertyInformationBase).PropertyInformationContactLinks[i];
+                            IPropertyInformationContact obj = (IPropertyInformationContact)prop.PropertyInformationContactLinks[i];
 
-                            if ((obj as IPropertyInformationContactBase).ContactKey.ContactKey == pkey)
+                            if (obj.ContactKey.ContactKey == pkey)
                             {
                                 // Remove from collection. Actual delete is saved during the update
-                                result = (prop as IPropertyInformationBase).PropertyInformationContactLinks.RemoveAt(i);
+                                result = prop.PropertyInformationContactLinks.RemoveAt(i);
                                 if (bUpdateDB)
-                                    result += DeleteTransaction((Core.Business.IComponent)prop, (Core.Business.IComponent)obj);
+                                    result += DeleteTransaction(prop, obj);
                                 break;
                             }
                         }
@@ -772,15 +772,15 @@ namespace Welririx.Property
                     IAddress linkaddress = (IAddress)NewComponent("Welririx.Property.Address");
 
                     linkaddress.AddressKey = (int)key;
-                    result = ((Core.Business.IComponent)linkaddress).LoadByKey();
-                    (link as IPropertyAddressLinkBase).AddressKey = linkaddress;
-                    (link as IPropertyAddressLinkBase).PropertyKey = propinformation;
+                    result = linkaddress.LoadByKey();
+                    link.AddressKey = linkaddress;
+                    link.PropertyKey = propinformation;
 
-                    result = ((Core.Business.IComponent)link).LoadByKey();
+                    result = link.LoadByKey();
 
                     if (result.IsSuccess && result.IsNoDataFound)
                     {
-                        result = ((Core.Business.IComponent)link).BeginTransaction();
+                        result = link.BeginTransaction();
 
                         if (result.IsSuccess)
                         {
@@ -789,12 +789,12 @@ namespace Welririx.Property
 
                         if (result.IsSuccess)
                         {
-                            ((Core.Business.IComponent)link).CommitTransaction();
-                            (propinformation as IPropertyInformationBase).PropertyAddressLinks.Add((Core.Business.IComponent)link);
+                            link.CommitTransaction();
+                            propinformation.PropertyAddressLinks.Add(link);
                         }
                         else
                         {
-                            ((Core.Business.IComponent)link).RollBackTransaction();
+                            link.RollBackTransaction();
                         }
                     }
                     else if (result.IsSuccess && !result.IsNoDataFound)
@@ -832,30 +832,30 @@ namespace Welririx.Property
                 {
                     
                     int pkey = ParseKey(arrKeys[0]);
-                    for (int i = 0; i < (propinformation as IPropertyInformationBase).PropertyAddressLinks.Count; i++)
+                    for (int i = 0; i < propinformation.PropertyAddressLinks.Count; i++)
                     {
-                        IPropertyAddressLink obj = (IPropertyAddressLink)(propinformation as IPropertyInformationBase).PropertyAddressLinks[i];
+                        IPropertyAddressLink obj = (IPropertyAddressLink)propinformation.PropertyAddressLinks[i];
                         
-                        if ((obj as IPropertyAddressLinkBase).AddressKey.AddressKey == pkey)
+                        if (obj.AddressKey.AddressKey == pkey)
                         {
                             // Remove from collection. Actual delete is saved during the update
-                            result = (propinformation as IPropertyInformationBase).PropertyAddressLinks.RemoveAt(i);
-                            result = ((Core.Business.IComponent)propinformation).Inquire();
+                            result = propinformation.PropertyAddressLinks.RemoveAt(i);
+                            result = propinformation.Inquire();
                             if (result.IsSuccess && !result.IsNoDataFound)
                             {
-                                result = ((Core.Business.IComponent)obj).BeginTransaction();
+                                result = obj.BeginTransaction();
                                 if (result.IsSuccess)
                                 {
-                                    result = ((Core.Business.IComponent)obj).Delete();
+                                    result = obj.Delete();
                                 }
 
                                 if (result.IsSuccess)
                                 {
-                                    ((Core.Business.IComponent)obj).CommitTransaction();
+                                    obj.CommitTransaction();
                                 }
                                 else
                                 {
-                                    ((Core.Business.IComponent)obj).RollBackTransaction();
+                                    obj.RollBackTransaction();
                                 }
                             }
                             break;
@@ -926,7 +926,7 @@ namespace Welririx.Property
                             IPropertyInformation propinformation = (IPropertyInformation)this.CompList.GetByID(complistid);
                             if (propinformation != null)
                             {
-                                IEnumerable<IAssetProperty> arrprops = ((IPropertyInformationBase)propinformation).AssetProperties.Cast<IAssetProperty>();
+                                IEnumerable<IAssetProperty> arrprops = propinformation.AssetProperties.Cast<IAssetProperty>();
 
 
                                 // Skips an asset already in AssetProperties, so picking it again
@@ -943,7 +943,7 @@ namespace Welririx.Property
                                     }
                                     IAssetProperty propasset = (IAssetProperty)NewComponent("Welririx.AssetManagement.AssetProperty");
 
-                                    (propasset as IAssetPropertyBase).AssetKey.AssetKey = iSelectedKey;
+                                    propasset.AssetKey.AssetKey = iSelectedKey;
 
                                     if (propasset.AssetKey.AssetType.AssetType == 100)
                                     {
@@ -959,25 +959,25 @@ namespace Welririx.Property
 
                                     // The link is added to the collection before the database
                                     // insert and is taken out again if the insert rolls back.
-                                    result += (propinformation as IPropertyInformationBase).AssetProperties.Add(propasset);
+                                    result += propinformation.AssetProperties.Add(propasset);
 
 
                                     if (result.IsSuccess)
                                     {
-                                        (propasset as IAssetPropertyBase).PropertyKey = propinformation;
-                                        result += (propasset as Core.Business.IComponent).BeginTransaction();
+                                        propasset.PropertyKey = propinformation;
+                                        result += propasset.BeginTransaction();
                                         if (result.IsSuccess)
                                         {
                                             result += propasset.Add();
                                         }
                                         if (result.IsSuccess)
                                         {
-                                            result = (propasset as Core.Business.IComponent).CommitTransaction();
+                                            result = propasset.CommitTransaction();
                                         }
                                         else
                                         {
-                                            result += ((Core.Business.IComponent)propasset).RollBackTransaction();
-                                            (propinformation as IPropertyInformationBase).AssetProperties.Remove((Core.Business.IComponent)propasset);
+                                            result += propasset.RollBackTransaction();
+                                            propinformation.AssetProperties.Remove(propasset);
                                         }
                                     }
                                 }
@@ -998,8 +998,8 @@ namespace Welririx.Property
         {
             bool bRet = false;
             IAsset asset = (IAsset)NewComponent("Welririx.AssetManagement.Asset");
-            (asset as IAssetBase).AssetKey = iAssetKey;
-            Result lres = ((IReadOnlyComponent)asset).Load();
+            asset.AssetKey = iAssetKey;
+            Result lres = asset.Load();
             if (lres.IsSuccess && !lres.IsNoDataFound && asset.AssetType.AssetType == 100)
                 bRet = true;
             return bRet;
@@ -1041,10 +1041,10 @@ namespace Welririx.Property
             if (gridstate != null && gridstate.UpdatedRows.Count > 0)
             {
                 GridState.GridRow row = gridstate.UpdatedRows[0];
-                (propasset as IAssetPropertyBase).AssetPropertyKey = Converter.CastToInt(row.Cells[strassetPropertyKey].Value);
+                propasset.AssetPropertyKey = Converter.CastToInt(row.Cells[strassetPropertyKey].Value);
             
-                result = ((Core.Business.IComponent)propasset).LoadByKey();
-                (propasset as IAssetPropertyBase).Comments = row.Cells["gcComments"].Value.ToString();
+                result = propasset.LoadByKey();
+                propasset.Comments = row.Cells["gcComments"].Value.ToString();
 
                 if (result.IsSuccess && !result.IsNoDataFound && propasset.AssetKey.AssetType.AssetType == 100)
                 {
@@ -1056,18 +1056,18 @@ namespace Welririx.Property
                         propasset.MetersFromEntity = dblFeetFrom * 0.3048;
                         propasset.MetersToEntity = dblFeetTo * 0.3048;
                 }
-                result += (propasset as IComponent).BeginTransaction();
+                result += propasset.BeginTransaction();
                 if (result.IsSuccess)
                 {
                     result = propasset.Update();
                 }
                 if(result.IsSuccess)
                 {
-                    result += (propasset as IComponent).CommitTransaction();
+                    result += propasset.CommitTransaction();
                 }
                 else
                 {
-                    result += (propasset as IComponent).RollBackTransaction();
+                    result += propasset.RollBackTransaction();
                     OpenErrorBox(result);
                 }
             }
@@ -1091,7 +1091,7 @@ namespace Welririx.Property
             IPropertyInformation propinformation = (IPropertyInformation)this.CompList.GetByID(complistid);
             if (propinformation != null)
             {
-                if (propinformation.IsEffective && (propinformation as IPropertyInformationBase).IsCurrent == false)
+                if (propinformation.IsEffective && propinformation.IsCurrent == false)
                 {
                     string message = LoadLocalString("UpdatePropertyWarning");
                     result = OpenMessageBox(message, CmdShowMessageBox.MessageBoxType.MessageBoxTypeonForm, new EventDelegate(UpdateCanceledRule),
@@ -1292,7 +1292,7 @@ namespace Welririx.Property
 
 
                     IGroupHierarchyCollection propertyInformationHierarchies = (IGroupHierarchyCollection)(ServerApplication.NewComponent("Welririx.Property.GroupHierarchyCollection", null, CurrentUser));
-                    (propertyInformationHierarchies as IGroupHierarchyCollectionBase).ParentKey = int.Parse(strLastKey);
+                    propertyInformationHierarchies.ParentKey = int.Parse(strLastKey);
 
                     propertyInformationHierarchies.Load();
                     int nCount = propertyInformationHierarchies.Count;
