@@ -507,10 +507,9 @@ namespace Welririx.Property
 
             Result result = Result.Success;
 
-            object[] args = { true };
             CurrentGrid = VContext.SourceID;
 
-            // Passes true as the child applet argument; the local args array is not used.
+            // Passes true as the child applet argument.
             result = CallChildApplet("Welririx.Property.ContactPopupSearchApplet", new EventDelegate(OnContactPopupClose), true);
 
             return result;
@@ -1145,8 +1144,7 @@ namespace Welririx.Property
         {
             try
             {
-                string rtnString = this.PagePath + "/" + htpages[title].ToString();
-                return rtnString;
+                return this.PagePath + "/" + htpages[title].ToString();
             }
             catch (Exception)
             {
