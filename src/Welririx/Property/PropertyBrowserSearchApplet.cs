@@ -80,7 +80,7 @@ namespace Welririx.Property
 			// The asset filter applies only when the dropdown holds a positive integer applet ID.
 			if (int.TryParse(GetControlValueContaining<string>("ACAssetParam_ddl"), out appletID) && appletID > 0)
 			{
-			    IAsset oAsset = (IAsset)NewComponent<IAsset>();
+			    IAsset oAsset = NewComponent<IAsset>();
 				oAsset.AssetType.AssetType = appletID;
 				// Records the where count so the code can tell whether the asset child applet
 				// added any conditions.

@@ -388,7 +388,7 @@ namespace Welririx.Property
 		public Welririx.Core.Result DeleteAddressLinkRule()
 		{
 			Welririx.Core.Result result = Result.Success;
-			Welririx.UI.Web.Controls.GridState gs = (Welririx.UI.Web.Controls.GridState) GetControlValueContaining<Welririx.UI.Web.Controls.GridState>("gridAddressLinks");
+			Welririx.UI.Web.Controls.GridState gs = GetControlValueContaining<Welririx.UI.Web.Controls.GridState>("gridAddressLinks");
 			if (gs!=null)
 			{
 				this.DeleteGridRows(gs);
@@ -441,7 +441,7 @@ namespace Welririx.Property
 		public Welririx.Core.Result DeleteContactLinkRule()
 		{
 			Welririx.Core.Result result = Result.Success;
-			Welririx.UI.Web.Controls.GridState gs = (Welririx.UI.Web.Controls.GridState) GetControlValueContaining<Welririx.UI.Web.Controls.GridState>("grdContacts");
+			Welririx.UI.Web.Controls.GridState gs = GetControlValueContaining<Welririx.UI.Web.Controls.GridState>("grdContacts");
 			if (gs!=null)
 			{
 				this.DeleteGridRows(gs);
