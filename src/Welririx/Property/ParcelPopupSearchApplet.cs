@@ -18,10 +18,10 @@ namespace Welririx.Property
         {
             get
             {
-                string s = "Parcel Popup";
+                string title = "Parcel Popup";
                 // "Parcel Popup" stays the title when no local string is found for the key.
-                LoadLocalString(ref s, "PropParcelPopupTitle");
-                return s;
+                LoadLocalString(ref title, "PropParcelPopupTitle");
+                return title;
             }
             set
             {

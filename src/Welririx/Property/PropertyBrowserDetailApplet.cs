@@ -72,9 +72,9 @@ namespace Welririx.Property
 		private Result LoadProperty(int propkey) {
 			Result result = Result.Success;
 			
-			IPropertyInformation obj = (IPropertyInformation)CompList.GetByID(CompListID);
-			obj.PropertyKey = propkey;
-			result = obj.LoadByKey();
+			IPropertyInformation propInfo = (IPropertyInformation)CompList.GetByID(CompListID);
+			propInfo.PropertyKey = propkey;
+			result = propInfo.LoadByKey();
 			
 			return result;
 		}

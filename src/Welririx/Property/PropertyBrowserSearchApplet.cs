@@ -76,12 +76,12 @@ namespace Welririx.Property
 
 			// Set up asset type search
 		
-			int appletID = 0;
-			// The asset filter applies only when the dropdown holds a positive integer applet ID.
-			if (int.TryParse(GetControlValueContaining<string>("ACAssetParam_ddl"), out appletID) && appletID > 0)
+			int assetType = 0;
+			// The asset filter applies only when the dropdown holds a positive integer asset type.
+			if (int.TryParse(GetControlValueContaining<string>("ACAssetParam_ddl"), out assetType) && assetType > 0)
 			{
 			    IAsset oAsset = NewComponent<IAsset>();
-				oAsset.AssetType.AssetType = appletID;
+				oAsset.AssetType.AssetType = assetType;
 				// Records the where count so the code can tell whether the asset child applet
 				// added any conditions.
 				int wherecount = oWhere.Count;

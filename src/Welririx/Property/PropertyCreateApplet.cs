@@ -372,11 +372,11 @@ namespace Welririx.Property
 				IPropertyInformation binfo = (IPropertyInformation)CompList.GetByID(complistid);
 				if(binfo!=null)
 				{
-					IPropertyAddressLink link1 = (IPropertyAddressLink)NewComponent("Welririx.Property.PropertyAddressLink");
+					IPropertyAddressLink link = (IPropertyAddressLink)NewComponent("Welririx.Property.PropertyAddressLink");
 					// The link is only added to the in-memory collection and is written when the
 					// property is saved.
-					link1.AddressKey.AddressKey = addrKey;
-					result = binfo.PropertyAddressLinks.Add(link1);
+					link.AddressKey.AddressKey = addrKey;
+					result = binfo.PropertyAddressLinks.Add(link);
 					
 					RefreshCurrentGrid();
 				}
