@@ -59,8 +59,7 @@ namespace Welririx.Property
 			Welririx.Core.Result _hr = Welririx.Core.Result.Success;
 			try
 			{
-				string _moniker = "Welririx.Resources.ContactControlApplet";
-				VisualDelegate _child = this.FindChild(_moniker);
+				VisualDelegate _child = this.FindChild("Welririx.Resources.ContactControlApplet");
 				if (_child != null)
 				{
 					_hr = this.CallChildApplet(_child, "OnValidate");

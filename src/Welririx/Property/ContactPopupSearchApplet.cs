@@ -82,8 +82,7 @@ namespace Welririx.Property
 			// later.
 			CurrentGrid = VContext.SourceID;
 
-			object[] _keys = new object[1] { true };
-			_hr = base.CallChildApplet("Welririx.Property.ContactInfoApplet", new EventDelegate(this.OnContactAddRuleClose), _keys);
+			_hr = base.CallChildApplet("Welririx.Property.ContactInfoApplet", new EventDelegate(this.OnContactAddRuleClose), new object[1] { true });
 
 			return _hr;
 		}

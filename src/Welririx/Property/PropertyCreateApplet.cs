@@ -528,8 +528,7 @@ namespace Welririx.Property
 			{
 				// An unknown title makes the lookup null and ToString throw. The catch turns that
 				// into an empty string.
-				string strPage = PagePath + "/" + htpages[title].ToString();
-				return strPage ;
+				return PagePath + "/" + htpages[title].ToString();
 			}
 			
 			catch
