@@ -39,7 +39,7 @@ namespace Welririx.Property
 
 		/// <summary>
 		/// This is kept in state rather than a field so it survives postbacks. InitialLoad,
-		/// LoadProperty and the grid add and delete handlers all branch on it, so it must be set
+		/// LoadGroup and the grid add and delete handlers all branch on it, so it must be set
 		/// before any of them run.
 		/// </summary>
 		protected string Action
@@ -166,7 +166,7 @@ namespace Welririx.Property
 					// collection empty.
 					if ((int)key > 1)
 					{
-						result = LoadProperty((int)key);
+						result = LoadGroup((int)key);
 					}
 				}
 				else
@@ -183,12 +183,12 @@ namespace Welririx.Property
 
 					if (result.IsSuccess && groupKey > 1)
 					{
-						result = LoadProperty(groupKey);
+						result = LoadGroup(groupKey);
 					}
 				}
 			}
 
-			// This overwrites any failure result from LoadProperty, so the method reports only the
+			// This overwrites any failure result from LoadGroup, so the method reports only the
 			// base initialisation outcome.
 			result = base.InitViewEx(key, strUccControl);
 			return result;
@@ -242,7 +242,7 @@ namespace Welririx.Property
 		/// added in InitViewEx for the same Action, or the cast throws. The occupancy and vessel
 		/// collections take the key through GroupKey, and the rest take it through Group.
 		/// </summary>
-		private Result LoadProperty(int propkey)
+		private Result LoadGroup(int groupKey)
 		{
 			Result result = Result.Success;
 			if (Action == "Group2Occupancy")
@@ -251,49 +251,49 @@ namespace Welririx.Property
 				// Recursive processing is switched on before loading so the linked item records
 				// are loaded along with each link.
 				links.ProcessCollectionsRecursively = true;
-				links.GroupKey = propkey;
+				links.GroupKey = groupKey;
 				links.LoadByKey();
 			}
 			else if (Action == "Group2PressureVessel")
 			{
 				IGroupVesselLinkCollection links = (IGroupVesselLinkCollection)CompList.GetByID(CompListID);
 				links.ProcessCollectionsRecursively = true;
-				links.GroupKey = propkey;
+				links.GroupKey = groupKey;
 				links.LoadByKey();
 			}
 			else if (Action == "Group2Conveyance")
 			{
 				IGroupConveyanceLinkCollection links = (IGroupConveyanceLinkCollection)CompList.GetByID(CompListID);
 				links.ProcessCollectionsRecursively = true;
-				links.Group = propkey;
+				links.Group = groupKey;
 				links.LoadByKey();
 			}
 			else if (Action == "Group2Facade")
 			{
 				IGroupFacadeCollection links = (IGroupFacadeCollection)CompList.GetByID(CompListID);
 				links.ProcessCollectionsRecursively = true;
-				links.Group = propkey;
+				links.Group = groupKey;
 				links.LoadByKey();
 			}
 			else if (Action == "Group2Equipment")
 			{
 				IGroupEquipmentCollection links = (IGroupEquipmentCollection)CompList.GetByID(CompListID);
 				links.ProcessCollectionsRecursively = true;
-				links.Group = propkey;
+				links.Group = groupKey;
 				links.LoadByKey();
 			}
 			else if (Action == "Group2Cranes")
 			{
 				IGroupCraneDerrickCollection links = (IGroupCraneDerrickCollection)CompList.GetByID(CompListID);
 				links.ProcessCollectionsRecursively = true;
-				links.Group = propkey;
+				links.Group = groupKey;
 				links.LoadByKey();
 			}
 			else if (Action == "Group2Material")
 			{
 				IGroupMaterialLinkCollection links = (IGroupMaterialLinkCollection)CompList.GetByID(CompListID);
 				links.ProcessCollectionsRecursively = true;
-				links.Group = propkey;
+				links.Group = groupKey;
 				links.LoadByKey();
 			}
 			return result;

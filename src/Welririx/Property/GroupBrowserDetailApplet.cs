@@ -27,7 +27,7 @@ namespace Welririx.Property
             if (res.IsSuccess)
             {
                 // Registers the group component under CompListID, which InitialLoad and
-                // LoadProperty use to fetch it, so this must run before either of them.
+                // LoadGroup use to fetch it, so this must run before either of them.
                 CompList.Add("Welririx.Property.PropertyGroup", CompListID);
             }
 
@@ -54,7 +54,7 @@ namespace Welririx.Property
                     // component as it was.
                     if ((int)key > 1)
                     {
-                        rRes = LoadProperty((int)key);
+                        rRes = LoadGroup((int)key);
                     }
                 }
                 else
@@ -70,7 +70,7 @@ namespace Welririx.Property
 
                     if (rRes.IsSuccess && groupKey > 1)
                     {
-                        rRes = LoadProperty(groupKey);
+                        rRes = LoadGroup(groupKey);
                     }
                 }
             }
@@ -121,14 +121,14 @@ namespace Welririx.Property
 
         #region Private Methods
 
-        private Result LoadProperty(int propkey)
+        private Result LoadGroup(int groupKey)
         {
             Result rRes = Result.Success;
 
             IPropertyGroup BOComponent = (IPropertyGroup)CompList.GetByID(CompListID);
             // GroupKey must be set before LoadByKey, and the group is loaded before its link
             // collections.
-            BOComponent.GroupKey = propkey;
+            BOComponent.GroupKey = groupKey;
             BOComponent.LoadByKey();
             BOComponent.GroupOccupancyLinks.LoadByKey();
             var occupancyCount = BOComponent.GroupOccupancyLinks.Count;

@@ -27,7 +27,7 @@ namespace Welririx.Property
       Result result = base.SetDefaultValues();
       if (result.IsSuccess)
       {
-        // Registers the occupancy component under "PO" so LoadProperty can fetch it by that ID
+        // Registers the occupancy component under "PO" so LoadOccupancy can fetch it by that ID
         // later.
         CompList.Add("Welririx.Property.PropertyOccupancy", CompListID);
       }
@@ -45,7 +45,7 @@ namespace Welririx.Property
         {
           if ((Int32)key > 1)
           {
-            result = LoadProperty((Int32)key);
+            result = LoadOccupancy((Int32)key);
           }
         }
         else
@@ -62,24 +62,24 @@ namespace Welririx.Property
           {
             if (occupancyKey > 1)
             {
-              result = LoadProperty(occupancyKey);
+              result = LoadOccupancy(occupancyKey);
             }
           }
         }
       }
 
-      // This replaces any load result, so a failed LoadProperty is not reported.
+      // This replaces any load result, so a failed LoadOccupancy is not reported.
       result = base.InitViewEx(key, strUccControl);
 
       return result;
     }
 
-    private Result LoadProperty(int propkey)
+    private Result LoadOccupancy(int occupancyKey)
     {
       Result result = Result.Success;
       IPropertyOccupancy prop;
       prop = (IPropertyOccupancy)CompList.GetByID(CompListID);
-      prop.PropertyOccupancyKey = propkey;
+      prop.PropertyOccupancyKey = occupancyKey;
       prop.LoadByKey();
       return result;
     }

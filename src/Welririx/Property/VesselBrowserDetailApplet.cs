@@ -24,7 +24,7 @@ namespace Welririx.Property
       Result res = base.SetDefaultValues();
       if (res.IsSuccess)
       {
-        // The component is registered here so LoadProperty can always find it under CompListID.
+        // The component is registered here so LoadVessel can always find it under CompListID.
         this.CompList.Add("Welririx.Property.PropertyVessels", CompListID);
       }
 
@@ -53,7 +53,7 @@ namespace Welririx.Property
         if (key is int)
         {
           if ((int)key > 1)
-            res = LoadProperty((int)key);
+            res = LoadVessel((int)key);
         }
         else
         {
@@ -65,21 +65,21 @@ namespace Welririx.Property
           catch (System.Exception) { }
 
           if (res.IsSuccess && pKey > 1)
-            res = LoadProperty(pKey);
+            res = LoadVessel(pKey);
         }
       }
-      // The base call always runs, and its result replaces any result from LoadProperty.
+      // The base call always runs, and its result replaces any result from LoadVessel.
       res = base.InitViewEx(key, strUccControl);
       return res;
     }
 
 
-    private Result LoadProperty(int propkey)
+    private Result LoadVessel(int vesselKey)
     {
       Result res = Result.Success;
       IPropertyVessels PropertyVessels =
         (IPropertyVessels)CompList.GetByID(CompListID);
-      PropertyVessels.PropertyVesselKey = propkey;
+      PropertyVessels.PropertyVesselKey = vesselKey;
       // The result of LoadByKey is ignored, so this method always returns Success.
       PropertyVessels.LoadByKey();
       return res;
